@@ -691,7 +691,7 @@ public partial class GameManager : MonoBehaviour {
             UpdateCreditsBalanceFeedback(gameData.clubData.credits, newCredits, shopButton);
         }
 
-        drawPackSlots();
+        drawPackSlots(0);
         
         
     }
@@ -805,7 +805,7 @@ public partial class GameManager : MonoBehaviour {
 
         if (!success)
         {
-            drawPackSlots();
+            drawPackSlots(0);
         }
     }
 

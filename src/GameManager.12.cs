@@ -109,7 +109,7 @@ public partial class GameManager : MonoBehaviour
 				syncSquadSpawnedList();
 
 				indexInSquad = Array.IndexOf( gameData.playerDataIDs, playerDataID );
-				addPlayerToSpawnedArray( playerDataID );
+				addPlayerToSpawnedArray( playerDataID, false );
 			}
 			
 			//donate 50XP

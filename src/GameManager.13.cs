@@ -13,7 +13,6 @@ using SimpleJSON;
 
 public partial class GameManager : MonoBehaviour {
 
-    public static GameManager instance = null;
     public static int[] specialPacks = new int[] { 0, 1, 21 };
 
     /// <summary>

@@ -11,7 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using Newtonsoft.Json;
 
-public partial class GameManager : MonoBehaviour, IStoreListener
+public partial class GameManager : MonoBehaviour
 {
     public void drawInitialScreens()
     {

@@ -536,7 +536,7 @@ public partial class GameManager : MonoBehaviour
 					GameObject noPackOverlayObj = packWonPanelObj.transform.Find("NoPackOverlay").gameObject;
 					noPackOverlayObj.SetActive(false);
 
-					packWonPanelObj.transform.Find("PackText").GetComponent<Text>().text = Util.GetPackName(gameData.mpData.packLevelWon);
+					packWonPanelObj.transform.Find("PackText").GetComponent<Text>().text = Util.GetPackName(gameData.mpData.packLevelWon, false);
 
 				} else if (!gameData.mpData.isFriendly) {
 					
