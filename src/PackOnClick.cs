@@ -19,7 +19,7 @@ public class PackOnClick : MonoBehaviour
         });
     }
 
-    void OnClick()
+    protected virtual void OnClick()
     {
         var gm = GameObject.Find("GameManager").GetComponent<GameManager>();
         if (packLevel == 1)

@@ -58,6 +58,30 @@ public class Util
         return Application.identifier == "com.jallevik.clashfootball";
 	}
 
+	// The brands of the splash titles: the main brand's build and the publisher's build.
+	public static bool IsSoccerManagerPublished()
+	{
+		return IsAlleVioPublished();
+	}
+
+	public static bool IsGameLevelOnePublished()
+	{
+		return IsFenbeRoPublished();
+	}
+
+	/// <summary>
+	/// Puts a sprite on a UI Image, or else on the SpriteRenderer, of the target.
+	/// </summary>
+	public static void SetSprite(Transform target, Sprite sprite)
+	{
+		UnityEngine.UI.Image image = target.GetComponent<UnityEngine.UI.Image>();
+		if (image != null) {
+			image.sprite = sprite;
+		} else {
+			target.GetComponent<SpriteRenderer>().sprite = sprite;
+		}
+	}
+
 	/// <summary>
 	/// Levels above 9, and negative levels, fall into the default case and return the maximum of 5.
 	/// </summary>
