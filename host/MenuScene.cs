@@ -1,0 +1,129 @@
+// The "GeneratedMenu" scene: the objects that carry the menu's components, where the code finds
+// them, and the prefabs it instantiates. Everything else the code names is the stand-in's blank.
+using System;
+using Core;
+using Engine2D;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class MenuScene
+{
+    public const string Name = "GeneratedMenu";
+
+    public static void Register()
+    {
+        if (Resources.folder == null)
+        {
+            Resources.folder = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+        }
+        Engine.RegisterScene(Name, Build);
+    }
+
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        var prefab = (GameObject)Engine.Placeholder(typeof(GameObject), name);
+        foreach (Type t in components) prefab.AddComponent(t);
+        return prefab;
+    }
+
+    static Sprite[] Sprites(int count)
+    {
+        var sprites = new Sprite[count];
+        for (int i = 0; i < count; i++) sprites[i] = (Sprite)Engine.Placeholder(typeof(Sprite), "Sprite" + i);
+        return sprites;
+    }
+
+    static void Inactive(string path) { GameObject.Find(path).SetActive(false); }
+
+    public static void Build()
+    {
+        // Scripts the others find before their Start: the screens, in ScreenController's order.
+        foreach (string screen in new[] { "ShopScreenScroll", "SquadScreen", "MainScreen", "ClubsScreen", "ChallengeScreen" })
+            GameObject.Find("GameCanvas/ScreenScroller/" + screen);
+        var camera = GameObject.Find("CameraRig/Main Camera");
+        camera.tag = "MainCamera";
+        camera.GetComponent<Camera>();
+        GameObject.Find("EventSystem");
+        GameObject.Find("GameCanvas").AddComponent<CanvasGroup>();
+        Inactive("GeneralCanvas/InfoBox");
+
+        Engine.Place<Translation>("Startup");
+        Engine.Place<Settings>("Settings");
+        Engine.Place<Clan>("Clan");
+        Engine.Place<SocketClient>("SocketClient");
+        Engine.Place<PhotonMultiplayer>("Multiplayer");
+        Engine.Place<MatchPrefabController>("PersistantCanvas/PrefabController");
+        Engine.Place<PushNotifications>("NotificationManager");
+        Engine.Place<KongregateManager>("PlatformManager");
+        Engine.Place<MobileInput>("TouchInput");
+        Engine.Place<ClanImageController>("MenuGlobals", c => c.clanBadges = Sprites(20));
+        Engine.Place<KitImageController>("MenuGlobals");
+        Engine.Place<ShareController>("MenuGlobals");
+        Engine.Place<PlayerDropDownController>("MenuGlobals");
+        Engine.Place<CountryFlagImageController>("MenuGlobals");
+        Engine.Place<PlayerAbilityImageController>("MenuGlobals");
+        Engine.Place<ModalContentsManager>("ModalCanvas/ModalContents", c => {
+            c.contentTemplates = new GameObject[19];
+            for (int i = 0; i < 19; i++) c.contentTemplates[i] = Prefab(i == 10 ? "AchievementsRows" : "ModalContents" + i);
+        });
+        Engine.Place<Toast>("GeneralCanvas/ToastText");
+        Engine.Place<Toast>("ModalGeneralCanvas/ToastText");
+        Engine.Place<Toast>("GeneralCanvas/TopToastPanel");
+        Engine.Place<ToolTipController>("GeneralCanvas/ToolTip");
+        Engine.Place<ModalToolTipController>("ModalGeneralCanvas/ModalToolTip");
+        Engine.Place<FadeableLayer>("OverlayCanvas/ClubOverlay");
+        Engine.Place<MainMenuNavBar>("OverlayCanvas/NavigationBarSlide");
+        Engine.Place<ModalController>("OverlayCanvas");
+
+        var topBar = Prefab("TopBar2");
+        topBar.transform.Find("TopBarLevelPanel").gameObject.AddComponent<ManagerPointsController>();
+        Engine.Place<MenuPrefabController>("SceneManager", c => {
+            c.topBar = topBar;
+            c.challengeTopPanel = Prefab("ChallengeTopPanel", typeof(FadeableLayer));
+        });
+
+        string main = "GameCanvas/ScreenScroller/MainScreen/";
+        Engine.Place<PackTextAnimator>(main + "MainContents/MainPacks");
+        Engine.Place<PackOnClick>(main + "MainContents/MainPacks/FreePack", c => c.packLevel = 1);
+        Engine.Place<PackOnClick>(main + "MainContents/MainPacks/GoalPack", c => c.packLevel = 2);
+        Engine.Place<MPButton>(main + "Panel/CareerButton");
+        Engine.Place<ArenaImageController>(main + "Panel/ArenaInfo/ArenaImageTemplate", c => c.images = Sprites(10));
+        Engine.Place<CardImageController>("GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/SquadHeading/ButtonFilter/Image", c => {
+            c.images = Sprites(5);
+            c.squadOrderImages = Sprites(3);
+        });
+        var audio = GameObject.Find("AudioPlayer");
+        audio.AddComponent<AudioSource>();
+        audio.AddComponent<AudioSource>();
+        Engine.Place<MatchAudioController>("AudioPlayer");
+
+        var progressBar = Prefab("CardTemplateProgressBar");
+        progressBar.transform.Find("CardTemplate-LevelOutterImage").gameObject.AddComponent<ProgressBarController>();
+        var playerCard = Prefab("PlayerCard", typeof(PlayerCard));
+        playerCard.GetComponent<PlayerCard>().progressBarPrefab = progressBar;
+        playerCard.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = Sprites(5);
+        var packSlots = new[] { Prefab("packSlotOpen", typeof(ShopBuyPack)), Prefab("packSlotCountDown", typeof(PackModalController)),
+            Prefab("packSlotUnlock", typeof(PackModalController)), Prefab("packSlotLocked", typeof(PackModalController)) };
+        foreach (GameObject slot in packSlots)
+            slot.transform.Find("PackImage").gameObject.AddComponent<PackImageController>();
+        var managerScreen = Prefab("ManagerLevelUpScreen", typeof(ManagerLevelUpScreen));
+        var helpScreen = Prefab("HelpScreen", typeof(HelpController));
+
+        Engine.Place<GameManager>("GameManager", gm => {
+            gm.gameCanvas = GameObject.Find("GameCanvas");
+            gm.PlayerCard = playerCard;
+            gm.TacticPlayerCard = playerCard;
+            gm.packSlotOpen = packSlots[0];
+            gm.packSlotCountDown = packSlots[1];
+            gm.packSlotUnlock = packSlots[2];
+            gm.packSlotLocked = packSlots[3];
+            gm.managerLevelUpScreen = managerScreen;
+            gm.helpScreenPrefab = helpScreen;
+            gm.gameData = new GameData { clubData = new ClubData(), mpData = new MPData() };
+        });
+        Engine.Place<PackOpening>("GameManager");
+        Engine.Place<Tactics>("GameManager");
+        Engine.Place<UpgradePlayer>("GameManager");
+        Engine.Place<MenuSceneChanger>("GameManager");
+    }
+}
