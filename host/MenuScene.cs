@@ -119,7 +119,6 @@ public static class MenuScene
             gm.packSlotLocked = packSlots[3];
             gm.managerLevelUpScreen = managerScreen;
             gm.helpScreenPrefab = helpScreen;
-            gm.gameData = new GameData { clubData = new ClubData(), mpData = new MPData() };
         });
         Engine.Place<PackOpening>("GameManager");
         Engine.Place<Tactics>("GameManager");

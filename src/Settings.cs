@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Facebook.Unity;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
