@@ -718,7 +718,7 @@ public partial class GameManager : MonoBehaviour
                 }
 
                 //selected player. loop through all the squad cards and turn off everything but the clicked card 
-                string playerCardRating = squadPlayerList[playerSearchIndex].rating;
+                int playerCardRating = squadPlayerList[playerSearchIndex].rating;
                 int cardType = BRITEVEX.Player.PlayerFunctions.PlayerFunctions.GetPlayerCardType(playerCardRating, "N");
 
                 //activate the standard panel
