@@ -1,0 +1,262 @@
+// Stand-in for the game's server, on 127.0.0.1: the HTTP form posts that the client's
+// AjaxRequest sends (dispatched on "postaction") and the TCP socket that SocketClient keeps open
+// (see SocketServer). It keeps one account per customer in memory, seeded from GameServer.json.
+//
+// Postactions are static methods marked [PostAction("name")] in any class of this program, each
+// area in its own file (<Area>Actions.cs); they take a Call and return the reply (a JToken or a
+// string), or null for none. Socket commands ("<cmd>" JSON) reach the same methods.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json.Linq;
+
+[AttributeUsage(AttributeTargets.Method)]
+public class PostActionAttribute : Attribute
+{
+    public string Name;
+    // The login actions run without a session.
+    public bool NoSession;
+
+    public PostActionAttribute(string name)
+    {
+        Name = name;
+    }
+}
+
+/// <summary>
+/// One request: the form (or the socket command's fields), the customer it came from and the
+/// server. A login action sets Session to start the customer's session.
+/// </summary>
+public class Call
+{
+    public GameServer Server;
+    public Account Account;
+    public Dictionary<string, string> Form;
+    public string Session;
+
+    public string this[string key]
+    {
+        get { return Form.TryGetValue(key, out string value) ? value : null; }
+    }
+
+    public int Int(string key)
+    {
+        int.TryParse(this[key], out int value);
+        return value;
+    }
+
+    public JObject Game { get { return Account.Game; } }
+    public JObject Club { get { return Account.Club; } }
+}
+
+public class GameServer
+{
+    public const int SocketPort = 1337;
+    public const string Address = "127.0.0.1";
+
+    public readonly object Sync = new object();
+    public readonly List<Account> Accounts = new List<Account>();
+    public JObject Config;
+    public JObject Data;
+    public int HttpPort;
+    // The store's receipts can't be checked here: buycredits answers not verified unless a test
+    // sets this.
+    public bool PurchasesVerified;
+
+    readonly Dictionary<string, MethodInfo> actions = new Dictionary<string, MethodInfo>();
+    HttpListener http;
+    public SocketServer Socket;
+    readonly Random random = new Random();
+
+    public GameServer(string dataFile = null)
+    {
+        Data = JObject.Parse(File.ReadAllText(dataFile ?? Path.Combine(AppContext.BaseDirectory, "GameServer.json")));
+        Config = (JObject)Data["configData"];
+        // Replays are dated relative to the start: FixtureTime -3600 was played an hour ago.
+        foreach (JToken fixture in Data["tvFixtures"].Where(f => (int)f["FixtureTime"] <= 0))
+        {
+            fixture["FixtureTime"] = Account.Now + (int)fixture["FixtureTime"];
+        }
+        foreach (JObject customer in Data["customers"])
+        {
+            NewAccount((string)customer["PlatformUserID"], (string)customer["PlatformUserName"], (JObject)customer["gameData"]);
+        }
+        foreach (MethodInfo method in typeof(GameServer).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+        {
+            PostActionAttribute action = method.GetCustomAttribute<PostActionAttribute>();
+            if (action != null)
+            {
+                actions.Add(action.Name, method);
+            }
+        }
+    }
+
+    public void Start(int httpPort = 0)
+    {
+        if (httpPort == 0)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            httpPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+        }
+        HttpPort = httpPort;
+        http = new HttpListener();
+        http.Prefixes.Add("http://" + Address + ":" + httpPort + "/");
+        http.Start();
+        Socket = new SocketServer(this);
+        new Thread(ServeHttp) { IsBackground = true }.Start();
+    }
+
+    public void Stop()
+    {
+        http.Close();
+        Socket.Stop();
+    }
+
+    public int Random(int min, int max)
+    {
+        lock (random)
+        {
+            return random.Next(min, max + 1);
+        }
+    }
+
+    /// <summary>
+    /// Opens an account with the new club of the data file, changed by the given game data.
+    /// </summary>
+    public Account NewAccount(string platformUserID, string platformUserName, JObject gameData = null)
+    {
+        Account account = new Account
+        {
+            CustomerID = Accounts.Count == 0 ? 1 : Accounts.Max(a => a.CustomerID) + 1,
+            PlatformUserID = platformUserID,
+            PlatformUserName = platformUserName ?? platformUserID,
+            Game = (JObject)Data["newClub"].DeepClone(),
+        };
+        if (gameData != null)
+        {
+            account.Game.Merge(gameData, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+        }
+        account.Club["customerID"] = account.CustomerID;
+        account.Club["clubID"] = account.CustomerID;
+        account.Game["playerDataIDs"] = new JArray(account.Players.Select(p => (int)p["playerDataID"]));
+        account.Club["numPlayers"] = account.Players.Count;
+        Accounts.Add(account);
+        return account;
+    }
+
+    public Account Customer(int customerID)
+    {
+        return Accounts.FirstOrDefault(a => a.CustomerID == customerID);
+    }
+
+    /// <summary>
+    /// Sends a message to the customer's socket, if connected: the action that SocketClient
+    /// handles and its DataPush (JSON text, or a bare number for creditsUpdate).
+    /// </summary>
+    public bool Push(int customerID, string action, string dataPush, bool stateCustomer = false)
+    {
+        JObject message = new JObject
+        {
+            ["Action"] = action,
+            ["DataPush"] = JToken.Parse(dataPush),
+            ["StateCustomer"] = stateCustomer,
+        };
+        return Socket.Send(customerID, new JObject { ["MessageObj"] = new JArray(message) });
+    }
+
+    /// <summary>
+    /// Gives the customer credits from outside the game and tells the client the new total.
+    /// </summary>
+    public bool GiveCredits(int customerID, int credits)
+    {
+        Account account = Customer(customerID);
+        lock (Sync)
+        {
+            account.Credits += credits;
+        }
+        return Push(customerID, "creditsUpdate", account.Credits.ToString());
+    }
+
+    /// <summary>
+    /// Runs a postaction for the customer (null before login) and gives its reply, or null.
+    /// </summary>
+    public JToken Dispatch(Call call)
+    {
+        string name = call["postaction"] ?? "";
+        lock (Sync)
+        {
+            if (!actions.TryGetValue(name, out MethodInfo method))
+            {
+                Console.WriteLine("unknown postaction " + name);
+                return new JObject { ["success"] = -1, ["Error"] = "unknown postaction " + name };
+            }
+            if (call.Account == null && !method.GetCustomAttribute<PostActionAttribute>().NoSession)
+            {
+                return new JObject { ["success"] = -1, ["Error"] = "no session" };
+            }
+            object reply = method.Invoke(null, new object[] { call });
+            return reply is string text ? JToken.Parse(text) : (JToken)reply;
+        }
+    }
+
+    void ServeHttp()
+    {
+        while (http.IsListening)
+        {
+            HttpListenerContext context;
+            try
+            {
+                context = http.GetContext();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            try
+            {
+                Answer(context);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("request failed: " + e);
+                context.Response.StatusCode = 500;
+                context.Response.Close();
+            }
+        }
+    }
+
+    void Answer(HttpListenerContext context)
+    {
+        string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
+        Dictionary<string, string> form = new Dictionary<string, string>();
+        foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
+        {
+            string[] parts = pair.Split('=', 2);
+            form[WebUtility.UrlDecode(parts[0])] = parts.Length > 1 ? WebUtility.UrlDecode(parts[1]) : "";
+        }
+        Cookie cookie = context.Request.Cookies["session"];
+        Call call = new Call { Server = this, Form = form };
+        lock (Sync)
+        {
+            call.Account = cookie == null ? null : Accounts.FirstOrDefault(a => a.Session == cookie.Value);
+        }
+        JToken reply = Dispatch(call);
+        Console.WriteLine((call.Account?.CustomerID ?? 0) + " " + call["postaction"]);
+        if (call.Session != null)
+        {
+            context.Response.Headers.Add("Set-Cookie", "session=" + call.Session + "; Path=/");
+        }
+        byte[] bytes = Encoding.UTF8.GetBytes(reply == null ? "" : reply.ToString(Newtonsoft.Json.Formatting.None));
+        context.Response.ContentType = "application/json";
+        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+        context.Response.Close();
+    }
+}
