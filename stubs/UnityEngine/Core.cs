@@ -1,0 +1,48 @@
+// Stand-in for UnityEngine's Time, Application, Screen and Debug: game time kept by the frame loop,
+// the build's settings (the application id from the APP_IDENTIFIER environment variable), and the
+// log on standard output.
+using System;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime { get; private set; }
+        public static int frameCount { get; private set; }
+        public static float realtimeSinceStartup { get { return (float)(DateTime.UtcNow - started).TotalSeconds; } }
+        static DateTime started = DateTime.UtcNow;
+
+        internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
+        internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+
+    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Russian = 30, Spanish = 34, Unknown = 42 }
+
+    public static class Application
+    {
+        public static string identifier = Environment.GetEnvironmentVariable("APP_IDENTIFIER") ?? "";
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static int targetFrameRate = -1;
+
+        public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
+    }
+
+    public static class Screen
+    {
+        public static int width = 1080;
+        public static int height = 1920;
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Console.WriteLine(message); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine.SceneManagement: loading a scene by name runs the builder that the host
+// registered for it (Engine.RegisterScene) at the start of the next frame; objects not kept by
+// DontDestroyOnLoad are destroyed.
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single, Additive }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public bool isLoaded { get { return name == Engine.ActiveScene; } }
+    }
+
+    public static class SceneManager
+    {
+        public static int sceneCount { get { return 1; } }
+        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
+        public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestScene(sceneName); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestScene(sceneName); }
+    }
+}
