@@ -1,0 +1,12 @@
+// Namespaces that ModalController.8, ModalController.12 and PlayerModal import; none of the
+// types those files use lives in them.
+namespace SM.TutorialManager { }
+namespace SM.SMCMS { }
+namespace SM.Match.MatchVariables { }
+namespace SM.Club.ClubVariables { }
+namespace SM.Club.ClubFunctions { }
+namespace SM.Event.EventVariables { }
+namespace SM.Event.EventFunctions { }
+namespace SM.Gameplay.GameplayVariables { }
+namespace SM.Gameplay.GameplayFunctions { }
+namespace SM.Gameplay.ShopFunctions { }
