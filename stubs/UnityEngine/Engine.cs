@@ -16,12 +16,11 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static (string name, AsyncOperation op) pendingScene;
-        static bool inEndOfFrame;
         static DateTime lastFrame;
 
         /// <summary>Seconds of game time per frame; 0 runs in real time.</summary>
@@ -99,9 +98,7 @@ namespace UnityEngine
             ResumeCoroutines(false);
             foreach (MonoBehaviour mb in behaviours.ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "LateUpdate");
-            inEndOfFrame = true;
             ResumeCoroutines(true);
-            inEndOfFrame = false;
             Input.EndFrame();
             foreach (var d in destroyQueue.ToList())
                 if (d.at <= Time.time)
@@ -351,17 +348,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add((owner, method, Time.time + time, repeat));
+            invokes.Add((owner, method, Time.time + time));
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.method == method);
         }
         static void RunInvokes()
         {
@@ -370,7 +363,6 @@ namespace UnityEngine
                 if (inv.at > Time.time + 1e-5f || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
                 if (inv.owner.destroyed) continue;
-                if (inv.repeat > 0) invokes.Add((inv.owner, inv.method, inv.at + inv.repeat, inv.repeat));
                 Call(inv.owner, inv.method);
             }
         }

@@ -73,7 +73,6 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone { get { return exchange.done; } }
         public override bool keepWaiting { get { return !exchange.done; } }
-        public byte[] bytes { get { return exchange.body; } }
         public string text { get { return Encoding.UTF8.GetString(exchange.body); } }
         public string error
         {

@@ -14,11 +14,9 @@ namespace UnityEngine
         public string lastState { get; private set; }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; lastState = name; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
         public void Play(string stateName) { lastState = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { lastState = stateName; }
     }
@@ -27,11 +25,9 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool loop, mute;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class ParticleSystem : Component
@@ -78,7 +74,6 @@ namespace UnityEngine
         public bool enabled = true;
         public Material material = new Material();
         public Material[] materials = { new Material() };
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public string sortingLayerName = "Default";
         public int sortingOrder;
     }
@@ -144,18 +139,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override bool Hit(Ray ray, out float distance)
-        {
-            Vector3 s = transform.lossyScale;
-            float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            return HitBox(ray, transform.TransformPoint(center), new Vector3(r, r, r), out distance);
-        }
-    }
-
     public sealed class BoxCollider2D : Component
     {
         public bool enabled = true;
@@ -199,29 +182,13 @@ namespace UnityEngine
             return ScreenPointToRay(p).GetPoint(p.z);
         }
         public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z)); }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-            if (orthographic)
-            {
-                float hh = orthographicSize, hw = hh * Screen.width / Screen.height;
-                return new Vector3((local.x / hw + 1f) / 2f * Screen.width, (local.y / hh + 1f) / 2f * Screen.height, local.z);
-            }
-            float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * 2f;
-            return new Vector3((local.x / local.z / (h * Screen.width / Screen.height) + 0.5f) * Screen.width, (local.y / local.z / h + 0.5f) * Screen.height, local.z);
-        }
     }
 
     public sealed class Canvas : Behaviour
     {
-        public int sortingOrder;
         public string sortingLayerName = "Default";
         public Camera worldCamera;
-        public RenderMode renderMode;
-        public bool overrideSorting;
     }
-
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public sealed class CanvasGroup : Behaviour
     {

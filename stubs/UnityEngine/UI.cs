@@ -12,7 +12,7 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int top, bottom;
     }
 }
 
@@ -21,7 +21,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
 
@@ -30,33 +29,19 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
         public TextAnchor alignment;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public float fillAmount = 1f;
-        public Type type;
-        public bool preserveAspect;
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
-        public static ColorBlock defaultColorBlock
-        {
-            get { return new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.gray, disabledColor = Color.gray, colorMultiplier = 1f, fadeDuration = 0.1f }; }
-        }
+        public Color normalColor;
     }
 
     public class Selectable : Behaviour
@@ -64,8 +49,7 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public bool interactable = true;
         public Transition transition = Transition.ColorTint;
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
-        public Graphic targetGraphic;
+        public ColorBlock colors = new ColorBlock { normalColor = Color.white };
         public virtual void Select() { }
     }
 
@@ -82,100 +66,38 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool> { }
-
-        bool on;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn
-        {
-            get { return on; }
-            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
-        }
-        public void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) isOn = !isOn; }
-    }
-
     public class InputField : Selectable
     {
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string> { }
-
         string value = "";
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public int characterLimit;
-        public Text textComponent;
-        public string text
-        {
-            get { return value; }
-            set { this.value = value ?? ""; if (textComponent != null) textComponent.text = this.value; onValueChanged.Invoke(this.value); }
-        }
-        public bool isFocused { get; private set; }
-        public override void Select() { isFocused = true; }
-        public void ActivateInputField() { isFocused = true; }
+        public string text { get { return value; } set { this.value = value ?? ""; } }
     }
 
     public class ScrollRect : Behaviour
     {
-        public RectTransform content;
-        public bool horizontal = true, vertical = true;
-        public Vector2 velocity;
         public float decelerationRate = 0.135f;
-        public Vector2 normalizedPosition;
-        public float verticalNormalizedPosition { get { return normalizedPosition.y; } set { normalizedPosition.y = value; } }
-        public float horizontalNormalizedPosition { get { return normalizedPosition.x; } set { normalizedPosition.x = value; } }
     }
 
     public class CanvasScaler : Behaviour
     {
         public Vector2 referenceResolution = new Vector2(800, 600);
-        public float matchWidthOrHeight;
     }
 
     public class GraphicRaycaster : Behaviour { }
 
     public class LayoutElement : Behaviour
     {
-        public float minWidth = -1, minHeight = -1, preferredWidth = -1, preferredHeight = -1, flexibleWidth = -1, flexibleHeight = -1;
+        public float preferredHeight = -1;
     }
 
-    public abstract class LayoutGroup : Behaviour
+    public class VerticalLayoutGroup : Behaviour
     {
         public RectOffset padding = new RectOffset();
-        public TextAnchor childAlignment;
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-    {
         public float spacing;
     }
 
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class ContentSizeFitter : Behaviour { }
 
-    public class GridLayoutGroup : LayoutGroup
-    {
-        public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
-    }
-
-    public class ContentSizeFitter : Behaviour
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-        public FitMode horizontalFit, verticalFit;
-    }
-
-    public class Shadow : Behaviour
-    {
-        public Color effectColor = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance = new Vector2(1, -1);
-    }
+    public class Shadow : Behaviour { }
 
     public class Outline : Shadow { }
-
-    public class Mask : Behaviour { }
 }
