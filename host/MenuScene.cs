@@ -10,15 +10,6 @@ public static class MenuScene
 {
     public const string Name = "GeneratedMenu";
 
-    public static void Register()
-    {
-        if (Resources.folder == null)
-        {
-            Resources.folder = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
-        }
-        Engine.RegisterScene(Name, Build);
-    }
-
     static GameObject Prefab(string name, params Type[] components)
     {
         var prefab = (GameObject)Engine.Placeholder(typeof(GameObject), name);

@@ -3,8 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A downloaded player image and the time it was stored, kept by URL in GameManager's cache (and
-/// saved with ES2 under "SavedPlayers").
+/// A downloaded player image and when it was stored, kept under its URL in the image cache.
 /// </summary>
 [Serializable]
 public class ImageCache

@@ -19,6 +19,20 @@ namespace Facebook.Unity
         {
         }
 
+        public static bool IsLoggedIn { get; private set; }
+
+        // The player accepts the login.
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<object> callback)
+        {
+            IsLoggedIn = true;
+            if (callback != null) callback(null);
+        }
+
+        public static void LogOut()
+        {
+            IsLoggedIn = false;
+        }
+
         // Like the SDK, logging before initialisation fails.
         public static void LogPurchase(float logPurchase, string currency = null, Dictionary<string, object> parameters = null)
         {

@@ -25,8 +25,22 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static int targetFrameRate = -1;
+        // The link that started the game; none here.
+        public static string absoluteURL = "";
 
         public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
+
+        // The player leaves the game: the scripts hear OnApplicationQuit, as when the game is closed.
+        public static void Quit()
+        {
+            Console.WriteLine("Application.Quit");
+            Engine.SendToAll("OnApplicationQuit");
+        }
+    }
+
+    public static class GUIUtility
+    {
+        public static string systemCopyBuffer = "";
     }
 
     public static class Screen

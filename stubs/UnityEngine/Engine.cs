@@ -20,7 +20,7 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static (string name, AsyncOperation op) pendingScene;
+        static (string name, AsyncOperation op, bool additive) pendingScene;
         static DateTime lastFrame;
 
         /// <summary>Seconds of game time per frame; 0 runs in real time.</summary>
@@ -35,7 +35,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in roots.ToList()) DestroyNow(go);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-            pendingScene = (null, null);
+            pendingScene = (null, null, false);
             ActiveScene = "";
             Time.Reset();
             Input.Reset();
@@ -46,25 +46,35 @@ namespace UnityEngine
         }
 
         /// <summary>Loads a scene at once (what the host does for the first scene); an unknown name changes nothing.</summary>
-        public static void LoadSceneNow(string name)
+        public static void LoadSceneNow(string name, bool additive = false)
         {
-            pendingScene = (null, null);
+            pendingScene = (null, null, false);
             if (!scenes.TryGetValue(name, out Action build))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because no builder is registered for it");
                 return;
             }
-            foreach (GameObject go in roots.ToList()) if (!go.keptOnLoad) DestroyNow(go);
-            ActiveScene = name;
+            if (!additive)
+            {
+                foreach (GameObject go in roots.ToList()) if (!go.keptOnLoad) DestroyNow(go);
+                ActiveScene = name;
+            }
             Run(build);
+            foreach (GameObject go in roots) if (go.scene == null) go.scene = name;
         }
 
-        internal static AsyncOperation RequestScene(string name)
+        internal static AsyncOperation RequestScene(string name, bool additive = false)
         {
             Console.WriteLine("Loading scene " + name);
             var op = new AsyncOperation();
-            pendingScene = (name, op);
+            pendingScene = (name, op, additive);
             return op;
+        }
+
+        // An additive scene's objects go when it is unloaded.
+        internal static void UnloadScene(string name)
+        {
+            foreach (GameObject go in roots.ToList()) if (go.scene == name && !go.keptOnLoad) DestroyNow(go);
         }
 
         /// <summary>Runs one frame; its length is the fixed step, or the real time since the last frame.</summary>
@@ -77,11 +87,11 @@ namespace UnityEngine
 
             if (pendingScene.name != null)
             {
-                var (name, op) = pendingScene;
+                var (name, op, additive) = pendingScene;
                 op.progress = 0.9f;
                 if (op.allowSceneActivation)
                 {
-                    LoadSceneNow(name);
+                    LoadSceneNow(name, additive);
                     op.progress = 1f;
                     op.isDone = true;
                 }

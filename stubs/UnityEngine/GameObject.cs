@@ -15,6 +15,7 @@ namespace UnityEngine
         internal bool blank;       // made by the stand-in: answers GetComponent of engine types
         internal bool keptOnLoad;  // DontDestroyOnLoad
         internal bool inScene;     // false for prefabs and their parts (assets)
+        internal string scene;     // the scene that built it
 
         public string tag = "Untagged";
         public int layer;

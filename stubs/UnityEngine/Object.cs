@@ -33,6 +33,10 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.QueueDestroy(obj, t);
         }
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!IsNull(obj)) Engine.DestroyNow(obj);
+        }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
