@@ -79,10 +79,10 @@ public class GameServerTests : IDisposable
     public void BuyingAPackSpendsItsPriceAndAddsWhatItHolds()
     {
         JObject login = Post("postaction", "getguest", "platformid", "Guest SHOP");
-        http.DefaultRequestHeaders.Add("Cookie", "session=" + login["SessionID"]);
-        JObject club = (JObject)Post("postaction", "clubdataunity")["gameData"]["clubData"];
+        string session = (string)login["SessionID"];
+        JObject club = (JObject)Post("postaction", "clubdataunity", "session", session)["gameData"]["clubData"];
 
-        JObject bought = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0");
+        JObject bought = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0", "session", session);
         JObject pack = (JObject)bought["packData"];
         Assert.Equal(3, (int)bought["success"]);
         Assert.Equal((int)club["credits"] - 20, (int)bought["clubData"]["credits"]);
@@ -95,9 +95,9 @@ public class GameServerTests : IDisposable
         // Without the credits nothing is spent or given.
         for (int i = 0; i < 4; i++)
         {
-            Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0");
+            Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0", "session", session);
         }
-        JObject refused = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0");
+        JObject refused = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0", "session", session);
         Assert.Equal(0, (int)refused["success"]);
         Assert.Equal(0, server.Accounts.Find(a => a.PlatformUserID == "Guest SHOP").Credits);
     }

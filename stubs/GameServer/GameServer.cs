@@ -242,11 +242,11 @@ public class GameServer
             string[] parts = pair.Split('=', 2);
             form[WebUtility.UrlDecode(parts[0])] = parts.Length > 1 ? WebUtility.UrlDecode(parts[1]) : "";
         }
-        Cookie cookie = context.Request.Cookies["session"];
+        // The session starts at login as a cookie; the client sends it back in the form.
         Call call = new Call { Server = this, Form = form };
         lock (Sync)
         {
-            call.Account = cookie == null ? null : Accounts.FirstOrDefault(a => a.Session == cookie.Value);
+            call.Account = call["session"] == null ? null : Accounts.FirstOrDefault(a => a.Session == call["session"]);
         }
         JToken reply = Dispatch(call);
         Console.WriteLine((call.Account?.CustomerID ?? 0) + " " + call["postaction"]);
