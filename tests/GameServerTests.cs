@@ -87,9 +87,9 @@ public class GameServerTests : IDisposable
         Assert.Equal(3, (int)bought["success"]);
         Assert.Equal((int)club["credits"] - 20, (int)bought["clubData"]["credits"]);
         Assert.Equal((int)club["cash"] + (int)pack["CashBonus"], (int)bought["clubData"]["cash"]);
-        // A silver pack holds 3 cards: new players, or 10 XP each for squad players.
+        // A silver pack holds 3 cards: new players, or cards (XP) for squad players.
         int xp = pack["levelProgressPlayersCount"].Sum(x => (int)x);
-        Assert.Equal(3, pack["addedPlayers"].Count() + xp / 10);
+        Assert.Equal(3, pack["addedPlayers"].Count() + xp / (int)server.Data["rules"]["packCardXP"][2]);
         Assert.Equal(xp, bought["playerData"].Sum(p => (int)p["levelProgress"]));
 
         // Without the credits nothing is spent or given.

@@ -78,11 +78,19 @@ public static class LoginActions
     }
 
     /// <summary>
-    /// The configuration and the customer's whole game data, with the server's clock.
+    /// The configuration and the customer's whole game data, with the server's clock. The manager
+    /// points earned since the last load raise the level as the client raised it then.
     /// </summary>
     [PostAction("clubdataunity")]
     static JToken ClubDataUnity(Call call)
     {
+        JToken xpNextLevel = call.Server.Config["configManagerLevel"]["xpNextLevel"];
+        int level;
+        while ((level = (int)call.Club["level"]) < xpNextLevel.Count() && (int)call.Club["managerPoints"] >= (int)xpNextLevel[level])
+        {
+            call.Club["managerPoints"] = (int)call.Club["managerPoints"] - (int)xpNextLevel[level];
+            call.Club["level"] = level + 1;
+        }
         call.Game["serverTime"] = Account.Now;
         ShopActions.TransferList(call);
         return new JObject { ["configData"] = call.Server.Config, ["gameData"] = call.Game };
