@@ -28,12 +28,37 @@ public class ClanMemberData
 {
     public int customerID;
     public string clubName;
+    public int gamePoints;
+    // 2 manager, 1 assistant manager, 0 coach.
+    public int roleID;
 }
 
+/// <summary>
+/// One entry of the club's message list. messageType says which of the other fields it uses:
+/// 0 text, 1 joined, 2 left, 3 promoted, 4 demoted, 5 kicked (target*, roleID), 6 a friendly to
+/// join (roomID, betAmount), 7 a request for XP (playerDataID, xpSent, xpMax), 8 a shared replay
+/// (fixtureID, roomID, views). messageDate is Unix seconds.
+/// </summary>
 [Serializable]
 public class ClanMessageData
 {
     public int clanMessageID;
+    public int messageType;
+    public int customerID;
+    public int clubID;
+    public string clubName;
+    public string message;
+    public int messageDate;
+    public int targetCustomerID;
+    public string targetClubName;
+    public int roleID;
+    public int playerDataID;
+    public int xpSent;
+    public int xpMax;
+    public string fixtureID;
+    public string roomID;
+    public int betAmount;
+    public int views;
 }
 
 /// <summary>
@@ -63,6 +88,8 @@ public class FriendInviteData
 public class FriendData
 {
     public int CustomerID;
+    public string ClubName;
+    public int GamePoints;
 }
 
 /// <summary>
