@@ -79,25 +79,25 @@ public class GameServerTests : IDisposable
     public void BuyingAPackSpendsItsPriceAndAddsWhatItHolds()
     {
         JObject login = Post("postaction", "getguest", "platformid", "Guest SHOP");
-        http.DefaultRequestHeaders.Add("Cookie", "session=" + login["SessionID"]);
-        JObject club = (JObject)Post("postaction", "clubdataunity")["gameData"]["clubData"];
+        string session = (string)login["SessionID"];
+        JObject club = (JObject)Post("postaction", "clubdataunity", "session", session)["gameData"]["clubData"];
 
-        JObject bought = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0");
+        JObject bought = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0", "session", session);
         JObject pack = (JObject)bought["packData"];
         Assert.Equal(3, (int)bought["success"]);
         Assert.Equal((int)club["credits"] - 20, (int)bought["clubData"]["credits"]);
         Assert.Equal((int)club["cash"] + (int)pack["CashBonus"], (int)bought["clubData"]["cash"]);
-        // A silver pack holds 3 cards: new players, or 10 XP each for squad players.
+        // A silver pack holds 3 cards: new players, or cards (XP) for squad players.
         int xp = pack["levelProgressPlayersCount"].Sum(x => (int)x);
-        Assert.Equal(3, pack["addedPlayers"].Count() + xp / 10);
+        Assert.Equal(3, pack["addedPlayers"].Count() + xp / (int)server.Data["rules"]["packCardXP"][2]);
         Assert.Equal(xp, bought["playerData"].Sum(p => (int)p["levelProgress"]));
 
         // Without the credits nothing is spent or given.
         for (int i = 0; i < 4; i++)
         {
-            Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0");
+            Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0", "session", session);
         }
-        JObject refused = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0");
+        JObject refused = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0", "session", session);
         Assert.Equal(0, (int)refused["success"]);
         Assert.Equal(0, server.Accounts.Find(a => a.PlatformUserID == "Guest SHOP").Credits);
     }
