@@ -65,9 +65,11 @@ public static class MenuScene
         Engine.Place<FadeableLayer>("OverlayCanvas/ClubOverlay");
         Engine.Place<MainMenuNavBar>("OverlayCanvas/NavigationBarSlide");
         Engine.Place<ModalController>("OverlayCanvas");
+        Engine.Place<ScreenController>("GameCanvas/ScreenScroller");
 
         var topBar = Prefab("TopBar2");
         topBar.transform.Find("TopBarLevelPanel").gameObject.AddComponent<ManagerPointsController>();
+        topBar.transform.Find("TopBarLevelPanel/TopBarLevelInner/TopBarLevelFill").gameObject.AddComponent<Image>();
         Engine.Place<MenuPrefabController>("SceneManager", c => {
             c.topBar = topBar;
             c.challengeTopPanel = Prefab("ChallengeTopPanel", typeof(FadeableLayer));

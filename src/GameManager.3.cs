@@ -373,7 +373,7 @@ public partial class GameManager : MonoBehaviour
 		GameObject.Find ("TVScreenButton").SetActive (false);
 		GameObject.Find ("TrophyPanel").SetActive (false);
 		GameObject.Find ("TournamentsButton").SetActive (false);
-		GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/Panel/FriendliesButton").SetActive (false);
+		GameObject.Find ("GameCanvas/ScreenScroller/MainScreen/Panel").transform.Find ("FriendliesButton").gameObject.SetActive (false);
 
 
 		GameObject tutPanel = GameObject.Find ("TutorialPanel");

@@ -616,6 +616,8 @@ public partial class GameManager : MonoBehaviour {
     }
 
     public void setGoalPackProgress(int goalPackLevel) {
+        // Update looks the bar up each frame and finds nothing while the goal pack is hidden (tutorial).
+        if (gpProgressInner == null) return;
         Image progressBarImage = gpProgressInner.GetComponent<Image>();
         gpNextIn.GetComponent<Text>().text = goalPackLevel + " / " + 20;
         float tempWidth = gpProgressGrid.GetComponent<RectTransform>().rect.width - 1;
