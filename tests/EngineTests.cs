@@ -14,6 +14,12 @@ public class EngineTests
         Assert.NotNull(title);
         Assert.Same(title, GameObject.Find("Canvas/Title"));
 
+        // A real object made later under the name wins over the blank one.
+        GameObject blankBar = GameObject.Find("Canvas/Bar(Clone)");
+        var bar = (GameObject)Object.Instantiate(Engine.Placeholder(typeof(GameObject), "Bar"), title.transform.parent);
+        Assert.NotSame(blankBar, bar);
+        Assert.Same(bar, GameObject.Find("Canvas/Bar(Clone)"));
+
         title.SetActive(false);
         Assert.Null(GameObject.Find("Canvas/Title"));
         Assert.Same(title.transform, GameObject.Find("Canvas").transform.Find("Title"));

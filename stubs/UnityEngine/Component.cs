@@ -101,8 +101,8 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in path.Split('/'))
             {
-                Transform next = t.children.FirstOrDefault(c => c.name == part);
-                if (next == null) next = Engine.CreateBlank(part, t).transform;
+                Transform next = t.children.Where(c => c.name == part).OrderBy(c => c.gameObject.named).FirstOrDefault();
+                if (next == null) next = Engine.CreateBlank(part, t, true).transform;
                 t = next;
             }
             return t;

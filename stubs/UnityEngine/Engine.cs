@@ -475,10 +475,10 @@ namespace UnityEngine
             return typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Engine).Assembly && type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
         }
 
-        internal static GameObject CreateBlank(string name, Transform parent)
+        internal static GameObject CreateBlank(string name, Transform parent, bool named = false)
         {
             bool inScene = parent == null || parent.gameObject.inScene;
-            var go = new GameObject(name, inScene) { blank = true };
+            var go = new GameObject(name, inScene) { blank = true, named = named };
             if (parent != null)
             {
                 if (inScene) roots.Remove(go);
@@ -500,7 +500,7 @@ namespace UnityEngine
         /// <summary>The active object at a path ("A/B" anywhere, "/A/B" from a root), or null; creates nothing.</summary>
         public static GameObject FindActive(string path)
         {
-            return Matching(path).FirstOrDefault(g => g.activeInHierarchy);
+            return Matching(path).Where(g => g.activeInHierarchy).OrderBy(g => g.named).FirstOrDefault();
         }
 
         static IEnumerable<GameObject> Matching(string path)
@@ -512,17 +512,17 @@ namespace UnityEngine
         internal static GameObject Find(string path)
         {
             var matches = Matching(path).ToList();
-            if (matches.Count > 0) return matches.FirstOrDefault(g => g.activeInHierarchy);
+            if (matches.Count > 0) return matches.Where(g => g.activeInHierarchy).OrderBy(g => g.named).FirstOrDefault();
             // Nothing matches: the scene holds it, so it is made blank, under the longest existing part of the path.
             string[] parts = path.TrimStart('/').Split('/');
             Transform at = null;
             int made = 0;
             for (int k = parts.Length - 1; k > 0 && at == null; k--)
             {
-                GameObject prefix = AllGameObjects().Where(g => Matches(g, parts, k - 1, path.StartsWith("/"))).OrderByDescending(g => g.activeInHierarchy).FirstOrDefault();
+                GameObject prefix = AllGameObjects().Where(g => Matches(g, parts, k - 1, path.StartsWith("/"))).OrderByDescending(g => g.activeInHierarchy).ThenBy(g => g.named).FirstOrDefault();
                 if (prefix != null) { at = prefix.transform; made = k; }
             }
-            for (int i = made; i < parts.Length; i++) at = CreateBlank(parts[i], at).transform;
+            for (int i = made; i < parts.Length; i++) at = CreateBlank(parts[i], at, true).transform;
             return at.gameObject.activeInHierarchy ? at.gameObject : null;
         }
 

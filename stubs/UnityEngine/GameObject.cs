@@ -13,6 +13,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         internal bool blank;       // made by the stand-in: answers GetComponent of engine types
+        internal bool named;       // made because the code named it: a real object of that name comes first
         internal bool keptOnLoad;  // DontDestroyOnLoad
         internal bool inScene;     // false for prefabs and their parts (assets)
 
