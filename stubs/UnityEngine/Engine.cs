@@ -16,12 +16,11 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static (string name, AsyncOperation op) pendingScene;
-        static bool inEndOfFrame;
         static DateTime lastFrame;
 
         /// <summary>Seconds of game time per frame; 0 runs in real time.</summary>
@@ -99,9 +98,7 @@ namespace UnityEngine
             ResumeCoroutines(false);
             foreach (MonoBehaviour mb in behaviours.ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "LateUpdate");
-            inEndOfFrame = true;
             ResumeCoroutines(true);
-            inEndOfFrame = false;
             Input.EndFrame();
             foreach (var d in destroyQueue.ToList())
                 if (d.at <= Time.time)
@@ -351,17 +348,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add((owner, method, Time.time + time, repeat));
+            invokes.Add((owner, method, Time.time + time));
         }
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == (object)owner && i.method == method);
         }
         static void RunInvokes()
         {
@@ -370,7 +363,6 @@ namespace UnityEngine
                 if (inv.at > Time.time + 1e-5f || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
                 if (inv.owner.destroyed) continue;
-                if (inv.repeat > 0) invokes.Add((inv.owner, inv.method, inv.at + inv.repeat, inv.repeat));
                 Call(inv.owner, inv.method);
             }
         }
@@ -483,10 +475,10 @@ namespace UnityEngine
             return typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Engine).Assembly && type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
         }
 
-        internal static GameObject CreateBlank(string name, Transform parent)
+        internal static GameObject CreateBlank(string name, Transform parent, bool named = false)
         {
             bool inScene = parent == null || parent.gameObject.inScene;
-            var go = new GameObject(name, inScene) { blank = true };
+            var go = new GameObject(name, inScene) { blank = true, named = named };
             if (parent != null)
             {
                 if (inScene) roots.Remove(go);
@@ -508,7 +500,7 @@ namespace UnityEngine
         /// <summary>The active object at a path ("A/B" anywhere, "/A/B" from a root), or null; creates nothing.</summary>
         public static GameObject FindActive(string path)
         {
-            return Matching(path).FirstOrDefault(g => g.activeInHierarchy);
+            return Matching(path).Where(g => g.activeInHierarchy).OrderBy(g => g.named).FirstOrDefault();
         }
 
         static IEnumerable<GameObject> Matching(string path)
@@ -520,17 +512,17 @@ namespace UnityEngine
         internal static GameObject Find(string path)
         {
             var matches = Matching(path).ToList();
-            if (matches.Count > 0) return matches.FirstOrDefault(g => g.activeInHierarchy);
+            if (matches.Count > 0) return matches.Where(g => g.activeInHierarchy).OrderBy(g => g.named).FirstOrDefault();
             // Nothing matches: the scene holds it, so it is made blank, under the longest existing part of the path.
             string[] parts = path.TrimStart('/').Split('/');
             Transform at = null;
             int made = 0;
             for (int k = parts.Length - 1; k > 0 && at == null; k--)
             {
-                GameObject prefix = AllGameObjects().Where(g => Matches(g, parts, k - 1, path.StartsWith("/"))).OrderByDescending(g => g.activeInHierarchy).FirstOrDefault();
+                GameObject prefix = AllGameObjects().Where(g => Matches(g, parts, k - 1, path.StartsWith("/"))).OrderByDescending(g => g.activeInHierarchy).ThenBy(g => g.named).FirstOrDefault();
                 if (prefix != null) { at = prefix.transform; made = k; }
             }
-            for (int i = made; i < parts.Length; i++) at = CreateBlank(parts[i], at).transform;
+            for (int i = made; i < parts.Length; i++) at = CreateBlank(parts[i], at, true).transform;
             return at.gameObject.activeInHierarchy ? at.gameObject : null;
         }
 
