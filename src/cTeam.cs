@@ -2778,7 +2778,7 @@ public class cTeam {
             if (playersToIgnore == null || playersToIgnore.IndexOf (cPlayer.playerNum) == -1) {
                 if (!cPlayer.hasRun ()) {
                     v3d vel = cPlayer.getVelocity (0f);
-                    float length2 = v3d.length (vel);
+                    float length2 = global::v3d.length (vel);
                     float num4 = length2 * length2 / 6f + randDist;
                     v3d v3d = v3d.add (cPlayer.getPosition (0f), v3d.scale (vel, num4 / length2, false), false);
                     cPlayer.clampToPitch (v3d, -2f);
