@@ -453,7 +453,7 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out object mapped) ? mapped : o;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType || shallow) return v;
+            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
             if (v is Array a)
             {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -466,6 +466,7 @@ namespace UnityEngine
                 foreach (object x in (IList)v) nl.Add(CopyValue(x, map, false));
                 return nl;
             }
+            if (shallow) return v;
             if (t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null)
             {
                 object n = Activator.CreateInstance(t);
@@ -482,7 +483,8 @@ namespace UnityEngine
 
         internal static bool IsEngineComponent(Type type)
         {
-            return typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Engine).Assembly && type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
+            return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(MonoBehaviour) && type != typeof(Behaviour)
+                && type != typeof(Component) && type.Assembly == typeof(Engine).Assembly && type.Namespace != null && type.Namespace.StartsWith("UnityEngine");
         }
 
         internal static GameObject CreateBlank(string name, Transform parent, bool named = false)
