@@ -38,58 +38,7 @@ public static class MenuScene
         GameObject.Find("GameCanvas").AddComponent<CanvasGroup>();
         Inactive("GeneralCanvas/InfoBox");
 
-        Engine.Place<Translation>("Startup");
-        Engine.Place<Settings>("Settings");
-        Engine.Place<Clan>("Clan");
-        Engine.Place<SocketClient>("SocketClient");
-        Engine.Place<PhotonMultiplayer>("Multiplayer");
-        Engine.Place<MatchPrefabController>("PersistantCanvas/PrefabController");
-        Engine.Place<PushNotifications>("NotificationManager");
-        Engine.Place<KongregateManager>("PlatformManager");
-        Engine.Place<MobileInput>("TouchInput");
-        Engine.Place<ClanImageController>("MenuGlobals", c => c.clanBadges = Sprites(20));
-        Engine.Place<KitImageController>("MenuGlobals");
-        Engine.Place<ShareController>("MenuGlobals");
-        Engine.Place<PlayerDropDownController>("MenuGlobals");
-        Engine.Place<CountryFlagImageController>("MenuGlobals");
-        Engine.Place<PlayerAbilityImageController>("MenuGlobals");
-        Engine.Place<ModalContentsManager>("ModalCanvas/ModalContents", c => {
-            c.contentTemplates = new GameObject[19];
-            for (int i = 0; i < 19; i++) c.contentTemplates[i] = Prefab(i == 10 ? "AchievementsRows" : "ModalContents" + i);
-        });
-        Engine.Place<Toast>("GeneralCanvas/ToastText");
-        Engine.Place<Toast>("ModalGeneralCanvas/ToastText");
-        Engine.Place<Toast>("GeneralCanvas/TopToastPanel");
-        Engine.Place<ToolTipController>("GeneralCanvas/ToolTip");
-        Engine.Place<ModalToolTipController>("ModalGeneralCanvas/ModalToolTip");
-        Engine.Place<FadeableLayer>("OverlayCanvas/ClubOverlay");
-        Engine.Place<MainMenuNavBar>("OverlayCanvas/NavigationBarSlide");
-        Engine.Place<ModalController>("OverlayCanvas");
-        Engine.Place<ScreenController>("GameCanvas/ScreenScroller");
-
-        var topBar = Prefab("TopBar2");
-        topBar.transform.Find("TopBarLevelPanel").gameObject.AddComponent<ManagerPointsController>();
-        topBar.transform.Find("TopBarLevelPanel/TopBarLevelInner/TopBarLevelFill").gameObject.AddComponent<Image>();
-        Engine.Place<MenuPrefabController>("SceneManager", c => {
-            c.topBar = topBar;
-            c.challengeTopPanel = Prefab("ChallengeTopPanel", typeof(FadeableLayer));
-        });
-
-        string main = "GameCanvas/ScreenScroller/MainScreen/";
-        Engine.Place<PackTextAnimator>(main + "MainContents/MainPacks");
-        Engine.Place<PackOnClick>(main + "MainContents/MainPacks/FreePack", c => c.packLevel = 1);
-        Engine.Place<PackOnClick>(main + "MainContents/MainPacks/GoalPack", c => c.packLevel = 2);
-        Engine.Place<MPButton>(main + "Panel/CareerButton");
-        Engine.Place<ArenaImageController>(main + "Panel/ArenaInfo/ArenaImageTemplate", c => c.images = Sprites(10));
-        Engine.Place<CardImageController>("GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/SquadHeading/ButtonFilter/Image", c => {
-            c.images = Sprites(5);
-            c.squadOrderImages = Sprites(3);
-        });
-        var audio = GameObject.Find("AudioPlayer");
-        audio.AddComponent<AudioSource>();
-        audio.AddComponent<AudioSource>();
-        Engine.Place<MatchAudioController>("AudioPlayer");
-
+        // GameManager first: its Update (the back button) runs before ModalController's.
         var progressBar = Prefab("CardTemplateProgressBar");
         progressBar.transform.Find("CardTemplate-LevelOutterImage").gameObject.AddComponent<ProgressBarController>();
         var playerCard = Prefab("PlayerCard", typeof(PlayerCard));
@@ -117,5 +66,69 @@ public static class MenuScene
         Engine.Place<Tactics>("GameManager");
         Engine.Place<UpgradePlayer>("GameManager");
         Engine.Place<MenuSceneChanger>("GameManager");
+
+        Engine.Place<Translation>("Startup");
+        Engine.Place<Settings>("Settings");
+        Engine.Place<Clan>("Clan");
+        Engine.Place<SocketClient>("SocketClient");
+        Engine.Place<PhotonMultiplayer>("Multiplayer");
+        Engine.Place<MatchPrefabController>("PersistantCanvas/PrefabController");
+        Engine.Place<PushNotifications>("NotificationManager");
+        Engine.Place<KongregateManager>("PlatformManager");
+        Engine.Place<MobileInput>("TouchInput");
+        Engine.Place<ClanImageController>("MenuGlobals", c => c.clanBadges = Sprites(20));
+        Engine.Place<KitImageController>("MenuGlobals");
+        Engine.Place<ShareController>("MenuGlobals");
+        Engine.Place<PlayerDropDownController>("MenuGlobals");
+        Engine.Place<CountryFlagImageController>("MenuGlobals");
+        Engine.Place<PlayerAbilityImageController>("MenuGlobals");
+        Engine.Place<ModalContentsManager>("ModalCanvas/ModalContents", c => {
+            c.contentTemplates = new GameObject[19];
+            for (int i = 0; i < 19; i++) c.contentTemplates[i] = Prefab(i == 10 ? "AchievementsRows" : "ModalContents" + i);
+        });
+        Engine.Place<Toast>("GeneralCanvas/ToastText");
+        Engine.Place<Toast>("ModalGeneralCanvas/ToastText");
+        Engine.Place<Toast>("GeneralCanvas/TopToastPanel");
+        Engine.Place<ToolTipController>("GeneralCanvas/ToolTip");
+        Engine.Place<ModalToolTipController>("ModalGeneralCanvas/ModalToolTip");
+        Engine.Place<FadeableLayer>("OverlayCanvas/ClubOverlay");
+        Engine.Place<MainMenuNavBar>("OverlayCanvas/NavigationBarSlide");
+        // The modals' backdrop goes under the controller's parent, OverlayCanvas.
+        Engine.Place<ModalController>("OverlayCanvas/ModalController");
+        Engine.Place<Tournaments>("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments");
+        Engine.Place<ScreenController>("GameCanvas/ScreenScroller");
+
+        var topBar = Prefab("TopBar2");
+        topBar.transform.Find("TopBarLevelPanel").gameObject.AddComponent<ManagerPointsController>();
+        topBar.transform.Find("TopBarLevelPanel/TopBarLevelInner/TopBarLevelFill").gameObject.AddComponent<Image>();
+        Engine.Place<MenuPrefabController>("SceneManager", c => {
+            c.topBar = topBar;
+            c.challengeTopPanel = Prefab("ChallengeTopPanel", typeof(FadeableLayer));
+        });
+
+        string main = "GameCanvas/ScreenScroller/MainScreen/";
+        Engine.Place<PackTextAnimator>(main + "MainContents/MainPacks");
+        Engine.Place<PackOnClick>(main + "MainContents/MainPacks/FreePack", c => c.packLevel = 1);
+        Engine.Place<PackOnClick>(main + "MainContents/MainPacks/GoalPack", c => c.packLevel = 2);
+        Engine.Place<MPButton>(main + "Panel/CareerButton");
+        Engine.Place<ArenaImageController>(main + "Panel/ArenaInfo/ArenaImageTemplate", c => c.images = Sprites(10));
+        Engine.Place<CardImageController>("GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/SquadHeading/ButtonFilter/Image", c => {
+            c.images = Sprites(5);
+            c.squadOrderImages = Sprites(3);
+        });
+        string coins = "GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CoinsBuySection/";
+        foreach (string bundle in new[] { "credits_fistful", "credits_wallet", "credits_stack", "credits_briefcase", "credits_vault", "credits_mountain" })
+            GameObject.Find(coins + bundle);
+        Engine.Place<Toast>(coins + "CreditsTextToast");
+        Engine.Place<Toast>(coins + "RewardsPanel/CreditsTextToast");
+        string offer = "GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/ShopSpecialOffer/";
+        foreach (string image in new[] { "CardPackItem/CardPackImage", "CoinItem/Image", "CashItem/Image" })
+            Engine.Place<PackImageController>(offer + image, c => { c.coinImages = Sprites(6); c.cashImages = Sprites(3); });
+        Engine.Place<CountdownTimer>(offer + "OfferTimer");
+        var audio = GameObject.Find("AudioPlayer");
+        audio.AddComponent<AudioSource>();
+        audio.AddComponent<AudioSource>();
+        Engine.Place<MatchAudioController>("AudioPlayer");
+
     }
 }

@@ -346,7 +346,7 @@ public partial class GameManager : MonoBehaviour {
             GameObject.Find("ScreenScroller/ChallengeScreen").transform.Find("BottomPanel").gameObject.SetActive(false);
             //draw challenges on screen
             Tournaments.instance.DrawTournamentScreen();
-            GameObject.Find("ScreenScroller/ChallengeScreen/BottomPanel/ScrollView").transform.Find("NoChallengePanel").gameObject.SetActive(false);
+            GameObject.Find("ScreenScroller/ChallengeScreen").transform.Find("BottomPanel/ScrollView/NoChallengePanel").gameObject.SetActive(false);
         }
         else {
             //no challenges to display
