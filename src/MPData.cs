@@ -62,6 +62,9 @@ public class MPClubData
     public int kitID;
     public int gamePoints;
     public int score;
+    // The squad the side plays with: its cards and its line-up.
+    public PlayerData[] playerData = new PlayerData[0];
+    public TacticsData tacticsData = new TacticsData();
 }
 
 [Serializable]
