@@ -51,7 +51,9 @@ public static class MenuScene
         var managerScreen = Prefab("ManagerLevelUpScreen", typeof(ManagerLevelUpScreen));
         var helpScreen = Prefab("HelpScreen", typeof(HelpController));
 
-        Engine.Place<GameManager>("GameManager", gm => {
+        // GameManager and SocketClient outlive the scene: a reloaded menu has its own copies.
+        var gameManager = new GameObject("GameManager");
+        Engine.Place<GameManager>(gameManager, gm => {
             gm.gameCanvas = GameObject.Find("GameCanvas");
             gm.PlayerCard = playerCard;
             gm.TacticPlayerCard = playerCard;
@@ -62,15 +64,15 @@ public static class MenuScene
             gm.managerLevelUpScreen = managerScreen;
             gm.helpScreenPrefab = helpScreen;
         });
-        Engine.Place<PackOpening>("GameManager");
-        Engine.Place<Tactics>("GameManager");
-        Engine.Place<UpgradePlayer>("GameManager");
-        Engine.Place<MenuSceneChanger>("GameManager");
+        Engine.Place<PackOpening>(gameManager);
+        Engine.Place<Tactics>(gameManager);
+        Engine.Place<UpgradePlayer>(gameManager);
+        Engine.Place<MenuSceneChanger>(gameManager);
 
         Engine.Place<Translation>("Startup");
         Engine.Place<Settings>("Settings");
         Engine.Place<Clan>("Clan");
-        Engine.Place<SocketClient>("SocketClient");
+        Engine.Place<SocketClient>(new GameObject("SocketClient"));
         Engine.Place<PhotonMultiplayer>("Multiplayer");
         Engine.Place<MatchPrefabController>("PersistantCanvas/PrefabController");
         Engine.Place<PushNotifications>("NotificationManager");

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Places the menu's overlay prefabs (on "SceneManager"): it instantiates the top bar and the
 /// challenge top panel under OverlayCanvas when the menu loads, keeps them by name, and holds the
-/// prefabs of the pack reward and goal ball animations.
+/// prefabs of the pack reward and goal ball animations; back from a match it has the menu drawn again.
 /// </summary>
 public class MenuPrefabController : MonoBehaviour
 {
@@ -20,6 +20,25 @@ public class MenuPrefabController : MonoBehaviour
         Transform overlay = GameObject.Find("OverlayCanvas").transform;
         Place("topBar", topBar, overlay);
         Place("challengeTopPanel", challengeTopPanel, overlay);
+    }
+
+    /// <summary>
+    /// The menu loaded again after a match: the GameManager kept from before (this scene's own copy
+    /// destroys itself) draws it on this scene's canvas. Its login is kept, so after a finished
+    /// match it asks for the club's data itself; after a lost connection it logs in again.
+    /// </summary>
+    void Start()
+    {
+        GameManager gm = GameManager.instance;
+        if (gm.initialScreensDrawn)
+        {
+            gm.gameCanvas = GameObject.Find("GameCanvas");
+            gm.InitialiseGame();
+            if (gm.matchJustFinished)
+            {
+                gm.GetInitialDataNowAuthenticated();
+            }
+        }
     }
 
     void Place(string key, GameObject prefab, Transform parent)

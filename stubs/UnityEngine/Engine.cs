@@ -554,7 +554,12 @@ namespace UnityEngine
         /// </summary>
         public static T Place<T>(string path, Action<T> setup = null) where T : Component
         {
-            GameObject go = Find(path) ?? throw new InvalidOperationException(path + " is inactive");
+            return Place(Find(path) ?? throw new InvalidOperationException(path + " is inactive"), setup);
+        }
+
+        /// <summary>Places a project component on the given object (a scene's own copy of an object that another scene kept).</summary>
+        public static T Place<T>(GameObject go, Action<T> setup = null) where T : Component
+        {
             bool active = go.active;
             go.active = false;
             T c = go.AddComponent<T>();
