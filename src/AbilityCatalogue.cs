@@ -148,5 +148,7 @@ public static class AbilityCatalogue
 	// The skill that the ability's first effect changes, as the player window and the upgrade
 	// screen name it.
 	public static string GetEffectName(int abilityID)
-	{ throw new System.NotImplementedException(); }
+	{
+		return Translation.GetText(abilities[abilityID].effectName);
+	}
 }

@@ -54,6 +54,8 @@ public class Achievement
 	public Achievement(type achievementType, type parent, int parentOrder, int childrenNumber, int creditsReward, int managerPointsReward)
 	{
 		AchievementType = achievementType;
+		AchievementName = GetAchievementName(achievementType);
+		AchievementDescription = Translation.GetText("achievement-description-" + (int)achievementType);
 		ParentReward = (int)parent;
 		ParentOrder = parentOrder;
 		ChildrenNumber = childrenNumber;
@@ -62,7 +64,9 @@ public class Achievement
 	}
 
 	public static string GetAchievementName(type achievementType)
-	{ throw new System.NotImplementedException(); }
+	{
+		return Translation.GetText("achievement-name-" + (int)achievementType);
+	}
 }
 
 /// <summary>

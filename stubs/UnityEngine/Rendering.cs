@@ -14,9 +14,11 @@ namespace UnityEngine
         public string lastState { get; private set; }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; lastState = name; }
+        public void ResetTrigger(string name) { parameters.Remove(name); }
         public void Play(string stateName) { lastState = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { lastState = stateName; }
     }

@@ -43,7 +43,9 @@ namespace BRITEVEX.Player.PlayerFunctions {
 			return cardType;
 		}
 
-		public static string GetPlayerCardName(int rating, string retired) { throw new System.NotImplementedException(); }
+		public static string GetPlayerCardName(int rating, string retired) {
+			return Translation.GetText(cardTypeNames[GetPlayerCardType(rating, retired)]);
+		}
 
 		public static string GetPlayerCardColour(int rating, string retired) {
 			return cardTypeColours[GetPlayerCardType(rating, retired)];
@@ -84,23 +86,47 @@ namespace BRITEVEX.Player.PlayerFunctions {
 
 		//--------  Position description (play style) texts
 
-		public static string GetPlayerDescriptionName(int positionDescription) { throw new System.NotImplementedException(); }
+		public static string GetPlayerDescriptionName(int positionDescription) {
+			return Translation.GetText("playstyle-" + positionDescription);
+		}
 
-		public static string GetPlayerDescriptionInfo(int positionDescription) { throw new System.NotImplementedException(); }
+		public static string GetPlayerDescriptionInfo(int positionDescription) {
+			return Translation.GetText("playstyle-info-" + positionDescription);
+		}
 
 		//--------  Ability stats at a level: the effect, the duration and the energy it costs
 
-		public static List<AbilityStatData> GetAbilityStats(int abilityID, int level) { throw new System.NotImplementedException(); }
+		public static List<AbilityStatData> GetAbilityStats(int abilityID, int level) {
+			ConfigPowerCardData ability = GameManager.instance.configData.configPowerCards[abilityID];
+			float effect = ability.effects[0].amount[level - 1];
+			List<AbilityStatData> stats = new List<AbilityStatData>();
+			stats.Add(new AbilityStatData(0, abilityID, AbilityCatalogue.GetEffectName(abilityID), effect < 0 ? "-" : "+", Mathf.Abs(effect), "%", 0));
+			stats.Add(new AbilityStatData(1, 0, Translation.GetText("ability-duration"), string.Empty, ability.powerCardDuration[level - 1], "s", 1));
+			stats.Add(new AbilityStatData(2, 0, Translation.GetText("tactics-energy"), string.Empty, ability.powerCardCost[level - 1], "%", 0));
+			return stats;
+		}
 
 		//--------  Card actions
 
-		public static void BuyPlayer(PlayerData playerData, bool multiBuy) { throw new System.NotImplementedException(); }
+		public static void BuyPlayer(PlayerData playerData, bool multiBuy) {
+			GameManager.instance.BuyPlayer(playerData.playerDataID, multiBuy);
+		}
 
-		public static void ReleasePlayer(PlayerData playerData) { throw new System.NotImplementedException(); }
+		public static void ReleasePlayer(PlayerData playerData) {
+			ModalController.Instance().closeAllModals();
+			GameManager.instance.ReleasePlayer(playerData.playerDataID);
+		}
 
 		// Opens the upgrade scene, which sends the upgrade; without the cash for it the player is
 		// sent to the shop instead, as the other purchases do.
-		public static void UpgradePlayer(PlayerData playerData) { throw new System.NotImplementedException(); }
+		public static void UpgradePlayer(PlayerData playerData) {
+			ModalController.Instance().closeAllModals();
+			if (GameManager.instance.gameData.clubData.cash < GetLevelUpgradeCost(playerData.level, playerData.rating)) {
+				ModalController.Instance().showNoCreditsModal(Translation.GetText("not-enough-cash"), Translation.GetText("youre-out-of-cash-message"), Translation.GetText("go-to-shop"));
+				return;
+			}
+			GameManager.instance.GetComponent<UpgradePlayer>().DrawPlayerUpgradeScreen(playerData);
+		}
 
 		//--------  Player image download: sets the image on go and keeps it for the session
 
