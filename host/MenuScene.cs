@@ -80,6 +80,8 @@ public static class MenuScene
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/FreePack", c => c.packLevel = 1);
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/GoalPack", c => c.packLevel = 2);
         Engine.Place<MPButton>(main + "Panel/CareerButton");
+        Engine.Place<UnityRewardAds>(main + "Vid-FacebookButtons/WatchButtonMainScreen");
+        Engine.Place<UnityRewardAds>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/WatchButtonShopBottom");
         Engine.Place<ArenaImageController>(main + "Panel/ArenaInfo/ArenaImageTemplate", c => c.images = Sprites(10));
         Engine.Place<CardImageController>("GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/SquadHeading/ButtonFilter/Image", c => {
             c.images = Sprites(5);
