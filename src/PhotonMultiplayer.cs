@@ -152,7 +152,7 @@ public class PhotonMultiplayer : MonoBehaviour {
 	}
 
 	/// <summary>
-X
+	/// A ladder match, or the match of challenge challengeID (its index; -1 for none).
 	/// </summary>
 	public void FindLadderGame(int challengeID) {
 		StartComputerGame("ladder", 0);
