@@ -64,7 +64,9 @@ public static class MenuScene
             gm.managerLevelUpScreen = managerScreen;
             gm.helpScreenPrefab = helpScreen;
         });
-        Engine.Place<PackOpening>(gameManager);
+        var packOpeningScreen = Prefab("PackOpeningScreen", typeof(OpenPackController), typeof(Button));
+        packOpeningScreen.transform.Find("PackImage").gameObject.AddComponent<PackImageController>();
+        Engine.Place<PackOpening>(gameManager, p => p.packOpeningScreen = packOpeningScreen);
         Engine.Place<Tactics>(gameManager);
         Engine.Place<UpgradePlayer>(gameManager);
         Engine.Place<MenuSceneChanger>(gameManager);

@@ -1,0 +1,101 @@
+// Stand-in for the game's server: the menu's own requests (another club's profile, the club's
+// fixtures, the news and player-changes dates, the daily login reward, the settings' name change
+// and redeem code, the chosen kits and the FAQ).
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+public static class MenuActions
+{
+    const int DailyLoginCredits = 20;
+
+    static readonly JObject Faq = JObject.Parse(@"{
+        'catTitle': ['Playing', 'Your club'],
+        'catCnt': [2, 1],
+        'title': ['How do I win trophies?', 'What are packs?', 'How do I change my club name?'],
+        'answer': ['Win matches in your arena.', 'Packs hold player cards, cash and credits.', 'Open the settings and choose Change Name.']
+    }");
+
+    [PostAction("getprofile")]
+    static JToken GetProfile(Call call)
+    {
+        Account club = call.Server.Accounts.FirstOrDefault(a => a.CustomerID == call.Int("customerid"));
+        if (club == null)
+        {
+            return new JObject { ["success"] = 0 };
+        }
+        return new JObject
+        {
+            ["success"] = 1,
+            ["viewedProfileClubData"] = club.Club,
+            ["viewedProfileplayerData"] = club.Players,
+            ["viewedProfileTacticsData"] = club.Game["tacticsData"],
+            ["viewedManagerLevelUnlocksData"] = club.Game["managerLevelUnlocksData"],
+        };
+    }
+
+    [PostAction("fixtureList")]
+    static JToken FixtureList(Call call)
+    {
+        return new JObject { ["fixtureData"] = call.Game["fixtureData"] ?? new JArray() };
+    }
+
+    [PostAction("setInfoDate")]
+    static JToken SetInfoDate(Call call)
+    {
+        call.Club["infoViewedDate"] = call.Int("infoViewedDate");
+        return new JObject { ["success"] = 1 };
+    }
+
+    [PostAction("setViewedNewPlayerDate")]
+    static JToken SetViewedNewPlayerDate(Call call)
+    {
+        call.Club["date"] = Account.Now;
+        return new JObject { ["success"] = 1 };
+    }
+
+    /// <summary>Today's login reward, once.</summary>
+    [PostAction("claimdailylogin")]
+    static JToken ClaimDailyLogin(Call call)
+    {
+        if ((int?)call.Game["claimedDailyLoginToday"] == 1)
+        {
+            return new JObject { ["success"] = 0 };
+        }
+        call.Game["claimedDailyLoginToday"] = 1;
+        call.Account.Credits += DailyLoginCredits;
+        return new JObject { ["success"] = 1, ["clubData"] = call.Club };
+    }
+
+    [PostAction("changename")]
+    static JToken ChangeName(Call call)
+    {
+        string name = (call["clubname"] ?? "").Trim();
+        if (name.Length == 0)
+        {
+            return new JObject { ["success"] = 0 };
+        }
+        call.Club["clubName"] = name;
+        call.Club["changeNameCounter"] = ((int?)call.Club["changeNameCounter"] ?? 0) + 1;
+        return new JObject { ["success"] = 1, ["clubData"] = call.Club };
+    }
+
+    /// <summary>No codes are given out here, so every code is refused.</summary>
+    [PostAction("redeemcode")]
+    static JToken RedeemCode(Call call)
+    {
+        return new JObject { ["success"] = 0 };
+    }
+
+    [PostAction("selectKits")]
+    static JToken SelectKits(Call call)
+    {
+        call.Game["selectedClubKits"] = new JArray((call["kits"] ?? "").Split(',').Where(k => k.Length > 0).Select(int.Parse));
+        return new JObject { ["success"] = 1 };
+    }
+
+    [PostAction("getfaq")]
+    static JToken GetFaq(Call call)
+    {
+        return new JObject { ["faqData"] = Faq };
+    }
+}
