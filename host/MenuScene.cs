@@ -31,12 +31,21 @@ public static class MenuScene
         // Scripts the others find before their Start: the screens, in ScreenController's order.
         foreach (string screen in new[] { "ShopScreenScroll", "SquadScreen", "MainScreen", "ClubsScreen", "ChallengeScreen" })
             GameObject.Find("GameCanvas/ScreenScroller/" + screen);
+        // Objects the code finds both by name and by path, where the path puts them.
+        string shop = "GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/";
+        string squad = "GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/";
+        foreach (string path in new[] { shop + "CashBuySection", shop + "CardPacksSection", shop + "KitBuySection", shop + "PlayerCardsSection",
+            squad + "SquadHeading/SquadFilterNoPlayerText", squad + "SquadList", "GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info/TrophyPanel",
+            "GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/ScrollView/TournamentsPanel" })
+            GameObject.Find(path);
         var camera = GameObject.Find("CameraRig/Main Camera");
         camera.tag = "MainCamera";
         camera.GetComponent<Camera>();
         GameObject.Find("EventSystem");
         GameObject.Find("GameCanvas").AddComponent<CanvasGroup>();
-        Inactive("GeneralCanvas/InfoBox");
+        // Shown only when needed.
+        foreach (string path in new[] { "GeneralCanvas/InfoBox", "GeneralCanvas/PopDownInvite", "GeneralCanvas/PopDownInviteSmall", "PersistantCanvas/BadConnectionImage" })
+            Inactive(path);
 
         // GameManager first: its Update (the back button) runs before ModalController's.
         var progressBar = Prefab("CardTemplateProgressBar");
@@ -90,9 +99,9 @@ public static class MenuScene
             c.contentTemplates = new GameObject[19];
             for (int i = 0; i < 19; i++) c.contentTemplates[i] = Prefab(i == 10 ? "AchievementsRows" : "ModalContents" + i);
         });
-        Engine.Place<Toast>("GeneralCanvas/ToastText");
-        Engine.Place<Toast>("ModalGeneralCanvas/ToastText");
-        Engine.Place<Toast>("GeneralCanvas/TopToastPanel");
+        Engine.Place<Toast>("GeneralCanvas/ToastText").gameObject.SetActive(false);
+        Engine.Place<Toast>("ModalGeneralCanvas/ToastText").gameObject.SetActive(false);
+        Engine.Place<Toast>("GeneralCanvas/TopToastPanel").gameObject.SetActive(false);
         Engine.Place<ToolTipController>("GeneralCanvas/ToolTip");
         Engine.Place<ModalToolTipController>("ModalGeneralCanvas/ModalToolTip");
         Engine.Place<FadeableLayer>("OverlayCanvas/ClubOverlay");
@@ -103,6 +112,8 @@ public static class MenuScene
         Engine.Place<ScreenController>("GameCanvas/ScreenScroller");
 
         var topBar = Prefab("TopBar2");
+        foreach (string part in new[] { "TopBarLevelButtonZone", "TopBarCashPanel", "TopBarCoinsPanel", "TopBarCashButtonImage", "TopBarCoinButtonImage" })
+            topBar.transform.Find("TopBarLayer2/" + part);
         topBar.transform.Find("TopBarLevelPanel").gameObject.AddComponent<ManagerPointsController>();
         topBar.transform.Find("TopBarLevelPanel/TopBarLevelInner/TopBarLevelFill").gameObject.AddComponent<Image>();
         Engine.Place<MenuPrefabController>("SceneManager", c => {
@@ -118,16 +129,16 @@ public static class MenuScene
         Engine.Place<UnityRewardAds>(main + "Vid-FacebookButtons/WatchButtonMainScreen");
         Engine.Place<UnityRewardAds>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/WatchButtonShopBottom");
         Engine.Place<ArenaImageController>(main + "Panel/ArenaInfo/ArenaImageTemplate", c => c.images = Sprites(10));
-        Engine.Place<CardImageController>("GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/SquadHeading/ButtonFilter/Image", c => {
+        Engine.Place<CardImageController>(squad + "SquadHeading/ButtonFilter/Image", c => {
             c.images = Sprites(5);
             c.squadOrderImages = Sprites(3);
         });
-        string coins = "GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CoinsBuySection/";
+        string coins = shop + "CoinsBuySection/";
         foreach (string bundle in new[] { "credits_fistful", "credits_wallet", "credits_stack", "credits_briefcase", "credits_vault", "credits_mountain" })
             GameObject.Find(coins + bundle);
         Engine.Place<Toast>(coins + "CreditsTextToast");
         Engine.Place<Toast>(coins + "RewardsPanel/CreditsTextToast");
-        string offer = "GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/ShopSpecialOffer/";
+        string offer = shop + "ShopSpecialOffer/";
         foreach (string image in new[] { "CardPackItem/CardPackImage", "CoinItem/Image", "CashItem/Image" })
             Engine.Place<PackImageController>(offer + image, c => { c.coinImages = Sprites(6); c.cashImages = Sprites(3); });
         Engine.Place<CountdownTimer>(offer + "OfferTimer");
