@@ -69,7 +69,7 @@ public static class MenuScene
 
         Engine.Place<Translation>("Startup");
         Engine.Place<Settings>("Settings");
-        Engine.Place<Clan>("Clan");
+        Engine.Place<Clan>("Clan", c => c.clanHomeKits = Sprites(12));
         Engine.Place<SocketClient>("SocketClient");
         Engine.Place<PhotonMultiplayer>("Multiplayer");
         Engine.Place<MatchPrefabController>("PersistantCanvas/PrefabController");
