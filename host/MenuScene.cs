@@ -51,7 +51,9 @@ public static class MenuScene
         var managerScreen = Prefab("ManagerLevelUpScreen", typeof(ManagerLevelUpScreen));
         var helpScreen = Prefab("HelpScreen", typeof(HelpController));
 
-        Engine.Place<GameManager>("GameManager", gm => {
+        // GameManager and SocketClient outlive the scene: a reloaded menu has its own copies.
+        var gameManager = new GameObject("GameManager");
+        Engine.Place<GameManager>(gameManager, gm => {
             gm.gameCanvas = GameObject.Find("GameCanvas");
             gm.PlayerCard = playerCard;
             gm.TacticPlayerCard = playerCard;
@@ -62,15 +64,17 @@ public static class MenuScene
             gm.managerLevelUpScreen = managerScreen;
             gm.helpScreenPrefab = helpScreen;
         });
-        Engine.Place<PackOpening>("GameManager");
-        Engine.Place<Tactics>("GameManager");
-        Engine.Place<UpgradePlayer>("GameManager");
-        Engine.Place<MenuSceneChanger>("GameManager");
+        var packOpeningScreen = Prefab("PackOpeningScreen", typeof(OpenPackController), typeof(Button));
+        packOpeningScreen.transform.Find("PackImage").gameObject.AddComponent<PackImageController>();
+        Engine.Place<PackOpening>(gameManager, p => p.packOpeningScreen = packOpeningScreen);
+        Engine.Place<Tactics>(gameManager);
+        Engine.Place<UpgradePlayer>(gameManager);
+        Engine.Place<MenuSceneChanger>(gameManager);
 
         Engine.Place<Translation>("Startup");
         Engine.Place<Settings>("Settings");
         Engine.Place<Clan>("Clan", c => c.clanHomeKits = Sprites(12));
-        Engine.Place<SocketClient>("SocketClient");
+        Engine.Place<SocketClient>(new GameObject("SocketClient"));
         Engine.Place<PhotonMultiplayer>("Multiplayer");
         Engine.Place<MatchPrefabController>("PersistantCanvas/PrefabController");
         Engine.Place<PushNotifications>("NotificationManager");
@@ -111,6 +115,8 @@ public static class MenuScene
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/FreePack", c => c.packLevel = 1);
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/GoalPack", c => c.packLevel = 2);
         Engine.Place<MPButton>(main + "Panel/CareerButton");
+        Engine.Place<UnityRewardAds>(main + "Vid-FacebookButtons/WatchButtonMainScreen");
+        Engine.Place<UnityRewardAds>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/WatchButtonShopBottom");
         Engine.Place<ArenaImageController>(main + "Panel/ArenaInfo/ArenaImageTemplate", c => c.images = Sprites(10));
         Engine.Place<CardImageController>("GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/SquadHeading/ButtonFilter/Image", c => {
             c.images = Sprites(5);
