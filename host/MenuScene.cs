@@ -82,7 +82,7 @@ public static class MenuScene
 
         Engine.Place<Translation>("Startup");
         Engine.Place<Settings>("Settings");
-        Engine.Place<Clan>("Clan");
+        Engine.Place<Clan>("Clan", c => c.clanHomeKits = Sprites(12));
         Engine.Place<SocketClient>(new GameObject("SocketClient"));
         Engine.Place<PhotonMultiplayer>("Multiplayer");
         Engine.Place<MatchPrefabController>("PersistantCanvas/PrefabController");
