@@ -1,18 +1,20 @@
 #!/usr/bin/env bash
 # Starts the stand-in game server and the host together. The host reads the player's commands
 # (tap, swipe, wait, show, quit); a line that starts with "server " goes to the server's console
-# instead (credits CUSTOMERID AMOUNT, push CUSTOMERID ACTION JSON). Saved data (PlayerPrefs) is
-# kept in PLAYERPREFS_FILE, so the next start logs in as the same customer.
+# instead (credits CUSTOMERID AMOUNT, push CUSTOMERID ACTION JSON). Saved data (PlayerPrefs) is kept
+# in PLAYERPREFS_FILE when it is set.
 set -e
 cd "$(dirname "$0")"
 dotnet build Game.sln -nologo -v q > /dev/null
 export GAME_SERVER_PORT="${GAME_SERVER_PORT:-8580}"
 export GAME_SERVER_URL="http://127.0.0.1:$GAME_SERVER_PORT/"
-export PLAYERPREFS_FILE="${PLAYERPREFS_FILE:-$HOME/.game-playerprefs.json}"
 
 exec 3> >(exec dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll)
 server=$!
-until (exec 5<> "/dev/tcp/127.0.0.1/$GAME_SERVER_PORT") 2> /dev/null; do sleep 0.2; done
+until (exec 5<> "/dev/tcp/127.0.0.1/$GAME_SERVER_PORT") 2> /dev/null; do
+    kill -0 "$server" 2> /dev/null || exit 1
+    sleep 0.2
+done
 exec 4> >(exec dotnet host/bin/Debug/net10.0/Host.dll "$@")
 host=$!
 

@@ -11,7 +11,6 @@ using Xunit;
 
 // The stand-in server's rules that the jobs rest on: its socket framing as SocketClient reads it,
 // and the bookkeeping of a purchase.
-[Collection("GameServer")]
 public class GameServerTests : IDisposable
 {
     readonly GameServer server = new GameServer();
@@ -19,6 +18,7 @@ public class GameServerTests : IDisposable
 
     public GameServerTests()
     {
+        server.SocketAddress = "127.0." + Random.Shared.Next(1, 255) + ".1";
         server.Start();
     }
 
@@ -52,7 +52,7 @@ public class GameServerTests : IDisposable
     }
 
     [Fact]
-    public void SocketAnswersTheSessionAndSendsEachPushAlone()
+    public async Task SocketAnswersTheSessionAndSendsEachPushAlone()
     {
         JObject login = Post("postaction", "getguest", "platformid", "Guest SOCKET");
         using Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
@@ -72,7 +72,7 @@ public class GameServerTests : IDisposable
         Assert.Equal("creditsUpdate", (string)credits["Action"]);
         Assert.Equal(150, (int)credits["DataPush"]);
         Assert.Equal("r1", (string)friendly["DataPush"]["roomID"]);
-        Assert.True(pushes.Result);
+        Assert.True(await pushes);
     }
 
     [Fact]
@@ -101,9 +101,4 @@ public class GameServerTests : IDisposable
         Assert.Equal(0, (int)refused["success"]);
         Assert.Equal(0, server.Accounts.Find(a => a.PlatformUserID == "Guest SHOP").Credits);
     }
-}
-
-[CollectionDefinition("GameServer", DisableParallelization = true)]
-public class GameServerCollection
-{
 }

@@ -65,6 +65,9 @@ public class GameServer
     public JObject Config;
     public JObject Data;
     public int HttpPort;
+    // The socket's loopback address, given in the login reply: another one of 127.0.0.0/8 lets
+    // several servers (tests) run at once, since the client's port is fixed.
+    public string SocketAddress = Address;
     // The store's receipts can't be checked here: buycredits answers not verified unless a test
     // sets this.
     public bool PurchasesVerified;
@@ -233,8 +236,29 @@ public class GameServer
         }
     }
 
+    // The images that the data's "img/..." addresses name: missing art, a blank 1x1 PNG.
+    static readonly byte[] BlankImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+    /// <summary>
+    /// This server's address for the images that the data names "img/...".
+    /// </summary>
+    public void ImageAddresses(JContainer data)
+    {
+        foreach (JValue value in data.Descendants().OfType<JValue>().Where(v => v.Type == JTokenType.String && ((string)v).StartsWith("img/")))
+        {
+            value.Value = "http://" + Address + ":" + HttpPort + "/" + value;
+        }
+    }
+
     void Answer(HttpListenerContext context)
     {
+        if (context.Request.HttpMethod == "GET" && context.Request.Url.AbsolutePath.StartsWith("/img/"))
+        {
+            context.Response.ContentType = "image/png";
+            context.Response.OutputStream.Write(BlankImage, 0, BlankImage.Length);
+            context.Response.Close();
+            return;
+        }
         string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
         Dictionary<string, string> form = new Dictionary<string, string>();
         foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))

@@ -39,7 +39,7 @@ public static class LoginActions
         }
         if (call.Account == null)
         {
-            return new JObject { ["SocketAddress"] = GameServer.Address };
+            return new JObject { ["SocketAddress"] = call.Server.SocketAddress };
         }
         return Reply(call);
     }
@@ -48,7 +48,7 @@ public static class LoginActions
     {
         if (string.IsNullOrEmpty(platformUserID))
         {
-            return new JObject { ["SocketAddress"] = GameServer.Address };
+            return new JObject { ["SocketAddress"] = call.Server.SocketAddress };
         }
         call.Account = call.Server.Accounts.FirstOrDefault(a => a.PlatformUserID == platformUserID)
             ?? call.Server.NewAccount(platformUserID, call["platformuser"]);
@@ -63,7 +63,7 @@ public static class LoginActions
         call.Session = account.Session;
         return new JObject
         {
-            ["SocketAddress"] = GameServer.Address,
+            ["SocketAddress"] = call.Server.SocketAddress,
             ["SessionID"] = account.Session,
             ["CustomerData"] = new JObject
             {
@@ -92,6 +92,7 @@ public static class LoginActions
             call.Club["level"] = level + 1;
         }
         call.Game["serverTime"] = Account.Now;
+        call.Server.ImageAddresses(call.Game);
         ShopActions.TransferList(call);
         return new JObject { ["configData"] = call.Server.Config, ["gameData"] = call.Game };
     }

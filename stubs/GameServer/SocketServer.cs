@@ -35,7 +35,13 @@ public class SocketServer
     public SocketServer(GameServer server)
     {
         this.server = server;
-        listener = new TcpListener(IPAddress.Parse(GameServer.Address), GameServer.SocketPort);
+        listener = new TcpListener(IPAddress.Parse(server.SocketAddress), GameServer.SocketPort);
+        if (OperatingSystem.IsLinux())
+        {
+            // SO_REUSEADDR alone: a new server may take the port while the last one's closed
+            // connections linger, but not while another server listens on it.
+            listener.Server.SetRawSocketOption(1, 2, BitConverter.GetBytes(1));
+        }
         listener.Start();
         new Thread(Accept) { IsBackground = true }.Start();
     }
