@@ -58,13 +58,19 @@ public static class UpgradeScene
         return assets;
     }
 
-    // The generator's meshes and materials are blank; each list holds one for every kit, skin
-    // and hair colour the figures may pick.
+    // The generator's bodies hold the figure (kit, skin and hair) as their first child; its
+    // meshes and materials are blank, one for every kit, skin and hair colour a figure may pick.
     static void FillAssets(PlayerModelGenerator generator)
     {
         foreach (FieldInfo f in typeof(PlayerModelGenerator).GetFields())
         {
-            if (f.FieldType == typeof(Material[])) f.SetValue(generator, Blanks<Material>(12));
+            if (f.FieldType == typeof(GameObject))
+            {
+                GameObject body = Blank<GameObject>(f.Name);
+                body.transform.Find("Figure");
+                f.SetValue(generator, body);
+            }
+            else if (f.FieldType == typeof(Material[])) f.SetValue(generator, Blanks<Material>(12));
             else if (f.FieldType == typeof(Mesh[])) f.SetValue(generator, Blanks<Mesh>(12));
         }
     }
