@@ -6,17 +6,17 @@ using Newtonsoft.Json.Linq;
 public static class FriendlyActions
 {
     /// <summary>
-    /// A socket command: the customer comes online (status 1) or leaves (0). The friends and club
-    /// members who are online hear of it, and the customer gets the list of them.
+    /// A socket command: the customer comes online (status 1) or leaves (0). Each gets the list
+    /// of the friends and club members who are online ({"OnlineCustomers": [ids]}): the customer
+    /// in the reply, and those online, who hear of the change, in a push.
     /// </summary>
     [PostAction("online")]
     static JToken Online(Call call)
     {
         call.Account.Online = call["status"] == "1";
-        JObject news = new JObject { ["CustomerID"] = call.Account.CustomerID, ["Status"] = call.Account.Online ? 1 : 0 };
-        foreach (Account other in Contacts(call).Where(a => a.Online))
+        foreach (Account other in Contacts(call.Server, call.Account).Where(a => a.Online))
         {
-            call.Server.Push(other.CustomerID, "online", news.ToString());
+            call.Server.Push(other.CustomerID, "online", OnlineContacts(call.Server, other).ToString());
         }
         return OnlineList(call, "online");
     }
@@ -32,15 +32,20 @@ public static class FriendlyActions
 
     static JToken OnlineList(Call call, string action)
     {
-        JObject data = new JObject { ["OnlineCustomers"] = new JArray(Contacts(call).Where(a => a.Online).Select(a => a.CustomerID)) };
-        return new JObject { ["MessageObj"] = new JArray(new JObject { ["Action"] = action, ["DataPush"] = data, ["StateCustomer"] = true }) };
+        JObject message = new JObject { ["Action"] = action, ["DataPush"] = OnlineContacts(call.Server, call.Account), ["StateCustomer"] = true };
+        return new JObject { ["MessageObj"] = new JArray(message) };
     }
 
-    static System.Collections.Generic.IEnumerable<Account> Contacts(Call call)
+    static JObject OnlineContacts(GameServer server, Account account)
     {
-        int clan = (int)call.Game["clanData"]["clanID"];
-        return call.Server.Accounts.Where(a => a != call.Account && (clan > 0 && (int)a.Game["clanData"]["clanID"] == clan
-            || call.Game["friendsList"].Any(f => (int)f["CustomerID"] == a.CustomerID)));
+        return new JObject { ["OnlineCustomers"] = new JArray(Contacts(server, account).Where(a => a.Online).Select(a => a.CustomerID)) };
+    }
+
+    static System.Collections.Generic.IEnumerable<Account> Contacts(GameServer server, Account account)
+    {
+        int clan = (int)account.Game["clanData"]["clanID"];
+        return server.Accounts.Where(a => a != account && (clan > 0 && (int)a.Game["clanData"]["clanID"] == clan
+            || account.Game["friendsList"].Any(f => (int)f["CustomerID"] == a.CustomerID)));
     }
 
     /// <summary>

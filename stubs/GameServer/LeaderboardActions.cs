@@ -6,7 +6,8 @@ using Newtonsoft.Json.Linq;
 public static class LeaderboardActions
 {
     /// <summary>
-    /// {"Players": [...], "Clubs": [...], "Friends": [...]}, each ranked by trophies.
+    /// {"Players": [...], "Clubs": [...], "Friends": [...]}, each ranked by trophies (GamePoints;
+    /// a club's are its members').
     /// </summary>
     [PostAction("leaderboarddata")]
     static JToken LeaderboardData(Call call)
@@ -15,7 +16,8 @@ public static class LeaderboardActions
         return new JObject
         {
             ["Players"] = new JArray(ranked.Select(Row)),
-            ["Clubs"] = new JArray(call.Server.Data["clans"].Select(c => Info(call, (JObject)c)).OrderByDescending(c => (int)c["ClanPoints"])),
+            ["Clubs"] = new JArray(call.Server.Data["clans"].Select(c => Info(call, (JObject)c)).OrderByDescending(c => (int)c["ClanPoints"])
+                .Select(c => new JObject { ["ClanID"] = c["ClanID"], ["Name"] = c["ClanName"], ["BadgeID"] = c["ClanBadgeID"], ["GamePoints"] = c["ClanPoints"], ["NumMembers"] = c["NumMembers"] })),
             ["Friends"] = new JArray(ranked.Where(a => a == call.Account || call.Game["friendsList"].Any(f => (int)f["CustomerID"] == a.CustomerID)).Select(Row)),
         };
     }
