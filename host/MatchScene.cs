@@ -35,8 +35,26 @@ public static class MatchScene
         return body;
     }
 
+    // The end-of-match screen: the panels that slide in, the won pack's image and the stats' slots.
+    static GameObject EndMatchScreen()
+    {
+        var screen = Prefab("MatchEndScreen");
+        screen.transform.Find("RewardPanel").gameObject.AddComponent<PanelSlideAnimator>();
+        screen.transform.Find("RewardPanel/PackWon/PackImage").gameObject.AddComponent<PackImageController>();
+        screen.transform.Find("BottomPanel/ContinueButton").gameObject.AddComponent<PanelSlideAnimator>();
+        screen.transform.Find("VideoAdPanel").gameObject.SetActive(false);
+        for (int i = 1; i <= 4; i++) screen.transform.Find("StatsPanel/MatchStats" + i);
+        return screen;
+    }
+
     public static void Build()
     {
+        // GameManager, kept from the menu, draws the end screens over "MatchCanvas" from these.
+        GameManager.instance.endMatchScreen = EndMatchScreen();
+        GameManager.instance.endTutorialStageScreen = Prefab("TutorialStageEndScreen");
+        foreach (string star in new[] { "TutStar1", "TutStar2", "TutStar3" })
+            GameManager.instance.endTutorialStageScreen.transform.Find(star).gameObject.SetActive(false);
+
         Engine.Place<PhotonMultiplayer>("Multiplayer");
         GameObject.Find("Multiplayer/TempInitScreen").SetActive(false);
         Engine.Place<PlayerAbilityImageController>("MenuGlobals");
@@ -113,6 +131,8 @@ public static class MatchScene
         GameObject.Find(canvas + "GKSwipeHand").SetActive(false);
         GameObject.Find(canvas + "TackleUI/SlideTackleButton").AddComponent<Button>();
         GameObject.Find(canvas + "TackleUI/TackleBar/Fill").AddComponent<Image>();
+        GameObject.Find(canvas + "TacticsButton").AddComponent<Button>();
+        GameObject.Find(canvas + "SubsPanel");
 
         // The ability bar: its background, then the four buttons.
         string buttons = canvas + "AbilityButtons/";
@@ -138,6 +158,7 @@ public static class MatchScene
         {
             c.transform.Find("BackgroundPanel/NamePanel/NameText").gameObject.AddComponent<Text>();
             c.transform.Find("BackgroundPanel/LevelPanel/LevelText").gameObject.AddComponent<Text>();
+            for (int i = 1; i <= 2; i++) c.transform.Find("CooldownGreyTimer" + i).gameObject.SetActive(false);
         }
         Engine.Place<MatchCardCycler>(canvas + "PowerCards", c => {
             c.powerCardPrefab = card;

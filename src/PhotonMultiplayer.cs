@@ -122,6 +122,10 @@ public class PhotonMultiplayer : MonoBehaviour {
 		int[] step = tutorialScript[tutorialStage][tutorialStep];
 		tutorialStep++;
 		stepTime = 0f;
+		// A step that waits for a shot waits for one taken from now on.
+		if (tutorialStep < tutorialScript[tutorialStage].Length && tutorialScript[tutorialStage][tutorialStep][0] == ON_SHOT) {
+			GameObject.Find("PitchHolder").GetComponent<SeController>().shotMade = false;
+		}
 		for (int i = 1; i < step.Length; i++) {
 			if (step[i] == END_OF_STAGE) {
 				EndTutorialStage();

@@ -44,6 +44,8 @@ public partial class SeController {
 	private GameObject tackleUI;
 	private Image tackleBar;
 	private GameObject tacticsButton;
+	private GameObject subsPanel;
+	private int substitutionsLeft;
 	private Text homeScoreText;
 	private Text awayScoreText;
 	private Text timeText;
@@ -116,6 +118,7 @@ public partial class SeController {
 			}
 		}
 		tacticsButton.SetActive(controlling);
+		SetupSubstitutions();
 		UpdateView();
 	}
 
@@ -173,6 +176,42 @@ public partial class SeController {
 			abilityButtons.AddPlayersAbilities(playerAbilities, player.playerNum);
 			cardCycler.AddAbility(playerAbilities, player.playerNum);
 		}
+	}
+
+	/// <summary>
+	/// The tactics button opens the bench ("MatchCanvas/SubsPanel"): a tap on a substitute
+	/// ("Sub" + playerNum) brings him on for the most tired outfield player, as many times as the
+	/// manager's level allows.
+	/// </summary>
+	private void SetupSubstitutions() {
+		subsPanel = GameObject.Find("MatchCanvas/SubsPanel");
+		substitutionsLeft = Util.GetTacticalChangesUses(gameManager.gameData.clubData.level);
+		tacticsButton.GetComponent<Button>().onClick.AddListener(() => subsPanel.SetActive(!subsPanel.activeSelf && substitutionsLeft > 0));
+		if (controlling) {
+			foreach (cPlayer player in UsersTeam().playerCache.Values) {
+				if (!player.onPitch) {
+					cPlayer substitute = player;
+					Transform button = subsPanel.transform.Find("Sub" + player.playerNum);
+					button.GetComponent<Text>().text = UsersTeam().teamInfo.players[player.playerNum].name;
+					button.GetComponent<Button>().onClick.AddListener(() => Substitute(substitute, button.gameObject));
+				}
+			}
+		}
+		subsPanel.SetActive(false);
+	}
+
+	private void Substitute(cPlayer playerOn, GameObject button) {
+		cPlayer playerOff = null;
+		foreach (cPlayer player in UsersTeam().players.Values) {
+			if (player.teamPos != 1 && player != sm.match.ball.player && (playerOff == null || player.freshness < playerOff.freshness)) {
+				playerOff = player;
+			}
+		}
+		UsersTeam().subOn(playerOn.playerNum, playerOff.playerNum);
+		sm.match.stateHistory[sm.match.historyLength - 1].interruptState = true;
+		substitutionsLeft--;
+		button.SetActive(false);
+		subsPanel.SetActive(false);
 	}
 
 	private void Update() {

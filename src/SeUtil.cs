@@ -39,7 +39,7 @@ public class SeUtil {
 	private SeFixtureInfo.SePlayerInfo LoadPlayer(PlayerData playerData) {
 		SeFixtureInfo.SePlayerInfo player = new SeFixtureInfo.SePlayerInfo();
 		player.playerDataID = playerData.playerDataID;
-		player.name = playerData.playerName;
+		player.name = GameManager.instance.getPlayerName(playerData.playerDataID);
 		// Skills run 0 to 20; the engine takes them as 0 to 1.
 		double[] attributes = PlayerAttributes.Instance().getPlayerAttributes(playerData);
 		player.attributes = new float[attributes.Length];

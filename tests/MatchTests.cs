@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// J22, J23, J24 and the room of J18: matches from the menu against the computer, through the
+// "Match" scene, as a player of the seeded club "Harbour Town" plays them; then the rules the
+// matches rest on.
+public class MatchTests : IDisposable
+{
+    readonly GameServer server = new GameServer();
+
+    public MatchTests()
+    {
+        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
+        server.Start();
+        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
+    }
+
+    public void Dispose()
+    {
+        GameHost.Run("quit");
+        server.Stop();
+    }
+
+    Account Harbour { get { return server.Accounts.Single(a => a.PlatformUserID == "seed-harbour"); } }
+
+    // The menu, logged in as Harbour Town.
+    void StartMenu()
+    {
+        GameHost.Reset(0.02f);
+        PlayerPrefs.SetString("ASDFLKJASFD2321-O1000zk", "session");
+        PlayerPrefs.SetString("ASDFLKJASFD2321-L03zk", "seed-harbour");
+        GameHost.Load("GeneratedMenu");
+        GameHost.Run("wait 6");
+    }
+
+    static SeController Match { get { return GameObject.Find("PitchHolder").GetComponent<SeController>(); } }
+
+    // Lets the match run until the condition holds (at most the given game seconds).
+    static void WaitUntil(Func<bool> condition, float seconds = 300f)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.1f) GameHost.Run("wait 0.1");
+        Assert.True(condition());
+    }
+
+    static bool Shown(string path) { return !GameHost.Run("show " + path).StartsWith("Nothing active"); }
+
+    [Fact]
+    public void ALadderMatchFromThePlayButtonPlaysToFullTimeAndContinueBringsItsRewardsToTheMenu()
+    {
+        StartMenu();
+        int gamePoints = (int)Harbour.Club["gamePoints"], cash = Harbour.Cash;
+        Assert.Contains("Loading scene Match", GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/Panel/CareerButton") + GameHost.Run("wait 1"));
+
+        string header = GameHost.Run("show MatchCanvas/MatchHeader");
+        Assert.Contains("HomeName: \"Harbour Town\"", header);
+        Assert.Contains("HomeScore: \"0\"", header);
+        Assert.Contains("PitchHolder/Home2/Details/PlayerName: \"", GameHost.Run("show PitchHolder"));
+        cMatch match = Match.sm.match;
+        Vector3 start = GameObject.Find("PitchHolder/Home2").transform.localPosition;
+        GameHost.Run("wait 10");
+        Assert.NotEqual(start, GameObject.Find("PitchHolder/Home2").transform.localPosition);
+        Assert.Contains("Time: \"" + (int)match.clock + "'\"", GameHost.Run("show MatchCanvas/MatchHeader"));
+
+        WaitUntil(() => Shown("MatchEndScreen(Clone)"));
+        string end = GameHost.Run("show MatchEndScreen(Clone)");
+        cTeamStats home = match.matchStats.teams["home"], away = match.matchStats.teams["away"];
+        Assert.Contains("HomeScore: \"" + home.score + "\"", end);
+        Assert.Contains("AwayScore: \"" + away.score + "\"", end);
+        string[] stats = end.Split('\n');
+        Assert.Contains(stats, l => l.Contains("/MatchStats1/") && l.EndsWith("/HomeStat: \"" + Mathf.Round(home.possession / (home.possession + away.possession) * 100) + "%\""));
+        Assert.Contains(stats, l => l.Contains("/MatchStats2/") && l.EndsWith("/HomeStat: \"" + home.shots + "\""));
+        MPData result = GameManager.instance.gameData.mpData;
+        Assert.Equal(gamePoints + result.gamePointsWon, (int)Harbour.Club["gamePoints"]);
+        Assert.Equal(cash + result.cashWon, Harbour.Cash);
+
+        // Continue, no video, continue: matchEndData, and the menu with the club as the server keeps it.
+        GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton");
+        GameHost.Run("tap MatchEndScreen(Clone)/VideoAdPanel/Button");
+        string back = GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton") + GameHost.Run("wait 3");
+        Assert.Contains("matchEndData", back);
+        Assert.Contains("Loading scene GeneratedMenu", back);
+        Assert.Equal(Harbour.Cash, GameManager.instance.gameData.clubData.cash);
+        Assert.Equal((int)Harbour.Club["gamePoints"], GameManager.instance.gameData.clubData.gamePoints);
+    }
+
+    [Fact]
+    public void InATrainingMatchASwipeFromTheBallShootsAnAbilityButtonPlaysItsCardAndTheBenchComesOn()
+    {
+        StartMenu();
+        GameHost.Run("tap TrainingMatchButton");
+        GameHost.Run("tap OKButton");
+        GameHost.Run("wait 1");
+        SeController se = Match;
+        cTeamStats home = se.sm.match.matchStats.teams["home"];
+
+        WaitUntil(() => se.IsInShootPause());
+        Assert.True(Shown("MatchCanvas/3DShootUI/ShootButton"));
+        int shots = home.shots;
+        GameHost.Run("swipe 540 460 540 1100 0.2");
+        Assert.False(se.IsInShootPause());
+        GameHost.Run("wait 0.1");
+        Assert.Equal(shots + 1, home.shots);
+
+        RectTransform button = GameObject.Find("MatchCanvas/AbilityButtons/AbilityButton2").GetComponent<RectTransform>();
+        WaitUntil(() => button.anchoredPosition.y > -500f);
+        cPlayer player = se.GetcPlayerReference();
+        Func<int> uses = () => Enumerable.Range(0, player.abilities.Length).Sum(slot => se.GetAbilityObject(player.playerNum, slot).GetUses());
+        int before = uses();
+        GameHost.Run("tap MatchCanvas/AbilityButtons/AbilityButton2");
+        GameHost.Run("wait 0.1");
+        Assert.Single(se.sm.match.visualAbilities);
+        Assert.Contains(player.abilitiesRecharge, r => r > 0f);
+        Assert.Equal(before - 1, uses());
+
+        GameHost.Run("tap MatchCanvas/TacticsButton");
+        string bench = GameHost.Run("show MatchCanvas/SubsPanel");
+        cPlayer substitute = se.sm.match.teams["home"].playerCache.Values.First(p => !p.onPitch);
+        Assert.Contains("SubsPanel/Sub" + substitute.playerNum + ": \"", bench);
+        GameHost.Run("tap MatchCanvas/SubsPanel/Sub" + substitute.playerNum);
+        WaitUntil(() => substitute.onPitch, 10f);
+        Assert.True(Shown("PitchHolder/Home" + substitute.playerNum));
+    }
+
+    [Fact]
+    public void TheTutorialMatchLeadsThroughItsPromptsAndStagesAndCompletesTheTutorial()
+    {
+        StartMenu();
+        int tutorialWins = (int)Harbour.Club["tutorialWins"];
+        ModalController.Instance().ShowSettingsModal();
+        GameHost.Run("tap RedoTutorialButton");
+        GameHost.Run("wait 1");
+        var prompts = new List<string>();
+        string prompt = "MatchCanvas/HomeMatchSlots/TutorialPrompt/TutorialPromptText";
+        for (int i = 0; i < 200 && !Shown("TutorialStageEndScreen(Clone)"); i++)
+        {
+            string text = GameObject.Find(prompt).GetComponent<UnityEngine.UI.Text>().text;
+            if (prompts.LastOrDefault() != text) prompts.Add(text);
+            if (Match.IsInShootPause()) GameHost.Run("swipe 540 460 540 1100 0.2");
+            if (GameObject.Find("AbilityButtons").GetComponent<AbilityButtonController>().fakeAbilityShown) GameHost.Run("tap MatchCanvas/AbilityButtons/AbilityButton2");
+            // A touch of the screen, off the pitch.
+            GameHost.Run("swipe 540 1900 540 1900 0");
+            GameHost.Run("wait 1");
+        }
+        Assert.Equal(Translation.GetText("tutorial-new-shooting"), prompts[0]);
+        Assert.Subset(new HashSet<string>(prompts), new HashSet<string> { Translation.GetText("tutorial-passing-1"), Translation.GetText("tutorial-shooting-4"), Translation.GetText("tutorial-abilities-3"), Translation.GetText("tutorial-shooting-6") });
+        Assert.Contains("Tutorial-ProgressText: \"1 / 2\"", GameHost.Run("show TutorialStageEndScreen(Clone)"));
+
+        GameHost.Run("tap TutorialStageEndScreen(Clone)/ContinueButton");
+        GameHost.Run("wait 0.5");
+        Assert.Equal(Translation.GetText("tutorial-goalkeeping-1"), GameObject.Find(prompt).GetComponent<UnityEngine.UI.Text>().text);
+        for (int i = 0; i < 100 && !Shown("TutorialStageEndScreen(Clone)"); i++)
+        {
+            GameHost.Run("swipe 540 1900 540 1900 0");
+            GameHost.Run("wait 1");
+        }
+        Assert.Contains("Tutorial-ProgressText: \"2 / 2\"", GameHost.Run("show TutorialStageEndScreen(Clone)"));
+        Assert.Contains("Loading scene GeneratedMenu", GameHost.Run("tap TutorialStageEndScreen(Clone)/ContinueButton") + GameHost.Run("wait 2"));
+        Assert.Equal(tutorialWins + 1, GameManager.instance.gameData.clubData.tutorialWins);
+        Assert.Equal(1, GameManager.instance.gameData.clubData.tutorialComplete);
+    }
+
+    [Fact]
+    public void EachPlayerFigureWearsHisSidesKitWithHisSkinAndHair()
+    {
+        StartMenu();
+        GameHost.Run("tap TrainingMatchButton");
+        GameHost.Run("tap OKButton");
+        GameHost.Run("wait 0.1");
+        PlayerModelGenerator generator = GameObject.Find("PlayerGenerator").GetComponent<PlayerModelGenerator>();
+        SeFixtureInfo fixture = GameManager.instance.g_fixInfo;
+        Assert.NotEqual(fixture.home.kitID, fixture.away.kitID);
+        foreach (var (side, team) in new[] { ("Home", fixture.home), ("Away", fixture.away) })
+            for (int i = 1; i < team.players.Length; i++)
+            {
+                SeFixtureInfo.SePlayerInfo player = team.players[i];
+                Transform build = GameObject.Find("PitchHolder").transform.Find(side + i).GetChild(0);
+                Assert.Equal(team.kitID + "_kit", build.Find("Kit").GetComponent<SkinnedMeshRenderer>().material.name);
+                Assert.Equal(generator.SetupSocks(team.kitID), build.Find("Skin").GetComponent<SkinnedMeshRenderer>().materials[1]);
+                Assert.Contains(build.Find("Hair").GetComponent<SkinnedMeshRenderer>().material, new[] { generator.afroHairMat, generator.longHairMat, generator.mohecanHairMat, generator.ponytailHairMat, generator.shortHairMat, generator.veryShortHairMat, generator.shortSidesHairMat, generator.shortBackSidesHairMat }.SelectMany(m => m));
+            }
+    }
+
+    [Fact]
+    public void HostingADirectFriendlyOpensARoomThatTheFriendIsAskedToAndCancellingClosesIt()
+    {
+        StartMenu();
+        Account friend = server.Accounts.Single(a => a.PlatformUserID == "seed-riverside");
+        ModalController.Instance().ShowFriendlyModal(true, friend.CustomerID);
+        GameHost.Run("tap FriendlyModal(Clone)/BottomPanel/OKButton");
+        GameHost.Run("wait 1");
+        Assert.True(Photon.PhotonNetwork.InRoom);
+        Assert.Equal(Photon.PhotonNetwork.CurrentRoom.Name, (string)friend.Game["activeDirectFriendlyRequest"]["roomID"]);
+        Assert.Equal(FriendlyGameType.Direct, GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>().FriendlyGameType);
+
+        GameHost.Run("tap FriendlyModal(Clone)/LoadingPanel/LoadingCancelButton");
+        GameHost.Run("wait 1");
+        Assert.False(Photon.PhotonNetwork.InRoom);
+        Assert.Equal(0, (int)friend.Game["activeDirectFriendlyRequest"]["customerID"]);
+    }
+
+    [Fact]
+    public void TheFixtureTakesEachSideFromItsLineUpBoxesWithTheSkillsScaledToOne()
+    {
+        StartMenu();
+        GameData gameData = GameManager.instance.gameData;
+        int[] lineup = gameData.tacticsData.lineup;
+        MPData mpData = new MPData();
+        mpData.homeClubData = new MPClubData { clubName = "Home", kitID = 2, playerData = gameData.playerData, tacticsData = gameData.tacticsData };
+        // A card the club no longer holds leaves its box empty.
+        mpData.awayClubData = new MPClubData { clubName = "Away", kitID = 3, playerData = gameData.playerData, tacticsData = new TacticsData { formationID = 2, lineup = new[] { lineup[1], 999999, lineup[0] } } };
+        gameData.mpData = mpData;
+
+        SeFixtureInfo fixture = new SeUtil().GAME_loadToSE(gameData, 0, 4, 77);
+        Assert.Equal(77, fixture.seed);
+        Assert.Equal(lineup.Length + 1, fixture.home.players.Length);
+        Assert.Null(fixture.home.players[0]);
+        for (int i = 0; i < lineup.Length; i++) Assert.Equal(lineup[i], fixture.home.players[i + 1].playerDataID);
+        Assert.Equal(gameData.tacticsData.formationID, fixture.home.formationID);
+        Assert.Equal(4, fixture.away.formationID);
+        Assert.Equal(new[] { lineup[1], 0, lineup[0] }, fixture.away.players.Skip(1).Select(p => p == null ? 0 : p.playerDataID));
+        Assert.Equal(3, fixture.away.kitID);
+        Assert.All(fixture.home.players.Skip(1).SelectMany(p => p.attributes), a => Assert.InRange(a, 0f, 1f));
+        Assert.Contains(fixture.home.players[1].attributes, a => a > 0f);
+    }
+
+    JObject Post(params string[] fields)
+    {
+        var form = new Dictionary<string, string>();
+        for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
+        var reply = new System.Net.Http.HttpClient().PostAsync("http://127.0.0.1:" + server.HttpPort + "/", new System.Net.Http.FormUrlEncodedContent(form)).Result;
+        return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
+    }
+
+    JObject Result(string session, string gameType, int scored, int conceded, int challenge = -1, int bet = 0)
+    {
+        return Post("postaction", "matchResult", "session", session, "gameType", gameType, "userScore", scored.ToString(), "opponentScore", conceded.ToString(),
+            "challengeID", challenge.ToString(), "betAmount", bet.ToString());
+    }
+
+    [Fact]
+    public void ALadderWinGivesTrophiesCashAndAPackInTheFirstEmptySlotAndALossTakesNoMoreTrophiesThanTheClubHas()
+    {
+        string session = (string)Post("postaction", "getguest", "platformid", "Guest LADDER")["SessionID"];
+        Account club = server.Accounts.Single(a => a.PlatformUserID == "Guest LADDER");
+        club.Club["slot1PackLevel"] = 4;
+        int cash = club.Cash;
+
+        JObject win = Result(session, "ladder", 2, 1);
+        Assert.Equal(30, (int)win["gamePointsWon"]);
+        Assert.Equal(cash + (int)win["cashWon"], club.Cash);
+        Assert.True((int)win["cashWon"] > 0);
+        Assert.Equal(2, (int)win["packSlot"]);
+        Assert.Equal((int)win["packLevelWon"], (int)club.Club["slot2PackLevel"]);
+        Assert.Equal(2, (int)club.Club["goalPackLevel"]);
+
+        Assert.Equal(0, (int)Result(session, "ladder", 1, 1)["gamePointsWon"]);
+        Assert.Equal(-20, (int)Result(session, "ladder", 0, 3)["gamePointsWon"]);
+        Assert.Equal(-10, (int)Result(session, "ladder", 0, 3)["gamePointsWon"]);
+        Assert.Equal(0, (int)club.Club["gamePoints"]);
+        Assert.Equal(4, (int)club.Club["matchesPlayed"]);
+    }
+
+    [Fact]
+    public void AChallengesMatchKeepsItsProgressAndAFriendlyPaysTheBetUpToTheLosersCredits()
+    {
+        string session = (string)Post("postaction", "getguest", "platformid", "Guest CHALLENGE")["SessionID"];
+        Account club = server.Accounts.Single(a => a.PlatformUserID == "Guest CHALLENGE");
+        int target = (int)server.Data["rules"]["challengeRewards"]["progress"][7 % 6];
+
+        Assert.Equal(0, (int)Result(session, "ladder", 0, 1, 7)["challengeResult"]);
+        Assert.Equal(1, (int)Result(session, "ladder", 2, 2, 7)["challengeResult"]);
+        for (int win = 1; win < target; win++) Assert.Equal(2, (int)Result(session, "ladder", 1, 0, 7)["challengeResult"]);
+        Assert.Equal(3, (int)Result(session, "ladder", 1, 0, 7)["challengeResult"]);
+        Assert.Equal("LD" + new string('W', target), (string)club.Game["challengeData"][7]["form"]);
+        Assert.Equal(0, (int)club.Club["gamePoints"]);
+
+        club.Credits = 30;
+        Assert.Equal(25, (int)Result(session, "friendly", 3, 0, bet: 25)["creditsWon"]);
+        Assert.Equal(-55, (int)Result(session, "friendly", 0, 3, bet: 100)["creditsWon"]);
+        Assert.Equal(0, club.Credits);
+    }
+}
