@@ -674,7 +674,7 @@ public class Clan : MonoBehaviour
         donateCard.Find("ProgressText").GetComponent<Text>().text = message.xpSent + " / " + message.xpMax;
         Transform donateButton = donateCard.Find("DonateButton");
         donateButton.gameObject.SetActive(data.canDonate);
-        SetText(donateButton, "donate");
+        SetText(donateButton, "donation-donate");
         SetButton(donateButton, () => { SendPlayerDonation(message.clanMessageID); });
     }
 
