@@ -77,7 +77,7 @@ public static class AbilityCatalogue
 	/// <summary>
 	/// Builds configData.configPowerCards. Each ability's effects grow by a tenth of their base
 	/// per level and with its tier; the duration grows half a second per level; the energy cost
-	/// is 15 plus 5 per tier, one less at each level.
+	/// is 15 plus 5 per tier.
 	/// </summary>
 	public static ConfigPowerCardData[] SetupAbilityConfig()
 	{
@@ -99,7 +99,7 @@ public static class AbilityCatalogue
 			}
 			for (int level = 0; level < MAX_LEVEL; level++)
 			{
-				data.powerCardCost[level] = 15 + 5 * ability.tier - level;
+				data.powerCardCost[level] = 15 + 5 * ability.tier;
 				data.powerCardDuration[level] = 5f + 0.5f * level;
 				data.powerCardRadius[level] = 5f;
 				for (int e = 0; e < ability.effects.Length; e++)

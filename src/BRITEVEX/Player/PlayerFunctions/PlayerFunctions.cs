@@ -94,7 +94,7 @@ namespace BRITEVEX.Player.PlayerFunctions {
 			return Translation.GetText("playstyle-info-" + positionDescription);
 		}
 
-		//--------  Ability stats at a level: the effect, the duration and the energy it costs
+		//--------  Ability stats at a level: its effect and how long it lasts
 
 		public static List<AbilityStatData> GetAbilityStats(int abilityID, int level) {
 			ConfigPowerCardData ability = GameManager.instance.configData.configPowerCards[abilityID];
@@ -102,7 +102,6 @@ namespace BRITEVEX.Player.PlayerFunctions {
 			List<AbilityStatData> stats = new List<AbilityStatData>();
 			stats.Add(new AbilityStatData(0, abilityID, AbilityCatalogue.GetEffectName(abilityID), effect < 0 ? "-" : "+", Mathf.Abs(effect), "%", 0));
 			stats.Add(new AbilityStatData(1, 0, Translation.GetText("ability-duration"), string.Empty, ability.powerCardDuration[level - 1], "s", 1));
-			stats.Add(new AbilityStatData(2, 0, Translation.GetText("tactics-energy"), string.Empty, ability.powerCardCost[level - 1], "%", 0));
 			return stats;
 		}
 
