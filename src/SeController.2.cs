@@ -54,6 +54,8 @@ public partial class SeController {
 	private Dictionary<int, PlayerAbility[]> abilities = new Dictionary<int, PlayerAbility[]>();
 
 	private bool controlling;
+	/// <summary>Whether a power card is on show (the first player with cards has been controlled).</summary>
+	private bool cardShown;
 	private cPlayer controlledPlayer;
 	private string drawnSituation = string.Empty;
 	private bool shootPause;
@@ -113,9 +115,6 @@ public partial class SeController {
 		if (controlling) {
 			AddAbilities();
 			controlledPlayer = ChooseControlledPlayer();
-			if (abilities.ContainsKey(controlledPlayer.playerNum)) {
-				cardCycler.SetInitialCard(controlledPlayer.playerNum);
-			}
 		}
 		tacticsButton.SetActive(controlling);
 		SetupSubstitutions();
@@ -259,11 +258,18 @@ public partial class SeController {
 	/// </summary>
 	private void UpdateControls() {
 		cPlayer player = ChooseControlledPlayer();
-		if (player != controlledPlayer) {
-			controlledPlayer = player;
-			cardCycler.ShowCard(player.playerNum);
+		if ((player != controlledPlayer || !cardShown) && abilities.ContainsKey(player.playerNum)) {
+			if (cardShown) {
+				cardCycler.ShowCard(player.playerNum);
+			} else {
+				cardCycler.SetInitialCard(player.playerNum);
+				cardShown = true;
+			}
 		}
-		cardCycler.UpdateCardRechargeFill(controlledPlayer);
+		controlledPlayer = player;
+		if (cardShown) {
+			cardCycler.UpdateCardRechargeFill(controlledPlayer);
+		}
 
 		if (shootPause || tacklePause) {
 			pauseTimeLeft -= Time.deltaTime;
