@@ -130,7 +130,7 @@ public class MatchTests : IDisposable
     {
         StartMenu();
         int tutorialWins = (int)Harbour.Club["tutorialWins"];
-        ModalController.Instance().ShowSettingsModal();
+        GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)");
         GameHost.Run("tap RedoTutorialButton");
         GameHost.Run("wait 1");
         var prompts = new List<string>();
