@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The menu from the program's start, against the stand-in server: J01 start, J03 live connection,
+// J04 back button, J05 main screen and navigation.
+public class MenuTests : IDisposable
+{
+    readonly GameServer server = new GameServer();
+
+    public MenuTests()
+    {
+        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
+        server.Start();
+        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
+    }
+
+    public void Dispose()
+    {
+        GameHost.Run("quit");
+        server.Stop();
+    }
+
+    // Starts the game as a player would, on the splash, and waits for the menu.
+    string Start(string guestID = null)
+    {
+        GameHost.Reset(0.02f);
+        if (guestID != null) PlayerPrefs.SetString("ASDFLKJASFD2321-O2000zk", guestID);
+        GameHost.Load(GameHost.FirstScene);
+        return GameHost.Run("wait 8");
+    }
+
+    Account Customer()
+    {
+        return server.Accounts.Single(a => a.CustomerID.ToString() == PlayerPrefs.GetString("ASDFLKJASFD2321-S01zk"));
+    }
+
+    [Fact]
+    public void StartDrawsTheMainMenuFromTheServersDataAndOpensANewClubsFirstPack()
+    {
+        Assert.Contains("Loading scene GeneratedMenu", Start());
+        string screen = GameHost.Run("show");
+        Account club = Customer();
+        Assert.DoesNotContain("InitScreen", screen);
+        Assert.Contains("UserInfo/Info/Name: \"" + club.Club["clubName"] + "\"", screen);
+        Assert.Contains("TopBarLevelText: \"" + club.Club["level"] + "\"", screen);
+        Assert.Contains("TopBarCashText: \"" + Util.NumberFormatter(club.Cash) + "\"", screen);
+        Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits) + "\"", screen);
+        Assert.Contains("PackOpeningScreen/IntiPackTitle: \"" + Translation.GetText("welcome-open-pack") + "\"", screen);
+    }
+
+    [Fact]
+    public void TheSocketGoesOnlineTakesACreditsPushAndGoesOfflineOnPause()
+    {
+        Start();
+        Account club = Customer();
+        Assert.True(club.Online);
+
+        Assert.True(server.GiveCredits(club.CustomerID, 250));
+        GameHost.Run("wait 3");
+        Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits) + "\"", GameHost.Run("show OverlayCanvas"));
+
+        GameHost.Run("pause");
+        GameHost.Run("wait 0.5");
+        Assert.False(club.Online);
+    }
+
+    [Fact]
+    public void EscapeClosesTheOpenModalAndOtherwiseAsksToExit()
+    {
+        Start("seed-harbour");
+        GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/Panel/ArenaInfo/ArenaImageTemplate");
+        Assert.Contains("ModalPanel", GameHost.Run("show"));
+
+        GameHost.Run("key escape");
+        string screen = GameHost.Run("show");
+        Assert.DoesNotContain("ModalPanel", screen);
+        Assert.DoesNotContain("InfoBox", screen);
+
+        GameHost.Run("key escape");
+        Assert.Contains("GeneralCanvas/InfoBox/Title: \"" + Translation.GetText("exit-question") + "\"", GameHost.Run("show"));
+    }
+
+    [Fact]
+    public void TheNavigationBarMovesBetweenTheScreens()
+    {
+        Start("seed-harbour");
+        Assert.Contains("TrophyPoints: \"" + Util.NumberFormatter((int)Customer().Club["gamePoints"]) + "\"", GameHost.Run("show"));
+        ScreenController screens = GameObject.Find("ScreenScroller").GetComponent<ScreenController>();
+        string tabs = "tap OverlayCanvas/NavigationBarSlide/NavImageLayer/";
+
+        GameHost.Run(tabs + "ShopImage");
+        Assert.Equal(-2, screens.currentScreen);
+        GameHost.Run(tabs + "ClubImage");
+        Assert.Equal(1, screens.currentScreen);
+        GameHost.Run(tabs + "HomeImage");
+        Assert.Equal(0, screens.currentScreen);
+    }
+}
