@@ -126,8 +126,11 @@ public static class MenuScene
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/FreePack", c => c.packLevel = 1);
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/GoalPack", c => c.packLevel = 2);
         Engine.Place<MPButton>(main + "Panel/CareerButton");
-        Engine.Place<UnityRewardAds>(main + "Vid-FacebookButtons/WatchButtonMainScreen");
-        Engine.Place<UnityRewardAds>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/WatchButtonShopBottom");
+        foreach (string watch in new[] { main + "Vid-FacebookButtons/WatchButtonMainScreen", "GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/WatchButtonShopBottom" })
+        {
+            Engine.Place<UnityRewardAds>(watch);
+            Engine.Place<Toast>(watch + "/CashTextToast");
+        }
         Engine.Place<ArenaImageController>(main + "Panel/ArenaInfo/ArenaImageTemplate", c => c.images = Sprites(10));
         Engine.Place<CardImageController>(squad + "SquadHeading/ButtonFilter/Image", c => {
             c.images = Sprites(5);

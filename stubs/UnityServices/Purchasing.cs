@@ -113,11 +113,11 @@ namespace UnityEngine.Purchasing
         public ProductType type;
     }
 
-    // What a store tells of a product. The stand-in store knows no titles or prices.
+    // What a store tells of a product. The stand-in store knows only its id: no text or price.
     public class ProductMetadata
     {
-        public string localizedTitle = "";
-        public string localizedDescription = "";
+        public string localizedTitle;
+        public string localizedDescription;
         public string localizedPriceString = "";
         public decimal localizedPrice;
         public string isoCurrencyCode = "";
@@ -126,7 +126,7 @@ namespace UnityEngine.Purchasing
     public class Product
     {
         public ProductDefinition definition;
-        public ProductMetadata metadata = new ProductMetadata();
+        public ProductMetadata metadata;
         public string transactionID;
         public string receipt;
     }
@@ -183,7 +183,7 @@ namespace UnityEngine.Purchasing
         internal StandInStore(IStoreListener listener, List<ProductDefinition> definitions)
         {
             this.listener = listener;
-            products = new ProductCollection { all = definitions.Select(d => new Product { definition = d }).ToArray() };
+            products = new ProductCollection { all = definitions.Select(d => new Product { definition = d, metadata = new ProductMetadata { localizedTitle = d.id, localizedDescription = d.id } }).ToArray() };
         }
 
         // For tests only: the next purchase is paid, with a receipt that carries this purchase token.
