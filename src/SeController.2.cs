@@ -346,6 +346,7 @@ public partial class SeController {
 		shotMade = false;
 		pauseTimeLeft = SHOOT_SECONDS;
 		shootUI.SetActive(true);
+		shootUI.transform.Find("ShotPowerBar").GetComponent<ShotPowerBar>().SetPower(0, false);
 		shootUI.transform.Find("ShootText").gameObject.SetActive(!shootTextShown);
 		shootingCamera.enabled = true;
 		ballSwipe.timedOut = false;

@@ -115,6 +115,8 @@ public class MatchTests : IDisposable
         Assert.Single(se.sm.match.visualAbilities);
         Assert.Contains(player.abilitiesRecharge, r => r > 0f);
         Assert.Equal(before - 1, uses());
+        // Its power card counts the cooldown down.
+        Assert.Contains(GameObject.Find("MatchCanvas/PowerCards").transform.Cast<Transform>(), card => card.Find("CooldownGreyTimer1").gameObject.activeSelf || card.Find("CooldownGreyTimer2").gameObject.activeSelf);
 
         GameHost.Run("tap MatchCanvas/TacticsButton");
         string bench = GameHost.Run("show MatchCanvas/SubsPanel");
