@@ -18,7 +18,6 @@ public class GameServerTests : IDisposable
 
     public GameServerTests()
     {
-        server.SocketAddress = "127.0." + Random.Shared.Next(1, 255) + ".1";
         server.Start();
     }
 

@@ -13,7 +13,6 @@ public class LoginTests : IDisposable
 
     public LoginTests()
     {
-        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
         server.Start();
         AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);

@@ -66,7 +66,7 @@ public class GameServer
     public JObject Data;
     public int HttpPort;
     // The socket's loopback address, given in the login reply: another one of 127.0.0.0/8 lets
-    // several servers (tests) run at once, since the client's port is fixed.
+    // several servers run at once, since the client's port is fixed (Start picks one for tests).
     public string SocketAddress = Address;
     // The store's receipts can't be checked here: buycredits answers not verified unless a test
     // sets this.
@@ -100,9 +100,14 @@ public class GameServer
         }
     }
 
+    /// <summary>
+    /// Serves on the HTTP port given, or on a free one (as tests do) with the socket on a loopback
+    /// address that no other server uses.
+    /// </summary>
     public void Start(int httpPort = 0)
     {
-        if (httpPort == 0)
+        bool anyPort = httpPort == 0;
+        if (anyPort)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -113,7 +118,20 @@ public class GameServer
         http = new HttpListener();
         http.Prefixes.Add("http://" + Address + ":" + httpPort + "/");
         http.Start();
-        Socket = new SocketServer(this);
+        while (Socket == null)
+        {
+            if (anyPort)
+            {
+                SocketAddress = "127.0." + Random(1, 254) + ".1";
+            }
+            try
+            {
+                Socket = new SocketServer(this);
+            }
+            catch (SocketException) when (anyPort)
+            {
+            }
+        }
         new Thread(ServeHttp) { IsBackground = true }.Start();
     }
 

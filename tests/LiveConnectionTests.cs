@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Xunit;
+
+// J03, the live connection: the menu against the stand-in server keeps its socket, sends the
+// session id and heartbeats, and shows the credits that the server pushes.
+public class LiveConnectionTests : IDisposable
+{
+    readonly GameServer server = new GameServer();
+
+    public LiveConnectionTests()
+    {
+        server.Start();
+        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
+    }
+
+    public void Dispose()
+    {
+        GameHost.Run("quit");
+        server.Stop();
+    }
+
+    [Fact]
+    public async Task TheSocketSendsTheSessionAndHeartbeatsAndACreditsPushShowsOnTheTopBar()
+    {
+        // In real time, as the client reads the socket every 0.1 s and beats every 10 s, while
+        // the server spaces its sends.
+        GameHost.Start("GeneratedMenu");
+        GameHost.Run("wait 11");
+        int customer = GameManager.instance.gameData.clubData.customerID;
+        SocketConnection connection = server.Socket.Connections.Single(c => c.CustomerID == customer);
+        Assert.True(connection.Heartbeats > 0);
+        Assert.True(server.Customer(customer).Online);
+
+        Task<bool> push = Task.Run(() => server.GiveCredits(customer, 150));
+        GameHost.Run("wait 3");
+        Assert.True(await push);
+        Assert.Contains("TopBarCoinsText: \"250\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)/TopBarLayer2"));
+    }
+}
