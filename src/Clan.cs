@@ -567,13 +567,20 @@ public class Clan : MonoBehaviour
 
     /// <summary>
     /// Hosts a friendly for the club's members: the heading shows that the player waits for an
-    /// opponent while the match side opens the room.
+    /// opponent, and the room the match side opened goes to the club as a card to join.
     /// </summary>
     public void HostFriendlyGame(int arenaLevel, string message, int betAmount)
     {
         gm.clanPageHeadingDefault.SetActive(false);
         gm.clanPageHostingFriendly.SetActive(true);
         GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>().HostFriendlyGame(arenaLevel, message, betAmount, FriendlyGameType.Clan, 0);
+        var data = new Dictionary<string, string>
+        {
+            { "clanMessage", message },
+            { "betAmount", betAmount.ToString() },
+            { "roomID", Photon.PhotonNetwork.CurrentRoom.Name }
+        };
+        Post("createfriendlymessage", data, ShowRefusal);
     }
 
     /// <summary>

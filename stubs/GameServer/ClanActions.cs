@@ -11,7 +11,7 @@ public static class ClanActions
 {
     // ClanMessageData.messageType, as the client's Clan reads it.
     const int MessageText = 0, MessageJoin = 1, MessageLeave = 2, MessagePromote = 3, MessageDemote = 4,
-        MessageKick = 5, MessageRequest = 7, MessageFixture = 8;
+        MessageKick = 5, MessageFriendly = 6, MessageRequest = 7, MessageFixture = 8;
     const int MaxMembers = 50;
     // A request for XP may be made again 7 hours after the last one.
     const int RequestWait = 25200;
@@ -273,6 +273,22 @@ public static class ClanActions
         JObject message = AddMessage(call, clan, MessageText, new JObject { ["message"] = text });
         Push(call, clan, "sendClanMessage", message);
         return message;
+    }
+
+    /// <summary>
+    /// A friendly the customer hosts in room roomID, for the club's members to join.
+    /// </summary>
+    [PostAction("createfriendlymessage")]
+    static JToken CreateFriendlyMessage(Call call)
+    {
+        JObject clan = ClanOf(call.Server, call.Account);
+        if (clan == null)
+        {
+            return Refuse("club-not-member");
+        }
+        JObject friendly = new JObject { ["message"] = call["clanMessage"], ["roomID"] = call["roomID"], ["betAmount"] = call.Int("betAmount") };
+        Push(call, clan, "createFriendlyMessage", AddMessage(call, clan, MessageFriendly, friendly));
+        return new JObject { ["success"] = 1 };
     }
 
     /// <summary>
