@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using BRITEVEX.Player.PlayerFunctions;
 using Xunit;
 
@@ -34,5 +36,23 @@ public class PlayerRulesTests
         Assert.False(PlayerFunctions.IsUpgradeAvailable(10, 70, 100000, "N"));
         // The bar of a player at his last level still has a target to show.
         Assert.True(PlayerFunctions.GetLevelProgressTarget(10, 70) > 0);
+    }
+
+    // Skill generation as the player window and the upgrade scene use it: the skills come in the
+    // groups of the player's position, and his next level's rating lowers none of them.
+    [Fact]
+    public void SkillsComeInThePositionsGroupsAndTheNextLevelLowersNone()
+    {
+        PlayerData keeper = new PlayerData { positionID = 1, rating = 67, levelRating = 62 };
+        Assert.Equal(Enum.GetValues(typeof(GroupedGKAttributes)).Length, PlayerAttributes.Instance().getGroupedPlayerAttributes(keeper).Length);
+
+        PlayerData forward = new PlayerData { positionID = 16384, positionDescription = 41, rating = 72, levelRating = 64 };
+        int[] skills = PlayerAttributes.Instance().getGroupedPlayerAttributes(forward);
+        Assert.Equal(Enum.GetValues(typeof(GroupedOutfieldAttributes)).Length, skills.Length);
+        PlayerData nextLevel = (PlayerData)forward.Clone();
+        nextLevel.levelRating++;
+        int[] nextSkills = PlayerAttributes.Instance().getGroupedPlayerAttributes(forward, nextLevel);
+        Assert.All(Enumerable.Range(0, skills.Length), i => Assert.True(nextSkills[i] >= skills[i]));
+        Assert.True(nextSkills.Sum() > skills.Sum());
     }
 }
