@@ -79,7 +79,8 @@ public class GameServerTests : IDisposable
     {
         JObject login = Post("postaction", "getguest", "platformid", "Guest SHOP");
         string session = (string)login["SessionID"];
-        JObject club = (JObject)Post("postaction", "clubdataunity", "session", session)["gameData"]["clubData"];
+        JToken game = Post("postaction", "clubdataunity", "session", session)["gameData"];
+        JObject club = (JObject)game["clubData"];
 
         JObject bought = Post("postaction", "buypack", "pl", "3", "ps", "0", "ca", "0", "session", session);
         JObject pack = (JObject)bought["packData"];
@@ -89,7 +90,7 @@ public class GameServerTests : IDisposable
         // A silver pack holds 3 cards: new players, or cards (XP) for squad players.
         int xp = pack["levelProgressPlayersCount"].Sum(x => (int)x);
         Assert.Equal(3, pack["addedPlayers"].Count() + xp / (int)server.Data["rules"]["packCardXP"][2]);
-        Assert.Equal(xp, bought["playerData"].Sum(p => (int)p["levelProgress"]));
+        Assert.Equal(xp, bought["playerData"].Sum(p => (int)p["levelProgress"]) - game["playerData"].Sum(p => (int)p["levelProgress"]));
 
         // Without the credits nothing is spent or given.
         for (int i = 0; i < 4; i++)
