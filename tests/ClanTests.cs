@@ -225,6 +225,7 @@ public class ClanTests : IDisposable
         Start();
         JoinHarbourLights();
         // Northgate's request for card 1, which the new club owns too; each donation gives 5 XP.
+        int progress = (int)server.Customer(3).Player(1)["levelProgress"];
         string card = Messages + "/ClanMessage2/DonateCardMessage/";
         for (int i = 0; i < 6; i++)
         {
@@ -233,7 +234,7 @@ public class ClanTests : IDisposable
         string request = Show(card.TrimEnd('/'));
         Assert.Contains("ProgressText: \"30 / 30\"", request);
         Assert.DoesNotContain("DonateButton", request);
-        Assert.Equal(30, (int)server.Customer(3).Player(1)["levelProgress"]);
+        Assert.Equal(progress + 30, (int)server.Customer(3).Player(1)["levelProgress"]);
 
         As("Guest CLUBS", "postaction", "sendplayerrequest", "playerDataID", "1");
         Settle();
