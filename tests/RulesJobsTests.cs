@@ -1,0 +1,122 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+// The game-rule jobs as a player runs them: the menu against the stand-in server, driven by taps.
+public class RulesJobsTests : IDisposable
+{
+    readonly GameServer server = new GameServer();
+
+    public RulesJobsTests()
+    {
+        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
+        server.Start();
+        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
+    }
+
+    public void Dispose()
+    {
+        GameHost.Run("quit");
+        server.Stop();
+    }
+
+    JObject NewClub { get { return (JObject)server.Data["newClub"]["clubData"]; } }
+
+    // A club past the tutorial, with the given trophies.
+    void PastTheTutorial(int gamePoints)
+    {
+        NewClub["tutorialComplete"] = 1;
+        NewClub["tutorialWins"] = 3;
+        NewClub["tutorialStage"] = 3;
+        NewClub["gamePoints"] = gamePoints;
+    }
+
+    // The menu, loaded as the program starts it; frames of fixedStep seconds (0: real time).
+    Account StartMenu(float fixedStep = 0.05f)
+    {
+        GameHost.Start("GeneratedMenu", fixedStep);
+        GameHost.Run("wait 8");
+        return server.Accounts.Last();
+    }
+
+    // J21: a new club's first pack holds its squad; each tap shows the next player, and the tap
+    // after the last closes the pack on the menu.
+    [Fact]
+    public void ANewClubsFirstPackShowsItsPlayersOneByOne()
+    {
+        Account account = StartMenu();
+        string screen = GameHost.Run("show OverlayCanvas/PackOpeningScreen");
+        Assert.Contains("IntiPackTitle: \"" + Translation.GetText("welcome-open-pack"), screen);
+
+        string name = GameManager.instance.getPlayerName((int)account.Players[0]["playerDataID"]);
+        GameHost.Run("tap OverlayCanvas/PackOpeningScreen");
+        Assert.Contains("PackCard/CardTemplate-Name: \"" + name, GameHost.Run("show OverlayCanvas/PackOpeningScreen/RewardAnchor"));
+        for (int i = 0; i < account.Players.Count; i++)
+            GameHost.Run("tap OverlayCanvas/PackOpeningScreen");
+        Assert.Null(Engine.FindActive("OverlayCanvas/PackOpeningScreen"));
+    }
+
+    // J06: an unlocked slot pack opens from its slot; its new player is shown and joins the squad.
+    [Fact]
+    public void AnUnlockedSlotPackShowsItsCardsAndItsNewPlayerJoinsTheSquad()
+    {
+        PastTheTutorial(0);
+        NewClub["slot1PackDate"] = Account.Now - 3600;
+        server.Config["configPackData"][0]["chanceNewPlayer"][0] = 100;
+        Account account = StartMenu(0);
+
+        GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/CardSlots/PackSlot1/packSlotTemplate");
+        GameHost.Run("wait 1");
+        int newPlayer = GameManager.instance.gameData.packData.addedPlayers.Single();
+        Assert.NotNull(account.Player(newPlayer));
+        GameHost.Run("tap OverlayCanvas/PackOpeningScreen");
+        Assert.Contains("PackCard/CardTemplate-Name: \"" + GameManager.instance.getPlayerName(newPlayer), GameHost.Run("show OverlayCanvas/PackOpeningScreen/RewardAnchor"));
+        while (Engine.FindActive("OverlayCanvas/PackOpeningScreen") != null)
+            GameHost.Run("tap OverlayCanvas/PackOpeningScreen");
+        Assert.NotNull(Engine.FindActive("SquadScreen/ScrollView/Viewport/Content/SquadList/squad" + newPlayer));
+        Assert.Equal(0, (int)account.Club["slot1PackLevel"]);
+    }
+
+    // J20: a tournament of the club's arena is entered from its row with the line-up, and its
+    // draw shows, the club first.
+    [Fact]
+    public void ATournamentIsEnteredFromTheListAndItsDrawShows()
+    {
+        PastTheTutorial(900);
+        Account account = StartMenu();
+
+        GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/Panel/TournamentsButton");
+        GameHost.Run("tap ChallengeScreen/Tournaments/ScrollView/TournamentsPanel/Tournament1/EnterButton");
+        Assert.True(GameManager.instance.tournamentMode);
+        GameHost.Run("tap TacticsPitchTemplate/Join");
+        GameHost.Run("wait 1");
+
+        Assert.Equal(1, (int)account.Club["tournamentTypeID"]);
+        string tree = GameHost.Run("show ChallengeScreen/Tournaments/TournamentTree/Round1/Match1");
+        Assert.Contains("Home: \"" + (string)account.Club["clubName"], tree);
+        Assert.Equal(2, GameObject.Find("ScreenScroller").GetComponent<ScreenController>().currentScreen);
+    }
+
+    // The rule the pack slots rest on: a slot pack unlocking shows its open-now price, a credit for
+    // every ten minutes left and at least one, and opens once its time is up.
+    [Fact]
+    public void ASlotPacksOpenNowPriceFollowsItsTimeLeftAndItOpensWhenTheTimeIsUp()
+    {
+        PastTheTutorial(0);
+        int[] started = { Account.Now - 3600, Account.Now - 10800 + 30, Account.Now - 10800 - 60 };
+        for (int slot = 1; slot <= 3; slot++)
+        {
+            NewClub["slot" + slot + "PackLevel"] = 3;
+            NewClub["slot" + slot + "PackArena"] = 1;
+            NewClub["slot" + slot + "PackDate"] = started[slot - 1];
+        }
+        StartMenu();
+
+        string slots = GameHost.Run("show GameCanvas/ScreenScroller/MainScreen/CardSlots");
+        Assert.Contains("PackSlot1/packSlotTemplate/CreditText: \"12\"", slots);
+        Assert.Contains("PackSlot2/packSlotTemplate/CreditText: \"1\"", slots);
+        Assert.Contains("PackSlot3/packSlotTemplate/Text: \"" + Translation.GetText("pack-open").ToUpper(), slots);
+    }
+}
