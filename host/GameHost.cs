@@ -122,13 +122,17 @@ public static class GameHost
         return go.GetComponents<IEventSystemHandler>().Where(h => !(h is Behaviour b) || b.enabled).ToArray();
     }
 
-    // A tap goes to the first object, from the one at the path up, that handles pointer events.
+    // A tap presses and releases the mouse; the release goes to the first object, from the one at
+    // the path up, that handles pointer events.
     static void Tap(string path)
     {
         GameObject go = Engine.FindActive(path);
         if (go == null) { Console.WriteLine("Nothing active at " + path); return; }
         while (go != null && Handlers(go).Length == 0) go = go.transform.parent == null ? null : go.transform.parent.gameObject;
-        if (go == null) { Console.WriteLine("Nothing to tap at " + path); return; }
+        Input.SetMouse(Input.mousePosition, true);
+        Engine.Frame();
+        Input.SetMouse(Input.mousePosition, false);
+        if (go == null) { Engine.Frame(); return; }
         var data = new PointerEventData(null) { pointerPress = go };
         foreach (var h in Handlers(go).OfType<IPointerDownHandler>()) h.OnPointerDown(data);
         foreach (var h in Handlers(go).OfType<IPointerUpHandler>()) h.OnPointerUp(data);

@@ -97,7 +97,7 @@ namespace UnityEngine
                 }
             }
             foreach (MonoBehaviour mb in behaviours.ToList())
-                if (!mb.started && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed)
+                if (!mb.started && mb.awoken && mb.isActiveAndEnabled && !mb.destroyed && !DestroyDue(mb))
                 {
                     mb.started = true;
                     Call(mb, "Start");
@@ -252,6 +252,13 @@ namespace UnityEngine
         // ---- Destroy ----
 
         internal static void QueueDestroy(Object obj, float t) { destroyQueue.Add((obj, Time.time + t)); }
+
+        // A script whose object was destroyed before its first frame (a duplicate destroying itself
+        // in Awake) never starts.
+        static bool DestroyDue(MonoBehaviour mb)
+        {
+            return destroyQueue.Any(d => d.at <= Time.time && (d.obj == mb || d.obj == mb.gameObject));
+        }
 
         internal static void DestroyNow(Object obj)
         {
