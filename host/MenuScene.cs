@@ -42,6 +42,49 @@ public static class MenuScene
         camera.tag = "MainCamera";
         camera.GetComponent<Camera>();
         GameObject.Find("EventSystem");
+        Inactive("MatchCanvas");
+        Inactive("ArenasModal(Clone)");
+        int[][] cash = { new[] { 60, 1000 }, new[] { 500, 10000 }, new[] { 4500, 100000 } };
+        for (int n = 1; n <= 3; n++) { int level = n; Engine.Place<CashModalController>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/Shop-CashSlot" + n, c => { c.cashLevel = level; c.CreditAmount = cash[level - 1][0]; c.CashAmount = cash[level - 1][1]; c.transform.Find("CashTextToast").gameObject.AddComponent<Toast>(); }); }
+        Resources.Register("Modals/CashModal", () => {
+            var m = Prefab("CashModal");
+            m.transform.Find("CardTemplate-Background/PackImage").gameObject.AddComponent<PackImageController>().cashImages = new Sprite[3];
+            m.transform.Find("CardTemplate-Background/BuyPack/Image").gameObject.AddComponent<ShopCashActions>();
+            return m;
+        });
+        Resources.Register("Modals/PlayerCardModal", () => {
+            var m = Prefab("PlayerCardModal", typeof(Canvas), typeof(PlayerModal));
+            var pm = m.GetComponent<PlayerModal>();
+            var large = Prefab("CardTemplateProgressBarLarge");
+            large.transform.Find("CardTemplate-LevelOutterImage").gameObject.AddComponent<ProgressBarController>();
+            pm.progressBarPrefab = large;
+            pm.goalkeeperAttributes = Prefab("GoalkeeperAttributes");
+            pm.outfieldAttributes = Prefab("OutfieldAttributes");
+            foreach (string row in new[] { "Goalkeeping", "Passing", "Strength", "Pace" }) pm.goalkeeperAttributes.transform.Find("PlayerModal-" + row + "Outter/shine");
+            foreach (string row in new[] { "Tackling", "Shooting", "Passing", "Pace", "Strength", "Dribbling" }) pm.outfieldAttributes.transform.Find("PlayerModal-" + row + "Outter/shine");
+            pm.abilityPrefab = Prefab("Ability", typeof(PlayerAbilityController));
+            pm.upgradePlayerFooter = Prefab("UpgradePlayerFooter");
+            m.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = new Sprite[5];
+            return m;
+        });
+        Resources.Register("Modals/PackModal", () => {
+            var m = Prefab("PackModal");
+            Transform back = m.transform.Find("CardTemplate-Background");
+            back.Find("PackImage").gameObject.AddComponent<PackImageController>();
+            back.Find("StartPackCountdown/Image").gameObject.AddComponent<PackStartController>();
+            foreach (string b in new[] { "BuyPack", "OpenowPack", "OpenlockedPack" }) back.Find(b + "/Image").gameObject.AddComponent<ShopBuyPack>();
+            return m;
+        });
+        Resources.Register("Modals/AchievementsModalSmall", () => {
+            var m = Prefab("AchievementsModalSmall");
+            foreach (string list in new[] { "AcievementScrollView", "ChallengeScrollView" })
+            {
+                m.transform.Find("BottomPanel/" + list + "/Viewport");
+                Transform row = m.transform.Find("BottomPanel/" + list + "/ModalHitboxes/RowHitBox");
+                row.Find("GreenButton").gameObject.AddComponent<RemoteButtonAnimator>();
+            }
+            return m;
+        });
         GameObject.Find("GameCanvas").AddComponent<CanvasGroup>();
         // Shown only when needed.
         foreach (string path in new[] { "GeneralCanvas/InfoBox", "GeneralCanvas/PopDownInvite", "GeneralCanvas/PopDownInviteSmall", "PersistantCanvas/BadConnectionImage" })
@@ -77,7 +120,7 @@ public static class MenuScene
         packOpeningScreen.transform.Find("PackImage").gameObject.AddComponent<PackImageController>();
         Engine.Place<PackOpening>(gameManager, p => p.packOpeningScreen = packOpeningScreen);
         Engine.Place<Tactics>(gameManager);
-        Engine.Place<UpgradePlayer>(gameManager);
+        Engine.Place<UpgradePlayer>(gameManager, c => c.playerCardObjectPrefab = playerCard);
         Engine.Place<MenuSceneChanger>(gameManager);
 
         Engine.Place<Translation>("Startup");
@@ -98,6 +141,7 @@ public static class MenuScene
         Engine.Place<ModalContentsManager>("ModalCanvas/ModalContents", c => {
             c.contentTemplates = new GameObject[19];
             for (int i = 0; i < 19; i++) c.contentTemplates[i] = Prefab(i == 10 ? "AchievementsRows" : "ModalContents" + i);
+            foreach (string toast in new[] { "CreditsTextToast", "LevelTextToast" }) c.contentTemplates[10].transform.Find("RowPanel/RewardsPanel/" + toast).gameObject.AddComponent<Toast>();
         });
         Engine.Place<Toast>("GeneralCanvas/ToastText").gameObject.SetActive(false);
         Engine.Place<Toast>("ModalGeneralCanvas/ToastText").gameObject.SetActive(false);

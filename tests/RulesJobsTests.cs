@@ -99,6 +99,51 @@ public class RulesJobsTests : IDisposable
         Assert.Equal(2, GameObject.Find("ScreenScroller").GetComponent<ScreenController>().currentScreen);
     }
 
+    // J07: a cash bundle from the shop's cash slot is bought with credits: the server spends them
+    // and the top bar shows both balances.
+    [Fact]
+    public void ACashBundleIsBoughtWithCredits()
+    {
+        PastTheTutorial(0);
+        Account account = StartMenu();
+        int credits = account.Credits, cash = account.Cash;
+
+        GameHost.Run("tap Shop-CashSlot1");
+        GameHost.Run("tap CashModal(Clone)/CardTemplate-Background/BuyPack/Image");
+        GameHost.Run("wait 3");
+
+        Assert.Equal(credits - 60, account.Credits);
+        Assert.True(account.Cash > cash);
+        string topBar = GameHost.Run("show OverlayCanvas/TopBar2(Clone)");
+        Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(account.Credits) + "\"", topBar);
+        Assert.Contains("TopBarCashText: \"" + Util.NumberFormatter(account.Cash) + "\"", topBar);
+    }
+
+    // J13: an achievement made shows in the achievements list with its claim button; claiming it
+    // adds its credits and manager points, on the server and in the top bar.
+    [Fact]
+    public void AnAchievementMadeIsClaimedAndItsRewardIsAdded()
+    {
+        PastTheTutorial(500);
+        int made = (int)Achievement.type.Arena2;
+        server.Data["newClub"]["achievementsData"] = new JArray(new JObject { ["achievementType"] = made, ["achieved"] = 1, ["claimed"] = 0 });
+        Account account = StartMenu();
+        int credits = account.Credits;
+        Achievement achievement = new Achievements().List[Achievement.type.Arena2];
+
+        GameHost.Run("tap MainContents/OptionsPanel/AchievementsButton");
+
+        GameHost.Run("tap AchievementsModal/BottomPanel/AcievementScrollView/ModalHitboxes/HitboxRow" + made + "/GreenButton");
+        GameHost.Run("wait 1");
+
+        Assert.Equal(credits + achievement.CreditsReward, account.Credits);
+        Assert.Equal(achievement.ManagerPointsReward, (int)account.Club["managerPoints"]);
+        // The chain's next step takes the claimed one's place and shows the reward just claimed.
+        Assert.Contains("CreditsTextToast: \"+" + achievement.CreditsReward + "\"", GameHost.Run("show AchievementsRows(Clone)/VisualRow" + (made + 1)));
+        GameHost.Run("wait 2");
+        Assert.Contains("TopBarCoinsText: \"" + account.Credits + "\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
+    }
+
     // The rule the pack slots rest on: a slot pack unlocking shows its open-now price, a credit for
     // every ten minutes left and at least one, and opens once its time is up.
     [Fact]
