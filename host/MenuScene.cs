@@ -42,8 +42,7 @@ public static class MenuScene
         camera.tag = "MainCamera";
         camera.GetComponent<Camera>();
         GameObject.Find("EventSystem");
-        Inactive("MatchCanvas");
-        Inactive("ArenasModal(Clone)");
+        Engine.NotInScene("MatchCanvas");
         int[][] cash = { new[] { 60, 1000 }, new[] { 500, 10000 }, new[] { 4500, 100000 } };
         for (int n = 1; n <= 3; n++) { int level = n; Engine.Place<CashModalController>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/Shop-CashSlot" + n, c => { c.cashLevel = level; c.CreditAmount = cash[level - 1][0]; c.CashAmount = cash[level - 1][1]; c.transform.Find("CashTextToast").gameObject.AddComponent<Toast>(); }); }
         Resources.Register("Modals/CashModal", () => {
@@ -142,6 +141,8 @@ public static class MenuScene
             c.contentTemplates = new GameObject[19];
             for (int i = 0; i < 19; i++) c.contentTemplates[i] = Prefab(i == 10 ? "AchievementsRows" : "ModalContents" + i);
             foreach (string toast in new[] { "CreditsTextToast", "LevelTextToast" }) c.contentTemplates[10].transform.Find("RowPanel/RewardsPanel/" + toast).gameObject.AddComponent<Toast>();
+            c.contentTemplates[12].transform.Find("RowPanel/ArenaImageTemplate").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
+            UnityEngine.Object.Instantiate(playerCard, c.contentTemplates[12].transform.Find("UnlockedCardsPanel/CardsPanel"), false).name = "PlayerCard";
         });
         Engine.Place<Toast>("GeneralCanvas/ToastText").gameObject.SetActive(false);
         Engine.Place<Toast>("ModalGeneralCanvas/ToastText").gameObject.SetActive(false);
@@ -152,6 +153,8 @@ public static class MenuScene
         Engine.Place<MainMenuNavBar>("OverlayCanvas/NavigationBarSlide");
         // The modals' backdrop goes under the controller's parent, OverlayCanvas.
         Engine.Place<ModalController>("OverlayCanvas/ModalController");
+        // The modal prefabs that carry the project's components.
+        Resources.Register("Modals/ArenasModal", () => Prefab("ArenasModal", typeof(ArenaModalSwiper)));
         Engine.Place<Tournaments>("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments");
         Engine.Place<ScreenController>("GameCanvas/ScreenScroller");
 

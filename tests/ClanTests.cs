@@ -133,7 +133,7 @@ public class ClanTests : IDisposable
 
     // The club modal is built only when GameObject.Find("LeaderboardClanModal") gives null
     // (ModalController.5.cs), and the engine stand-in's Find makes a blank object instead.
-    [Fact(Skip = "the engine stand-in's GameObject.Find never gives null for a modal not yet open")]
+    [Fact]
     public void J16SearchJoinAMessagePushedAndLeave()
     {
         Start();

@@ -56,6 +56,7 @@ namespace UnityEngine
             }
             if (!additive)
             {
+                notInScene.Clear();
                 foreach (GameObject go in roots.ToList()) if (!go.keptOnLoad) DestroyNow(go);
                 ActiveScene = name;
             }
@@ -532,8 +533,10 @@ namespace UnityEngine
         {
             var matches = Matching(path).ToList();
             if (matches.Count > 0) return matches.Where(g => g.activeInHierarchy).OrderBy(g => g.named).FirstOrDefault();
-            // Nothing matches: the scene holds it, so it is made blank, under the longest existing part of the path.
             string[] parts = path.TrimStart('/').Split('/');
+            // An object that the scripts make and name at run time is not in the scene: none yet.
+            if (MadeAtRunTime(parts[parts.Length - 1]) || notInScene.Contains(parts[parts.Length - 1])) return null;
+            // Nothing matches: the scene holds it, so it is made blank, under the longest existing part of the path.
             Transform at = null;
             int made = 0;
             for (int k = parts.Length - 1; k > 0 && at == null; k--)
@@ -543,6 +546,40 @@ namespace UnityEngine
             }
             for (int i = made; i < parts.Length; i++) at = CreateBlank(parts[i], at, true).transform;
             return at.gameObject.activeInHierarchy ? at.gameObject : null;
+        }
+
+        static HashSet<string> runTimeNames;
+        static readonly HashSet<string> notInScene = new HashSet<string>();
+
+        /// <summary>Host: objects of other scenes, which the scripts look for to tell which scene they are in; this scene lacks them.</summary>
+        public static void NotInScene(params string[] names) { notInScene.UnionWith(names); }
+
+        // Instantiate's copies, and the names that the scripts give objects (a string constant set as
+        // an Object's name in their code), are made at run time.
+        static bool MadeAtRunTime(string name)
+        {
+            if (name.EndsWith("(Clone)")) return true;
+            if (runTimeNames == null)
+            {
+                runTimeNames = new HashSet<string>();
+                MethodInfo setName = typeof(Object).GetProperty("name").SetMethod;
+                foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == typeof(Object).Assembly.GetName().Name)))
+                    foreach (Type t in a.GetTypes())
+                        foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        {
+                            byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+                            // ldstr "name" followed by call or callvirt Object.set_name
+                            for (int i = 0; il != null && i + 10 <= il.Length; i++)
+                                if (il[i] == 0x72 && (il[i + 5] == 0x6F || il[i + 5] == 0x28))
+                                    try
+                                    {
+                                        if (m.Module.ResolveMethod(BitConverter.ToInt32(il, i + 6)) == setName)
+                                            runTimeNames.Add(m.Module.ResolveString(BitConverter.ToInt32(il, i + 1)));
+                                    }
+                                    catch (Exception) { }
+                        }
+            }
+            return runTimeNames.Contains(name);
         }
 
         static bool Matches(GameObject g, string[] parts, int last, bool absolute)
