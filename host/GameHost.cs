@@ -126,7 +126,7 @@ public static class GameHost
     // the path up, that handles pointer events.
     static void Tap(string path)
     {
-        GameObject go = Engine.FindActive(path);
+        GameObject go = Active(path);
         if (go == null) { Console.WriteLine("Nothing active at " + path); return; }
         while (go != null && Handlers(go).Length == 0) go = go.transform.parent == null ? null : go.transform.parent.gameObject;
         Input.SetMouse(Input.mousePosition, true);
@@ -138,6 +138,19 @@ public static class GameHost
         foreach (var h in Handlers(go).OfType<IPointerUpHandler>()) h.OnPointerUp(data);
         foreach (var h in Handlers(go).OfType<IPointerClickHandler>()) h.OnPointerClick(data);
         Engine.Frame();
+    }
+
+    // The active object at the path; "PATH#N" is the Nth of the active objects of that name under
+    // the path's parent (copies that the scripts name alike), from 1.
+    static GameObject Active(string path)
+    {
+        int mark = path.LastIndexOf('#');
+        if (mark < 0) return Engine.FindActive(path);
+        string at = path.Substring(0, mark);
+        GameObject parent = Engine.FindActive(at.Substring(0, Math.Max(at.LastIndexOf('/'), 0)));
+        string name = at.Substring(at.LastIndexOf('/') + 1);
+        return parent == null ? null : parent.transform.Cast<Transform>().Select(t => t.gameObject)
+            .Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(int.Parse(path.Substring(mark + 1)) - 1);
     }
 
     // The mouse held down and moved in a straight line, frame by frame, then released.

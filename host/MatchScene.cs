@@ -42,6 +42,9 @@ public static class MatchScene
         screen.transform.Find("RewardPanel").gameObject.AddComponent<PanelSlideAnimator>();
         screen.transform.Find("RewardPanel/PackWon/PackImage").gameObject.AddComponent<PackImageController>();
         screen.transform.Find("BottomPanel/ContinueButton").gameObject.AddComponent<PanelSlideAnimator>();
+        // The video's button, and the toast of its reward at the continue button.
+        screen.transform.Find("VideoAdPanel/AdsButtonEndMatch").gameObject.AddComponent<UnityRewardAds>();
+        screen.transform.Find("BottomPanel/ContinueButton/CashTextToast").gameObject.AddComponent<Toast>();
         screen.transform.Find("VideoAdPanel").gameObject.SetActive(false);
         for (int i = 1; i <= 4; i++) screen.transform.Find("StatsPanel/MatchStats" + i);
         return screen;

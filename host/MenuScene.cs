@@ -26,6 +26,13 @@ public static class MenuScene
 
     static void Inactive(string path) { GameObject.Find(path).SetActive(false); }
 
+    // A scroll view's first child, the scrolled contents: a plain object, holding no camera until
+    // the modal puts its camera there.
+    static void ScrollContent(GameObject modal, string scrollView, string name)
+    {
+        new GameObject(name).transform.SetParent(modal.transform.Find(scrollView), false);
+    }
+
     public static void Build()
     {
         // Scripts the others find before their Start: the screens, in ScreenController's order.
@@ -42,7 +49,7 @@ public static class MenuScene
         camera.tag = "MainCamera";
         camera.GetComponent<Camera>();
         GameObject.Find("EventSystem");
-        Engine.NotInScene("MatchCanvas");
+        Engine.NotInScene("MatchCanvas", "AdsButtonEndMatch");
         int[][] cash = { new[] { 60, 1000 }, new[] { 500, 10000 }, new[] { 4500, 100000 } };
         for (int n = 1; n <= 3; n++) { int level = n; Engine.Place<CashModalController>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/Shop-CashSlot" + n, c => { c.cashLevel = level; c.CreditAmount = cash[level - 1][0]; c.CashAmount = cash[level - 1][1]; c.transform.Find("CashTextToast").gameObject.AddComponent<Toast>(); }); }
         Resources.Register("Modals/CashModal", () => {
@@ -99,6 +106,9 @@ public static class MenuScene
             Prefab("packSlotUnlock", typeof(PackModalController)), Prefab("packSlotLocked", typeof(PackModalController)) };
         foreach (GameObject slot in packSlots)
             slot.transform.Find("PackImage").gameObject.AddComponent<PackImageController>();
+        // The pack modal's buttons for each slot: counting down (open now), locked (unlock early).
+        packSlots[1].GetComponent<PackModalController>().packType = 2;
+        packSlots[3].GetComponent<PackModalController>().packType = 3;
         var managerScreen = Prefab("ManagerLevelUpScreen", typeof(ManagerLevelUpScreen));
         var helpScreen = Prefab("HelpScreen", typeof(HelpController));
 
@@ -143,6 +153,7 @@ public static class MenuScene
             foreach (string toast in new[] { "CreditsTextToast", "LevelTextToast" }) c.contentTemplates[10].transform.Find("RowPanel/RewardsPanel/" + toast).gameObject.AddComponent<Toast>();
             c.contentTemplates[12].transform.Find("RowPanel/ArenaImageTemplate").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
             UnityEngine.Object.Instantiate(playerCard, c.contentTemplates[12].transform.Find("UnlockedCardsPanel/CardsPanel"), false).name = "PlayerCard";
+            c.contentTemplates[17].transform.Find("KitRow");
         });
         Engine.Place<Toast>("GeneralCanvas/ToastText").gameObject.SetActive(false);
         Engine.Place<Toast>("ModalGeneralCanvas/ToastText").gameObject.SetActive(false);
@@ -154,7 +165,23 @@ public static class MenuScene
         // The modals' backdrop goes under the controller's parent, OverlayCanvas.
         Engine.Place<ModalController>("OverlayCanvas/ModalController");
         // The modal prefabs that carry the project's components.
-        Resources.Register("Modals/ArenasModal", () => Prefab("ArenasModal", typeof(ArenaModalSwiper)));
+        Resources.Register("Modals/ArenasModal", () => {
+            var m = Prefab("ArenasModal", typeof(ArenaModalSwiper));
+            ScrollContent(m, "BottomPanel/ScrollView", "ArenasPanel");
+            // The cards' hit-box template: a button, with no camera to keep it from being cleared.
+            new GameObject("PlayerCard", typeof(Button)).transform.SetParent(m.transform.Find("BottomPanel/ScrollView/ArenasPanel/UnlockedCardsPanel/CardsPanel"), false);
+            return m;
+        });
+        Resources.Register("Modals/ChooseKitModal", () => {
+            var m = Prefab("ChooseKitModal");
+            ScrollContent(m, "BottomPanel/ScrollView", "KitsPanel");
+            foreach (string part in new[] { "ScrollView/KitsPanel/RowHitBox", "NoKitsShopText", "NoKitsShopButton", "KitsShopButton", "SelectedKits/SelectedKit1Text",
+                "SelectedKits/SelectedKit2Text", "SelectedKits/SelectedKit3Text", "SelectedKits/SelectedKit1", "SelectedKits/SelectedKit2", "SelectedKits/SelectedKit3" })
+                m.transform.Find("BottomPanel/" + part);
+            return m;
+        });
+        // The camera that each scroll modal copies to draw its contents.
+        Engine.Place<ModalCameraSettings>("ModalCamera").gameObject.AddComponent<Camera>();
         Engine.Place<Tournaments>("GameCanvas/ScreenScroller/ChallengeScreen/Tournaments");
         Engine.Place<ScreenController>("GameCanvas/ScreenScroller");
 
@@ -169,6 +196,15 @@ public static class MenuScene
         });
 
         string main = "GameCanvas/ScreenScroller/MainScreen/";
+        // The free and goal packs' timers and images, and the shop's packs, which the code finds by name.
+        foreach (string part in new[] { "FreePack/FreePack-Timer-Digital", "FreePack/FreePack-Timer-Digital-seconds", "FreePack/FreePackImage1", "FreePack/FreePackImage2",
+            "GoalPack/GoalPack-Timer-Digital", "GoalPack/GoalPack-Timer-Digital-seconds", "GoalPack/GoalPack-ProgressGrid" })
+            GameObject.Find(main + "MainContents/MainPacks/" + part);
+        foreach (string part in new[] { "ShopHeading1Text", "CashBuySection/ShopCashHeading", "PlayerCardsSection/ShopHeadingPlayerCardPacks", "PlayerCardsSection/NewCardTimeTitle",
+            "PlayerCardsSection/Tl-Timer-Digital", "PlayerCardsSection/Tl-Timer-Digital-Seconds", "CardPacksSection/ShopHeadingCardPacks", "CardPacksSection/Shop-PackOpeningInfo",
+            "CoinsBuySection/ShopHeading-Credits", "KitBuySection/ShopHeading-Kits" })
+            GameObject.Find(shop + part);
+        for (int n = 1; n <= 3; n++) { int level = n + 4; Engine.Place<PackModalController>(shop + "CardPacksSection/Shop-PackSlot" + n, c => { c.packLevel = level; c.packType = 1; }); }
         Engine.Place<PackTextAnimator>(main + "MainContents/MainPacks");
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/FreePack", c => c.packLevel = 1);
         Engine.Place<PackOnClick>(main + "MainContents/MainPacks/GoalPack", c => c.packLevel = 2);

@@ -28,7 +28,7 @@ public class PackOnClick : MonoBehaviour
             {
                 gm.buyPack(packLevel, packSlot, CreditAmount);
             }
-            else if (gm.freePackState == PackState.NotYetAvailable)
+            else if (gm.freePackState == PackState.WaitForNextPack)
             {
                 string str = Translation.GetText("string-freepack-time");
                 str = str.Replace("{n}", "4");
@@ -48,7 +48,7 @@ public class PackOnClick : MonoBehaviour
                 str = str.Replace("{n}", "20");
                 gm.ShowToast(str, false);
             }
-            else if (gm.goalPackState == GoalPackState.NotYetAvailable)
+            else if (gm.goalPackState == GoalPackState.WaitForNextPack)
             {
                 string str = Translation.GetText("string-goalpack-time");
                 str = str.Replace("{n}", "24");
