@@ -81,11 +81,12 @@ public static class GameHost
             case "swipe":
                 Swipe(new Vector3(Number(words[1]), Number(words[2])), new Vector3(Number(words[3]), Number(words[4])), Number(words[5]));
                 break;
+            case "type": Type(rest); break;
             case "key": Input.PressKey(rest); Engine.Frame(); break;
             case "pause": Engine.SendToAll("OnApplicationPause", true); Engine.Frame(); break;
             case "resume": Engine.SendToAll("OnApplicationPause", false); Engine.Frame(); break;
             case "quit": Engine.SendToAll("OnApplicationQuit"); break;
-            default: Console.WriteLine("Commands: tap PATH, swipe X1 Y1 X2 Y2 SECONDS, wait SECONDS, show [PATH], key NAME, pause, resume, quit"); break;
+            default: Console.WriteLine("Commands: tap PATH, type PATH: TEXT, swipe X1 Y1 X2 Y2 SECONDS, wait SECONDS, show [PATH], key NAME, pause, resume, quit"); break;
         }
     }
 
@@ -151,6 +152,16 @@ public static class GameHost
         string name = at.Substring(at.LastIndexOf('/') + 1);
         return parent == null ? null : parent.transform.Cast<Transform>().Select(t => t.gameObject)
             .Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(int.Parse(path.Substring(mark + 1)) - 1);
+    }
+
+    // "PATH: TEXT" (as show prints it): the text typed into the input field at the path.
+    static void Type(string rest)
+    {
+        int mark = rest.IndexOf(": ");
+        GameObject go = mark < 0 ? null : Active(rest.Substring(0, mark));
+        if (go == null) { Console.WriteLine("Nothing active at " + rest); return; }
+        go.GetComponent<UnityEngine.UI.InputField>().text = rest.Substring(mark + 2);
+        Engine.Frame();
     }
 
     // The mouse held down and moved in a straight line, frame by frame, then released.

@@ -60,6 +60,8 @@ public static class MatchScene
 
         Engine.Place<PhotonMultiplayer>("Multiplayer");
         GameObject.Find("Multiplayer/TempInitScreen").SetActive(false);
+        // The menu's loading cover, which a match started before it was hidden leaves behind.
+        Engine.NotInScene("InitScreen");
         Engine.Place<PlayerAbilityImageController>("MenuGlobals");
         Engine.Place<PitchEffects>("EffectsController");
 

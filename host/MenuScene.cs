@@ -85,10 +85,12 @@ public static class MenuScene
             var m = Prefab("AchievementsModalSmall");
             foreach (string list in new[] { "AcievementScrollView", "ChallengeScrollView" })
             {
-                m.transform.Find("BottomPanel/" + list + "/Viewport");
-                Transform row = m.transform.Find("BottomPanel/" + list + "/ModalHitboxes/RowHitBox");
-                row.Find("GreenButton").gameObject.AddComponent<RemoteButtonAnimator>();
+                ScrollContent(m, "BottomPanel/" + list, "Viewport");
+                // The rows' hit-box template: a plain object, with no camera to keep its copies from being cleared.
+                new GameObject("RowHitBox").transform.SetParent(m.transform.Find("BottomPanel/" + list + "/ModalHitboxes"), false);
             }
+            m.transform.Find("BottomPanel/AcievementScrollView/ModalHitboxes/RowHitBox/GreenButton").gameObject.AddComponent<RemoteButtonAnimator>();
+            m.transform.Find("ChallengeArea/ChallengeArenaImage").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
             return m;
         });
         GameObject.Find("GameCanvas").AddComponent<CanvasGroup>();
@@ -154,6 +156,9 @@ public static class MenuScene
             c.contentTemplates[12].transform.Find("RowPanel/ArenaImageTemplate").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
             UnityEngine.Object.Instantiate(playerCard, c.contentTemplates[12].transform.Find("UnlockedCardsPanel/CardsPanel"), false).name = "PlayerCard";
             c.contentTemplates[17].transform.Find("KitRow");
+            c.contentTemplates[18].transform.Find("RowPanel/StarGold").gameObject.AddComponent<ChallengeImageController>().challengeImages = Sprites(12);
+            c.contentTemplates[13].transform.Find("RowPanel/Text");
+            foreach (string toast in new[] { "RewardsPanel/CreditsTextToast", "CreditsTextToast", "RewardsPanel/LevelTextToast", "MPTextToast" }) c.contentTemplates[18].transform.Find("RowPanel/" + toast).gameObject.AddComponent<Toast>();
         });
         Engine.Place<Toast>("GeneralCanvas/ToastText").gameObject.SetActive(false);
         Engine.Place<Toast>("ModalGeneralCanvas/ToastText").gameObject.SetActive(false);
@@ -178,6 +183,18 @@ public static class MenuScene
             foreach (string part in new[] { "ScrollView/KitsPanel/RowHitBox", "NoKitsShopText", "NoKitsShopButton", "KitsShopButton", "SelectedKits/SelectedKit1Text",
                 "SelectedKits/SelectedKit2Text", "SelectedKits/SelectedKit3Text", "SelectedKits/SelectedKit1", "SelectedKits/SelectedKit2", "SelectedKits/SelectedKit3" })
                 m.transform.Find("BottomPanel/" + part);
+            return m;
+        });
+        Resources.Register("Modals/LanguageModal", () => {
+            var m = Prefab("LanguageModal");
+            ScrollContent(m, "BottomPanel/ScrollView", "LanguagePanel");
+            m.transform.Find("BottomPanel/ScrollView/LanguagePanel/RowHitBox").gameObject.AddComponent<RemoteButtonAnimator>();
+            return m;
+        });
+        // The link-device modal's buttons, which the code finds by name.
+        Resources.Register("Modals/LinkDeviceModal", () => {
+            var m = Prefab("LinkDeviceModal");
+            foreach (string button in new[] { "OldDevice", "NewDevice" }) m.transform.Find("DetailsPanel/" + button);
             return m;
         });
         // The camera that each scroll modal copies to draw its contents.

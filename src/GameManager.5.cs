@@ -135,13 +135,14 @@ public partial class GameManager : MonoBehaviour {
             infoNotificationCount += 1;
         }
 
-        //turn on or off the notification count badge
+        //turn on or off the notification count badge (found from its panel: once hidden, it is found only that way)
+        Transform infoNotification = GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel").transform.Find("UpdatesButton/InfoNotification");
         if (infoNotificationCount > 0) {
-            GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification").gameObject.SetActive(true);
-            GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification/Text").GetComponent<Text>().text = infoNotificationCount.ToString();
+            infoNotification.gameObject.SetActive(true);
+            infoNotification.Find("Text").GetComponent<Text>().text = infoNotificationCount.ToString();
         }
         else {
-            GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents/OptionsPanel/UpdatesButton/InfoNotification").gameObject.SetActive(false);
+            infoNotification.gameObject.SetActive(false);
         }
     }
 

@@ -79,7 +79,7 @@ public class Settings : MonoBehaviour
             if (reply.success > 0)
             {
                 gm.gameData.clubData = reply.clubData;
-                GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info/ClubName").GetComponent<Text>().text = reply.clubData.clubName;
+                GameObject.Find("GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info/Name").GetComponent<Text>().text = reply.clubData.clubName;
                 GameObject.Find("TopBarCashText").GetComponent<Text>().text = Util.NumberFormatter(reply.clubData.cash);
                 GameObject.Find("TopBarCoinsText").GetComponent<Text>().text = Util.NumberFormatter(reply.clubData.credits);
                 ModalController.Instance().closeAllModals();

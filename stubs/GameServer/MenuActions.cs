@@ -79,11 +79,20 @@ public static class MenuActions
         return new JObject { ["success"] = 1, ["clubData"] = call.Club };
     }
 
-    /// <summary>No codes are given out here, so every code is refused.</summary>
+    /// <summary>A code of the data's redeemCodes gives its credits, once an account.</summary>
     [PostAction("redeemcode")]
     static JToken RedeemCode(Call call)
     {
-        return new JObject { ["success"] = 0 };
+        string code = (call["code"] ?? "").Trim();
+        JToken credits = call.Server.Data["rules"]["redeemCodes"][code];
+        JArray redeemed = (JArray)(call.Game["redeemedCodes"] ?? (call.Game["redeemedCodes"] = new JArray()));
+        if (credits == null || redeemed.Any(c => (string)c == code))
+        {
+            return new JObject { ["success"] = 0 };
+        }
+        redeemed.Add(code);
+        call.Account.Credits += (int)credits;
+        return new JObject { ["success"] = 1, ["clubData"] = call.Club };
     }
 
     [PostAction("selectKits")]
