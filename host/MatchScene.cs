@@ -61,8 +61,9 @@ public static class MatchScene
         Engine.Place<PitchEffects>("EffectsController");
 
         var details = Prefab("PlayerDetails", typeof(PlayerDetailsCircleController));
-        foreach (string part in new[] { "PlayerName", "PlayerLevel", "PlayerAbility", "PlayerFitness", "AbilityToast" })
+        foreach (string part in new[] { "PlayerName", "PlayerLevel", "PlayerAbility", "AbilityToast" })
             details.transform.Find(part).gameObject.AddComponent<Text>();
+        details.transform.Find("PlayerFitness").gameObject.AddComponent<Image>().fillAmount = 1f;
         var marker = Prefab("PlayerMarker");
         marker.transform.Find("PlayerButton").gameObject.AddComponent<PlayerPitchButton>();
         marker.transform.Find("SelectedAction").gameObject.AddComponent<SpriteRenderer>().enabled = false;

@@ -42,7 +42,7 @@ public static class MenuScene
         camera.tag = "MainCamera";
         camera.GetComponent<Camera>();
         GameObject.Find("EventSystem");
-        Engine.NotInScene("MatchCanvas");
+        Engine.NotInScene("MatchCanvas", "AdsButtonEndMatch");
         int[][] cash = { new[] { 60, 1000 }, new[] { 500, 10000 }, new[] { 4500, 100000 } };
         for (int n = 1; n <= 3; n++) { int level = n; Engine.Place<CashModalController>("GameCanvas/ScreenScroller/ShopScreenScroll/ScrollView/Viewport/Content/CashBuySection/Shop-CashSlot" + n, c => { c.cashLevel = level; c.CreditAmount = cash[level - 1][0]; c.CashAmount = cash[level - 1][1]; c.transform.Find("CashTextToast").gameObject.AddComponent<Toast>(); }); }
         Resources.Register("Modals/CashModal", () => {

@@ -317,6 +317,10 @@ public class PhotonMultiplayer : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The result as the multiplayer service would tell it to the game server: with the room
+	/// offline, the client posts it (matchResult, the stand-in server's stand-in for that message).
+	/// </summary>
 	private void ReportResult() {
 		MPData mpData = gameManager.gameData.mpData;
 		Dictionary<string, string> form = new Dictionary<string, string>();

@@ -52,6 +52,8 @@ public partial class SeController {
 	private Transform ball;
 	private Dictionary<cPlayer, Transform> figures = new Dictionary<cPlayer, Transform>();
 	private Dictionary<int, PlayerAbility[]> abilities = new Dictionary<int, PlayerAbility[]>();
+	/// <summary>How many of the engine's power-card visuals have been shown.</summary>
+	private int visualsShown;
 
 	private bool controlling;
 	/// <summary>Whether a power card is on show (the first player with cards has been controlled).</summary>
@@ -122,8 +124,8 @@ public partial class SeController {
 	}
 
 	/// <summary>
-	/// Each player's figure, named "Home3" or "Away3" by playerNum, with its details and the
-	/// marker a tap selects.
+	/// Each player's figure, named "Home3" or "Away3" by playerNum, with its details (name, card
+	/// level, and fitness, which UpdateView follows) and the marker a tap selects.
 	/// </summary>
 	private void SpawnSide(string homeAway, int side, SeFixtureInfo.SeFixtureInfoTeamData teamInfo) {
 		PlayerModelGenerator generator = GameObject.Find("PlayerGenerator").GetComponent<PlayerModelGenerator>();
@@ -140,6 +142,7 @@ public partial class SeController {
 			GameObject details = Instantiate(prefabs.PlayerDetails, figure.transform, false);
 			details.name = "Details";
 			details.transform.Find("PlayerName").GetComponent<Text>().text = info.name;
+			details.transform.Find("PlayerLevel").GetComponent<Text>().text = info.level.ToString();
 			detailsControllers[side][player.playerNum] = details.GetComponent<PlayerDetailsCircleController>();
 
 			GameObject marker = Instantiate(prefabs.PlayerMarker, figure.transform, false);
@@ -226,6 +229,10 @@ public partial class SeController {
 		if (wasHeld && engineBall.player == null) {
 			ballKickedTime = time;
 		}
+		for (; visualsShown < sm.match.visualAbilities.Count; visualsShown++) {
+			cVisualAbility visual = sm.match.visualAbilities[visualsShown];
+			sm.match.teams[visual.homeAway].showAbilityVisuals(visual);
+		}
 		if (keeperReflexesLeft > 0f) {
 			keeperReflexesLeft -= Time.deltaTime;
 			keeperReflexesText.SetActive(keeperReflexesLeft > 0f);
@@ -244,6 +251,7 @@ public partial class SeController {
 		foreach (KeyValuePair<cPlayer, Transform> figure in figures) {
 			figure.Value.gameObject.SetActive(figure.Key.onPitch);
 			figure.Value.localPosition = pitchToWorld(figure.Key.getPosition(live), 0f);
+			figure.Value.Find("Details/PlayerFitness").GetComponent<Image>().fillAmount = figure.Key.freshness;
 		}
 		ball.gameObject.SetActive(!forceHideBall);
 		ball.localPosition = pitchToWorld(sm.match.ball.getPosition(live), 0f);

@@ -40,8 +40,11 @@ public partial class SeController : MonoBehaviour {
         return new v3d (world.x, world.z, world.y);
     }
 
+    /// <summary>
+    /// The details of the player at team position playerIndex of side 0 (home) or 1 (away).
+    /// </summary>
     public PlayerDetailsCircleController GetDetailsController(int playerIndex, int side) {
-        return this.GetDetailsControllers (side) [playerIndex];
+        return this.GetDetailsControllers (side) [this.sm.match.teams [side == 0 ? "home" : "away"].teamPos [playerIndex].playerNum];
     }
 
     public void MakePlayerSpawn(cPlayer player) {

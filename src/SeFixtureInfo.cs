@@ -30,13 +30,14 @@ public class SeFixtureInfo {
     }
 
     /// <summary>
-    /// One player: the 29 attributes of PlayerAttributes scaled to 0..1, the ability ids of the
-    /// player's power cards, and the looks that the player figure is built from.
+    /// One player: his card's level, the 29 attributes of PlayerAttributes scaled to 0..1, the
+    /// ability ids of the player's power cards, and the looks that the player figure is built from.
     /// </summary>
     [Serializable]
     public class SePlayerInfo {
         public int playerDataID;
         public string name;
+        public int level;
         public float[] attributes;
         public int[] abilities;
         public float weight;

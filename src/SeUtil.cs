@@ -40,6 +40,7 @@ public class SeUtil {
 		SeFixtureInfo.SePlayerInfo player = new SeFixtureInfo.SePlayerInfo();
 		player.playerDataID = playerData.playerDataID;
 		player.name = GameManager.instance.getPlayerName(playerData.playerDataID);
+		player.level = Math.Max(1, playerData.level);
 		// Skills run 0 to 20; the engine takes them as 0 to 1.
 		double[] attributes = PlayerAttributes.Instance().getPlayerAttributes(playerData);
 		player.attributes = new float[attributes.Length];

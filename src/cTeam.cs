@@ -3484,7 +3484,7 @@ public class cTeam {
             match.seController.GetDetailsController(serial.playerIndex, whichDetails).showAbilityToast(abilityData[serial.abilityID].abilityName);
         }
         
-        cPlayer cPlayer = this.players [serial.playerIndex];
+        cPlayer cPlayer = this.teamPos [serial.playerIndex];
         // An empty target list falls back to team position 2. If that position is missing from the
         // other team, their player 1 is used.
         if (serial.otherPlayers.Length == 0) {
@@ -3492,8 +3492,8 @@ public class cTeam {
             serial.otherPlayers [0] = 2;
         }
         cPlayer cPlayer2;
-        if (this.getOtherTeam ().players.ContainsKey (serial.otherPlayers [0])) {
-            cPlayer2 = this.getOtherTeam ().players [serial.otherPlayers [0]];
+        if (this.getOtherTeam ().teamPos.ContainsKey (serial.otherPlayers [0])) {
+            cPlayer2 = this.getOtherTeam ().teamPos [serial.otherPlayers [0]];
         } else {
             cPlayer2 = this.getOtherTeam ().players [1];
         }

@@ -58,7 +58,9 @@ public class MatchTests : IDisposable
         string header = GameHost.Run("show MatchCanvas/MatchHeader");
         Assert.Contains("HomeName: \"Harbour Town\"", header);
         Assert.Contains("HomeScore: \"0\"", header);
-        Assert.Contains("PitchHolder/Home2/Details/PlayerName: \"", GameHost.Run("show PitchHolder"));
+        string pitch = GameHost.Run("show PitchHolder");
+        Assert.Contains("PitchHolder/Home2/Details/PlayerName: \"", pitch);
+        Assert.Contains("PitchHolder/Home2/Details/PlayerLevel: \"" + GameManager.instance.g_fixInfo.home.players[2].level + "\"", pitch);
         cMatch match = Match.sm.match;
         Vector3 start = GameObject.Find("PitchHolder/Home2").transform.localPosition;
         GameHost.Run("wait 10");
@@ -83,7 +85,9 @@ public class MatchTests : IDisposable
         string back = GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton") + GameHost.Run("wait 3");
         Assert.Contains("matchEndData", back);
         Assert.Contains("Loading scene GeneratedMenu", back);
-        Assert.Equal(Harbour.Cash, GameManager.instance.gameData.clubData.cash);
+        GameHost.Run("wait 5");
+        Assert.False(Shown("InitScreen"));
+        Assert.Contains("TopBarCashText: \"" + Util.NumberFormatter(Harbour.Cash) + "\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
         Assert.Equal((int)Harbour.Club["gamePoints"], GameManager.instance.gameData.clubData.gamePoints);
     }
 
@@ -113,6 +117,7 @@ public class MatchTests : IDisposable
         GameHost.Run("tap MatchCanvas/AbilityButtons/AbilityButton2");
         GameHost.Run("wait 0.1");
         Assert.Single(se.sm.match.visualAbilities);
+        Assert.True(Shown("PitchHolder/Home" + player.playerNum + "/Details/AbilityToast"));
         Assert.Contains(player.abilitiesRecharge, r => r > 0f);
         Assert.Equal(before - 1, uses());
         // Its power card counts the cooldown down.
@@ -181,6 +186,7 @@ public class MatchTests : IDisposable
                 SeFixtureInfo.SePlayerInfo player = team.players[i];
                 Transform build = GameObject.Find("PitchHolder").transform.Find(side + i).GetChild(0);
                 Assert.Equal(team.kitID + "_kit", build.Find("Kit").GetComponent<SkinnedMeshRenderer>().material.name);
+                Assert.Contains(build.Find("Kit").GetComponent<SkinnedMeshRenderer>().sharedMesh, new[] { generator.kitSkinny, generator.kitMedium, generator.kitBig }[(int)player.weight - 1]);
                 Assert.Equal(generator.SetupSocks(team.kitID), build.Find("Skin").GetComponent<SkinnedMeshRenderer>().materials[1]);
                 Assert.Contains(build.Find("Hair").GetComponent<SkinnedMeshRenderer>().material, new[] { generator.afroHairMat, generator.longHairMat, generator.mohecanHairMat, generator.ponytailHairMat, generator.shortHairMat, generator.veryShortHairMat, generator.shortSidesHairMat, generator.shortBackSidesHairMat }.SelectMany(m => m));
             }

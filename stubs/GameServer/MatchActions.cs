@@ -1,6 +1,8 @@
-// Stand-in for the game's server: the end of a match. The match's room (Photon, offline here)
-// reports the result at full time; the server keeps the club's record and gives the rewards,
-// which the end screen shows and matchEndData then brings back to the menu.
+// Stand-in for the game's server: the end of a match. In the game the multiplayer service tells
+// the server a match's result; the client's own matchEndData carries no fields. With Photon
+// offline here, matchResult is the plainest stand-in for that message: the match's room
+// (PhotonMultiplayer) posts the result at full time, and the server keeps the club's record and
+// gives the rewards, which the end screen shows and matchEndData then brings back to the menu.
 using Newtonsoft.Json.Linq;
 
 public static class MatchActions
