@@ -133,6 +133,7 @@ public static class MatchScene
         GameObject.Find(shootUI + "ShootButtonHand");
         GameObject.Find(shootUI + "ShootSwipeHand").SetActive(false);
         GameObject.Find(canvas + "GKSwipeHand").SetActive(false);
+        GameObject.Find(canvas + "GKText").AddComponent<Text>().text = "Swipe from your keeper to dive";
         GameObject.Find(canvas + "TackleUI/SlideTackleButton").AddComponent<Button>();
         GameObject.Find(canvas + "TackleUI/TackleBar/Fill").AddComponent<Image>();
         GameObject.Find(canvas + "TacticsButton").AddComponent<Button>();

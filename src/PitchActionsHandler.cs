@@ -9,6 +9,7 @@ public class PitchActionsHandler : MonoBehaviour {
 	public const int ACTION_SHOOT = 1;
 	public const int ACTION_RUN = 2;
 	public const int ACTION_PASS = 3;
+	public const int ACTION_DIVE = 5;
 	public const int ACTION_SLIDE_TACKLE = 6;
 
 	/// <summary>The trigger state and id of the ability whose button was pressed last.</summary>
@@ -28,6 +29,14 @@ public class PitchActionsHandler : MonoBehaviour {
 		player.playerInput = new cPlayerInput { actionType = actionType, targetLocation = target ?? player.getPosition(seController.GetLiveTime()), targetPlayerID = targetPlayer };
 		cMatch match = seController.sm.match;
 		match.stateHistory[match.historyLength - 1].interruptState = true;
+	}
+
+	/// <summary>
+	/// Sends the keeper diving to target's side of the goal as the shot on its way reaches him;
+	/// the state in play goes on.
+	/// </summary>
+	public void SetKeeperDive(cPlayer keeper, v3d target) {
+		keeper.playerInput = new cPlayerInput { actionType = ACTION_DIVE, targetLocation = target };
 	}
 
 	/// <summary>

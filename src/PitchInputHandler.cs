@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The user's gestures on the pitch ("PitchInput"): a tap on a team-mate's marker passes to him;
 /// a drag from one of the user's players (seen through the pitch camera) sends him running, or
-/// with the ball dribbles or plays it into space; a swipe in the shooting view shoots; and the
-/// ability and tackle buttons. The tutorial allows the gestures one by one.
+/// with the ball dribbles or plays it into space, or, the keeper facing a shot, sends him diving;
+/// a swipe in the shooting view shoots; and the ability and tackle buttons. The tutorial allows the gestures one by one.
 /// </summary>
 public class PitchInputHandler : MonoBehaviour {
 	/// <summary>How near a drag must start to one of the user's players to move him (metres).</summary>
@@ -80,7 +80,18 @@ public class PitchInputHandler : MonoBehaviour {
 
 	private void DragEnded(cPlayer player, v3d target) {
 		bool holder = seController.sm.match.ball.player == player;
-		if (holder && allowPassToSpace && v3d.xyDistanceTo(player.getPosition(seController.GetLiveTime()), target) > PASS_TO_SPACE_DISTANCE) {
+		if (player.teamPos == 1) {
+			TutorialUI tut = GameObject.Find("MatchActions").GetComponent<TutorialUI>();
+			if (tut.keeperSaveHandVisible) {
+				tut.HideKeeperDragPointer();
+			}
+		}
+		if (seController.IsInSavePause()) {
+			if (player.teamPos == 1) {
+				actions.SetKeeperDive(player, target);
+				seController.EndPause();
+			}
+		} else if (holder && allowPassToSpace && v3d.xyDistanceTo(player.getPosition(seController.GetLiveTime()), target) > PASS_TO_SPACE_DISTANCE) {
 			actions.SetPlayerAction(player, ACTION_LONG_BALL, target, 0);
 		} else if ((holder && allowPitchDribble) || (!holder && allowDragToMove)) {
 			actions.SetPlayerAction(player, PitchActionsHandler.ACTION_RUN, target, 0);
@@ -146,6 +157,7 @@ public class PitchInputHandler : MonoBehaviour {
 		int direction = shooter.team.goalDirection;
 		v3d target = new v3d(52f * direction, -shotInfo.direction * direction, shotInfo.height);
 		actions.SetPlayerAction(shooter, PitchActionsHandler.ACTION_SHOOT, target, 0);
+		seController.OppositionKeeperDives();
 		seController.EndPause();
 	}
 

@@ -7,14 +7,17 @@ using UnityEngine.UI;
 /// sides call (SeController.cs). It starts the engine from the fixture GameManager.startMatch
 /// built, steps it each frame, places the players and the ball, shows the score and the clock,
 /// and turns the user's side's situation into the match controls: the player the user controls,
-/// his ability buttons and power card, the shoot pause (the 3D shooting view) and the tackle
-/// pause. At full time it copies the score and the stats into mpData for the end screen.
+/// his ability buttons and power card, the shoot pause (the 3D shooting view), the tackle pause
+/// and the save pause. At full time it copies the score and the stats into mpData for the end screen.
 /// </summary>
 public partial class SeController {
 	private const float SHOOTING_RANGE = 30f;
 	private const float SHOOT_SECONDS = 4f;
 	private const float TACKLE_RANGE = 4f;
 	private const float TACKLE_SECONDS = 2f;
+	private const float SAVE_SECONDS = 2f;
+	/// <summary>The keeper's arrow nearer the middle than this (degrees) keeps him in the middle.</summary>
+	private const float KEEPER_MIDDLE_ANGLE = 12f;
 	/// <summary>Seconds of play after a pause before the next one may start.</summary>
 	private const float PAUSE_COOLDOWN = 5f;
 	private const float BALL_JUST_KICKED_SECONDS = 0.5f;
@@ -62,6 +65,12 @@ public partial class SeController {
 	private string drawnSituation = string.Empty;
 	private bool shootPause;
 	private bool tacklePause;
+	private bool savePause;
+	/// <summary>When the shot the user's keeper faces reaches him (a save pause is held once a shot).</summary>
+	private float savedShotTime = -1f;
+	/// <summary>The side (pitch y: -1, 0, 1) the other keeper dives to at the user's shot; when it was taken.</summary>
+	private int keeperDive;
+	private float keeperDiveTime = -1f;
 	private float pauseTimeLeft;
 	private float pauseCooldown;
 	private float ballKickedTime = -1f;
@@ -73,6 +82,7 @@ public partial class SeController {
 	private bool shootTextShown;
 	private float keeperReflexesLeft;
 	private GameObject keeperReflexesText;
+	private GameObject keeperText;
 
 	private void Start() {
 		gameManager = GameManager.instance;
@@ -92,6 +102,8 @@ public partial class SeController {
 		tacticsButton = GameObject.Find("MatchCanvas/TacticsButton");
 		keeperReflexesText = GameObject.Find("MatchCanvas/KeeperReflexes");
 		keeperReflexesText.SetActive(false);
+		keeperText = GameObject.Find("MatchCanvas/GKText");
+		keeperText.SetActive(false);
 		Transform header = GameObject.Find("MatchCanvas/MatchHeader").transform;
 		homeScoreText = header.Find("HomeScore").GetComponent<Text>();
 		awayScoreText = header.Find("AwayScore").GetComponent<Text>();
@@ -222,12 +234,20 @@ public partial class SeController {
 		}
 		cBall engineBall = sm.match.ball;
 		bool wasHeld = engineBall.player != null;
-		if (!shootPause && !tacklePause) {
+		if (!shootPause && !tacklePause && !savePause) {
 			sm.update(Time.deltaTime);
 			pauseCooldown -= Time.deltaTime;
 		}
 		if (wasHeld && engineBall.player == null) {
 			ballKickedTime = time;
+		}
+		if (keeperDiveTime >= 0f && sm.match.time > keeperDiveTime) {
+			// The user's shot has been struck: the keeper facing it dives where his arrow pointed.
+			keeperDiveTime = -1f;
+			if (sm.match.nextEngineState == 62 && sm.match.nextTeamInPlay != UsersTeam().homeAway) {
+				cPlayer keeper = sm.match.teams[sm.match.nextTeamInPlay].players[sm.match.nextPlayerOnBall];
+				GameObject.Find("MatchActions").GetComponent<PitchActionsHandler>().SetKeeperDive(keeper, new v3d(keeper.startPosition.vx, keeperDive * 3f, 0f));
+			}
 		}
 		for (; visualsShown < sm.match.visualAbilities.Count; visualsShown++) {
 			cVisualAbility visual = sm.match.visualAbilities[visualsShown];
@@ -279,7 +299,7 @@ public partial class SeController {
 			cardCycler.UpdateCardRechargeFill(controlledPlayer);
 		}
 
-		if (shootPause || tacklePause) {
+		if (shootPause || tacklePause || savePause) {
 			pauseTimeLeft -= Time.deltaTime;
 			if (tacklePause && tackleBarsMoving) {
 				tackleBar.fillAmount += tackleBarDirection * Time.deltaTime * 2f;
@@ -287,10 +307,15 @@ public partial class SeController {
 					tackleBarDirection = -tackleBarDirection;
 				}
 			}
-			bool timedOut = (shootPause ? shootCountdown : !tacklingTutorialMode) && pauseTimeLeft <= 0f;
+			bool timedOut = (shootPause ? shootCountdown : savePause || !tacklingTutorialMode) && pauseTimeLeft <= 0f;
 			if (timedOut || (shootPause && !IsInPossession())) {
 				EndPause();
 			}
+		} else if (sm.match.nextEngineState == 62 && sm.match.nextTeamInPlay == UsersTeam().homeAway && savedShotTime != sm.match.nextStateTime) {
+			savePause = true;
+			savedShotTime = sm.match.nextStateTime;
+			pauseTimeLeft = SAVE_SECONDS;
+			keeperText.SetActive(true);
 		} else if (pauseCooldown <= 0f && IsOpenPlay()) {
 			if (IsShootingValidCurrently() && DistanceToGoal() < SHOOTING_RANGE) {
 				StartShootPause();
@@ -346,7 +371,8 @@ public partial class SeController {
 
 	/// <summary>
 	/// The match stands still while the user shoots from the 3D shooting view: by a swipe from the
-	/// ball, or the shoot button where the swingometer points. The keeper's swingometer guesses.
+	/// ball, or the shoot button where the swingometer points. The keeper's swingometer swings: he
+	/// dives where it points as the shot is taken.
 	/// In the tutorial the swing, the countdown and the shoot button wait for its prompts.
 	/// </summary>
 	public void StartShootPause() {
@@ -383,6 +409,8 @@ public partial class SeController {
 	public void EndPause() {
 		shootPause = false;
 		tacklePause = false;
+		savePause = false;
+		keeperText.SetActive(false);
 		pauseCooldown = PAUSE_COOLDOWN;
 		shootUI.SetActive(false);
 		tackleUI.SetActive(false);
@@ -447,6 +475,27 @@ public partial class SeController {
 
 	public bool IsInShootPause() {
 		return shootPause;
+	}
+
+	/// <summary>
+	/// The match stands still while the other side's shot is on its way to the user's keeper: a
+	/// swipe from him sends him diving (PitchInputHandler), else he saves as best he can.
+	/// </summary>
+	public bool IsInSavePause() {
+		return savePause;
+	}
+
+	/// <summary>
+	/// The user shoots: the keeper's swingometer ("3DShootUI/KeeperSwingometer") stops where it
+	/// points, to the shooter's left (above 0) or right, and the keeper will dive that way.
+	/// </summary>
+	public void OppositionKeeperDives() {
+		if (oppositionSwingometer.gameObject.activeInHierarchy) {
+			float angle = oppositionSwingometer.transform.localEulerAngles.z;
+			angle = angle > 180f ? angle - 360f : angle;
+			keeperDive = Mathf.Abs(angle) < KEEPER_MIDDLE_ANGLE ? 0 : (int)Mathf.Sign(angle) * UsersTeam().goalDirection;
+			keeperDiveTime = sm.match.time;
+		}
 	}
 
 	public bool IsInOppositionHalf() {

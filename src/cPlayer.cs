@@ -618,7 +618,8 @@ public class cPlayer {
     /// <summary>
     /// The keeper, reaching the shot described by the state's info, saves it (catching it or
     /// parrying it away) or lets it past. A certain save skips the chance; for a penalty the
-    /// keeper dives to guessSide (-1, 0 or 1 across the goal; 0 guesses at random).
+    /// keeper dives to guessSide (-1, 0 or 1 across the goal; 0 guesses at random). A keeper sent
+    /// diving (input 5, toward pitch y of its target) hardly saves a shot to the other side.
     /// </summary>
     public cPlayResult processKeeperMakingSave(bool certain, int guessSide) {
         cMatch match = this.match;
@@ -631,12 +632,17 @@ public class cPlayer {
         bool onTarget = !info.ContainsKey ("onTarget") || (bool)info ["onTarget"];
         float skill = 0.6f * this.currentAttributes [14] + 0.2f * this.currentAttributes [12] + 0.2f * this.currentAttributes [15];
         float chance = 0.55f + 0.35f * skill - 0.03f * (speed - 18f) - 0.1f * v3d.xyDistanceTo (this.startPosition, at);
-        if (info.ContainsKey ("penalty") && (bool)info ["penalty"]) {
-            if (guessSide == 0) {
-                guessSide = (int)rand.minMax (-1f, 2f);
-            }
+        bool penalty = info.ContainsKey ("penalty") && (bool)info ["penalty"];
+        bool dived = this.team.forceAction == 5 && this.team.forceActionPlayer == this.playerNum;
+        if (dived) {
+            v3d dive = this.team.forceActionPos;
+            guessSide = dive.vy < -1f ? -1 : (dive.vy > 1f ? 1 : 0);
+        } else if (penalty && guessSide == 0) {
+            guessSide = (int)rand.minMax (-1f, 2f);
+        }
+        if (penalty || dived) {
             int shotSide = at.vy < -1f ? -1 : (at.vy > 1f ? 1 : 0);
-            chance = guessSide == shotSide ? 0.3f + 0.4f * this.currentAttributes [16] : 0.03f;
+            chance = guessSide != shotSide ? 0.03f : (penalty ? 0.3f + 0.4f * this.currentAttributes [16] : chance);
         }
         chance = Mathf.Clamp (chance * this.cards [5].scale, 0.05f, 0.95f);
         if (!onTarget || !(certain || rand.Float () < chance)) {

@@ -3795,10 +3795,10 @@ public class cTeam {
                     } else {
                         if (playerInput.actionType == 2 && value.teamPos == 1) {
                             cRect cRect = this.soccerEngine.places.penaltyArea [1];
-                            // The keeper's run target is clamped to the penalty area, 6 m short of
-                            // its front edge.
-                            if (playerInput.targetLocation.vx > (float)(-(float)this.goalDirection) * cRect.topLeft.vx - 6f) {
-                                playerInput.targetLocation.vx = (float)(-(float)this.goalDirection) * cRect.topLeft.vx - 6f;
+                            // The keeper's run target is clamped to his own penalty area, 6 m short
+                            // of its front edge.
+                            if (playerInput.targetLocation.vx * this.goalDirection > -cRect.topLeft.vx - 6f) {
+                                playerInput.targetLocation.vx = (float)(-(float)this.goalDirection) * (cRect.topLeft.vx + 6f);
                             }
                             if (playerInput.targetLocation.vy < cRect.topLeft.vy) {
                                 playerInput.targetLocation.vy = cRect.topLeft.vy;

@@ -171,6 +171,39 @@ public class MatchEngineTests
     }
 
     [Fact]
+    public void AKeeperSentRunningStaysInHisOwnBoxAtEitherEndAndOneDivingTheWrongWayLetsTheShotIn()
+    {
+        cSoccerEngine engine = Kickoff(2);
+        cMatch match = engine.match;
+        PlayUntil(engine, m => m.engineState == 1);
+        foreach (cTeam team in match.teams.Values)
+        {
+            cPlayer keeper = team.teamPos[1];
+            keeper.playerInput = new cPlayerInput { actionType = 2, targetLocation = new v3d(-44f * team.goalDirection, 9f, 0f) };
+            team.applyInput();
+            Assert.Equal(-44f * team.goalDirection, keeper.playerInput.targetLocation.vx);
+            keeper.playerInput = new cPlayerInput { actionType = 2, targetLocation = new v3d(-20f * team.goalDirection, 9f, 0f) };
+            team.applyInput();
+            Assert.Equal(-41.5f * team.goalDirection, keeper.playerInput.targetLocation.vx);
+        }
+
+        // A shot to the keeper's right (-y) while he dives to +y.
+        cTeam home = match.teams["home"];
+        cPlayer goalie = home.teamPos[1];
+        match.engineStateInfo = new Dictionary<string, object> { { "shotSpeed", 18f }, { "onTarget", true } };
+        int saves = 0;
+        for (int i = 0; i < 20; i++)
+        {
+            match.ball.kick(new p3d(new v3d(-50f * home.goalDirection, -2f, 1f), new v3d(-10f * home.goalDirection, -1f, 0f)), false, true);
+            home.forceAction = PitchActionsHandler.ACTION_DIVE;
+            home.forceActionPlayer = goalie.playerNum;
+            home.forceActionPos = new v3d(goalie.startPosition.vx, 3f, 0f);
+            if (goalie.processKeeperMakingSave(false, 0).action == cPlayResult.ACTION_SAVE) saves++;
+        }
+        Assert.True(saves <= 3, saves + " saves");
+    }
+
+    [Fact]
     public void APowerCardEndsOpenPlayAtOnceAndAQueuedSubstitutionComesOnAtTheNextState()
     {
         cSoccerEngine engine = Kickoff(6);

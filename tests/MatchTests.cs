@@ -92,7 +92,7 @@ public class MatchTests : IDisposable
     }
 
     [Fact]
-    public void InATrainingMatchASwipeFromTheBallShootsAnAbilityButtonPlaysItsCardAndTheBenchComesOn()
+    public void InATrainingMatchASwipeFromTheBallShootsAnAbilityButtonPlaysItsCardTheBenchComesOnAndTheKeeperDives()
     {
         StartMenu();
         GameHost.Run("tap TrainingMatchButton");
@@ -130,6 +130,23 @@ public class MatchTests : IDisposable
         GameHost.Run("tap MatchCanvas/SubsPanel/Sub" + substitute.playerNum);
         WaitUntil(() => substitute.onPitch, 10f);
         Assert.True(Shown("PitchHolder/Home" + substitute.playerNum));
+
+        // A shot on its way to the user's keeper: a swipe from him sends him diving to that side.
+        WaitUntil(() => se.IsInSavePause());
+        Assert.True(Shown("MatchCanvas/GKText"));
+        cPlayer keeper = se.sm.match.teams["home"].teamPos[1];
+        v3d at = keeper.getPosition(se.GetLiveTime());
+        GameHost.Run("swipe " + OnScreen(at.vx, at.vy) + " " + OnScreen(at.vx, at.vy + 6f) + " 0.1");
+        Assert.False(se.IsInSavePause());
+        Assert.Equal(PitchActionsHandler.ACTION_DIVE, keeper.playerInput.actionType);
+        Assert.True(keeper.playerInput.targetLocation.vy > 1f);
+    }
+
+    // The screen point (pixels) over a pitch point, as the pitch camera sees it from above.
+    static string OnScreen(float x, float y)
+    {
+        float size = GameObject.Find("PitchCamera").GetComponent<Camera>().orthographicSize;
+        return (1f - y / (size * Screen.width / Screen.height)) / 2f * Screen.width + " " + (x / size + 1f) / 2f * Screen.height;
     }
 
     [Fact]
