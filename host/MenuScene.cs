@@ -26,6 +26,16 @@ public static class MenuScene
 
     static void Inactive(string path) { GameObject.Find(path).SetActive(false); }
 
+    // An object with only the given components, not a blank one: the modal code tells a modal
+    // camera by GetComponent<Camera>() on a scroll view's first child and on the rows it clears.
+    // A prefab's root goes under an asset of its own.
+    static GameObject Plain(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.transform.SetParent(parent ?? Prefab("Prefabs").transform, false);
+        return go;
+    }
+
     public static void Build()
     {
         // Scripts the others find before their Start: the screens, in ScreenController's order.
@@ -196,6 +206,68 @@ public static class MenuScene
         audio.AddComponent<AudioSource>();
         audio.AddComponent<AudioSource>();
         Engine.Place<MatchAudioController>("AudioPlayer");
+        SocialModals(playerCard);
 
+    }
+
+    // The leaderboards, activity, club and profile modals: each scroll view's first child (the
+    // modal camera's scroll area), the hitbox rows' RemoteButtonAnimator and the rows' templates.
+    static void SocialModals(GameObject playerCard)
+    {
+        Engine.Place<ModalCameraSettings>("ModalCamera");
+        // The profile modal is its prefab's clone, which ShowPlayerProfileModal looks for by the prefab's name.
+        Engine.NotInScene("PlayerProfileModal");
+        GameObject[] contents = GameObject.Find("ModalCanvas/ModalContents").GetComponent<ModalContentsManager>().contentTemplates;
+        foreach (int i in new[] { 1, 2, 5 }) contents[i].transform.Find("RowPanel");
+        contents[1].transform.Find("InviteRowPanel");
+        contents[0].transform.Find("ArenaImage").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
+        Resources.Register("Modals/LeaderboardModal", () => {
+            var m = Prefab("LeaderboardModal");
+            Plain("Viewport", m.transform.Find("BottomPanel/ScrollView"));
+            Plain("RowHitBox", m.transform.Find("BottomPanel/ScrollView/ModalHitboxes"), typeof(Button)).SetActive(false);
+            Plain("FixturesPanel", m.transform.Find("BottomPanel/FixturesScrollView"));
+            foreach (string part in new[] { "TVArenaLevel", "TVButtonLeft", "TVButtonRight" }) m.transform.Find("ReplayButtonPanel/" + part);
+            return m;
+        });
+        Resources.Register("Modals/ActivityModal", () => {
+            var m = Prefab("ActivityModal");
+            Plain("FixturesPanel", m.transform.Find("BottomPanel/FixturesScrollView"));
+            Plain("InfoPanel", m.transform.Find("BottomPanel/InfoScrollView"));
+            return m;
+        });
+        Resources.Register("Modals/FixtureRowPanelHitbox", () => {
+            var m = Plain("FixtureRowPanelHitbox", null);
+            foreach (string button in new[] { "FixtureWatchButton", "FixtureShareButton", "FixtureShareButtonDisabled" }) m.transform.Find(button).gameObject.AddComponent<RemoteButtonAnimator>();
+            return m;
+        });
+        foreach (string row in new[] { "ClanInviteRowPanelHitbox", "friendRequestRowHitbox", "InfoRowTextPanelHitbox", "InfoRowTextUpdatePanelHitbox", "InfoRowVideoPanelHitbox", "loadMoreButtonHitboxHitbox" })
+        {
+            string name = row;
+            Resources.Register("Modals/" + name, () => name.StartsWith("Info") || name.StartsWith("load") ? Plain(name, null, typeof(Button)) : Plain(name, null));
+        }
+        Resources.Register("Modals/ClanModal", () => {
+            var m = Prefab("ClanModal");
+            foreach (string list in new[] { "PlayersScrollView", "LeaguePackPanel/PlayersLeaguePackScrollView" })
+            {
+                Plain("Viewport", m.transform.Find("BottomPanel/" + list));
+                Plain("RowHitBox", m.transform.Find("BottomPanel/" + list + "/ModalHitboxes"), typeof(Button), typeof(RemoteButtonAnimator));
+            }
+            return m;
+        });
+        Resources.Register("Modals/PlayerProfileModal", () => {
+            var m = Prefab("PlayerProfileModal");
+            Plain("PlayerProfilePanel", m.transform.Find("BottomPanel/ScrollView"));
+            Transform hitboxes = m.transform.Find("BottomPanel/ScrollView/PlayerProfilePanel");
+            foreach (string button in new[] { "PlayerProfile-GameInviteButton", "PlayerProfile-ClanButton", "PlayerProfile-InviteBtn", "PlayerProfile-FriendRequestBtn",
+                "PlayerProfile-FriendRemoveBtn", "PlayerProfile-DemoteBtn", "PlayerProfile-PromoteBtn", "SeasonPanel/InfoButton" })
+                hitboxes.Find(button).gameObject.AddComponent<RemoteButtonAnimator>();
+            return m;
+        });
+        Resources.Register("Modals/TacticCardTemplateOriginal", () => {
+            var card = Prefab("TacticCardTemplateOriginal", typeof(PlayerCard));
+            card.GetComponent<PlayerCard>().progressBarPrefab = playerCard.GetComponent<PlayerCard>().progressBarPrefab;
+            card.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = Sprites(5);
+            return card;
+        });
     }
 }

@@ -12,8 +12,8 @@ public partial class ModalController : MonoBehaviour
     /// <summary>
     /// Shows one tab of the leaderboard modal: the players, clubs or friends ranking from the
     /// "leaderboarddata" reply ({"Players":[...], "Clubs":[...], "Friends":[...]}, rows with
-    /// Name, GamePoints and CustomerID), or the match replays of an arena, which the TV fixture
-    /// list draws once it is fetched.
+    /// Name, GamePoints and CustomerID, or ClanID for a club, whose row opens the club modal), or
+    /// the match replays of an arena, which the TV fixture list draws once it is fetched.
     /// </summary>
     public void ShowLeaderboardPanel(int panel, int arenaLevel)
     {
@@ -37,6 +37,8 @@ public partial class ModalController : MonoBehaviour
         loading.Find("Text-Replay").gameObject.SetActive(panel == LEADERBOARD_REPLAYS_PANEL);
         loading.Find("LoadSpin").gameObject.SetActive(panel != LEADERBOARD_REPLAYS_PANEL);
         loading.Find("Text").gameObject.SetActive(panel != LEADERBOARD_REPLAYS_PANEL);
+        modal.transform.Find("BottomPanel/ScrollView").gameObject.SetActive(panel != LEADERBOARD_REPLAYS_PANEL);
+        modal.transform.Find("BottomPanel/FixturesScrollView").gameObject.SetActive(panel == LEADERBOARD_REPLAYS_PANEL);
 
         if (panel == LEADERBOARD_REPLAYS_PANEL)
         {
@@ -74,8 +76,15 @@ public partial class ModalController : MonoBehaviour
             visualRow.transform.Find("NameText").GetComponent<Text>().text = row["Name"];
             visualRow.transform.Find("PointsText").GetComponent<Text>().text = Util.NumberFormatter(row["GamePoints"].AsInt);
             GameObject hitboxRow = GenerateHitboxRow(hitboxes, i + 1);
-            int customerID = row["CustomerID"].AsInt;
-            hitboxRow.GetComponent<Button>().onClick.AddListener(() => ProfileHandler(customerID));
+            int customerID = row["CustomerID"].AsInt, clanID = row["ClanID"].AsInt;
+            if (panel == LEADERBOARD_CLUBS_PANEL)
+            {
+                hitboxRow.GetComponent<Button>().onClick.AddListener(() => ShowClanLeaderboardModal(clanID));
+            }
+            else
+            {
+                hitboxRow.GetComponent<Button>().onClick.AddListener(() => ProfileHandler(customerID));
+            }
         }
         contents.transform.GetChild(0).gameObject.SetActive(false);
     }

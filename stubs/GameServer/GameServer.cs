@@ -81,8 +81,8 @@ public class GameServer
     {
         Data = JObject.Parse(File.ReadAllText(dataFile ?? Path.Combine(AppContext.BaseDirectory, "GameServer.json")));
         Config = (JObject)Data["configData"];
-        // Replays are dated relative to the start: FixtureTime -3600 was played an hour ago.
-        foreach (JToken fixture in Data["tvFixtures"].Where(f => (int)f["FixtureTime"] <= 0))
+        // Replays and fixtures are dated relative to the start: FixtureTime -3600 was played an hour ago.
+        foreach (JToken fixture in Data["tvFixtures"].Concat(Data["customers"].SelectMany(c => c["gameData"]["fixtureData"] ?? new JArray())).Where(f => (int)f["FixtureTime"] <= 0))
         {
             fixture["FixtureTime"] = Account.Now + (int)fixture["FixtureTime"];
         }
