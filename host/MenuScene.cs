@@ -218,9 +218,10 @@ public static class MenuScene
         // The profile modal is its prefab's clone, which ShowPlayerProfileModal looks for by the prefab's name.
         Engine.NotInScene("PlayerProfileModal");
         GameObject[] contents = GameObject.Find("ModalCanvas/ModalContents").GetComponent<ModalContentsManager>().contentTemplates;
-        foreach (int i in new[] { 1, 2, 5 }) contents[i].transform.Find("RowPanel");
+        foreach (int i in new[] { 1, 2, 3, 4, 5 }) contents[i].transform.Find("RowPanel");
         contents[1].transform.Find("InviteRowPanel");
         contents[0].transform.Find("ArenaImage").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
+        foreach (string button in new[] { "PlayerProfile-FriendRequestRemove", "PlayerProfile-DemoteBtn", "PlayerProfile-PromoteBtn" }) contents[0].transform.Find(button).gameObject.SetActive(false);
         Resources.Register("Modals/LeaderboardModal", () => {
             var m = Prefab("LeaderboardModal");
             Plain("Viewport", m.transform.Find("BottomPanel/ScrollView"));
@@ -245,6 +246,15 @@ public static class MenuScene
             string name = row;
             Resources.Register("Modals/" + name, () => name.StartsWith("Info") || name.StartsWith("load") ? Plain(name, null, typeof(Button)) : Plain(name, null));
         }
+        foreach (string picker in new[] { "ClanBadgeModal/BadgePanel", "ClanCountryModal/CountryPanel" })
+        {
+            string[] names = picker.Split('/');
+            Resources.Register("Modals/" + names[0], () => {
+                var m = Prefab(names[0]);
+                Plain(names[1], m.transform.Find("BottomPanel/ScrollView")).transform.Find("RowHitBox");
+                return m;
+            });
+        }
         Resources.Register("Modals/ClanModal", () => {
             var m = Prefab("ClanModal");
             foreach (string list in new[] { "PlayersScrollView", "LeaguePackPanel/PlayersLeaguePackScrollView" })
@@ -261,13 +271,18 @@ public static class MenuScene
             foreach (string button in new[] { "PlayerProfile-GameInviteButton", "PlayerProfile-ClanButton", "PlayerProfile-InviteBtn", "PlayerProfile-FriendRequestBtn",
                 "PlayerProfile-FriendRemoveBtn", "PlayerProfile-DemoteBtn", "PlayerProfile-PromoteBtn", "SeasonPanel/InfoButton" })
                 hitboxes.Find(button).gameObject.AddComponent<RemoteButtonAnimator>();
+            // Shown only for a friend, or for a member of the viewer's club below the viewer.
+            foreach (string button in new[] { "PlayerProfile-FriendRemoveBtn", "PlayerProfile-DemoteBtn", "PlayerProfile-PromoteBtn" }) hitboxes.Find(button).gameObject.SetActive(false);
             return m;
         });
-        Resources.Register("Modals/TacticCardTemplateOriginal", () => {
-            var card = Prefab("TacticCardTemplateOriginal", typeof(PlayerCard));
-            card.GetComponent<PlayerCard>().progressBarPrefab = playerCard.GetComponent<PlayerCard>().progressBarPrefab;
-            card.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = Sprites(5);
-            return card;
+        Resources.Register("Modals/TacticCardTemplateOriginal", () => playerCard);
+        GameObject.Find("GameManager").GetComponent<GameManager>().DonationCardOringal = playerCard;
+        Resources.Register("Modals/PlayerDonationModal", () => {
+            var m = Prefab("PlayerDonationModal");
+            Transform list = Plain("RequestSquadList", m.transform.Find("BottomPanel/ScrollView")).transform;
+            Plain("RowHitBox", list, typeof(Button)).SetActive(false);
+            foreach (string rules in new[] { "RequestRules-Title", "RequestRules-Info" }) m.transform.Find("BottomPanel/" + rules);
+            return m;
         });
     }
 }

@@ -742,7 +742,7 @@ public partial class GameManager : MonoBehaviour {
 
             TimeSpan t = new TimeSpan(0, 0, (int)delta);
             // TotalHours lets the hours run past 24, so 183600 seconds shows "51:00" and ".00".
-            leaguePackMinuteOutter.GetComponent<Text>().text = t.TotalHours.ToString("00") + ":" + t.Minutes.ToString("00");
+            leaguePackMinuteOutter.GetComponent<Text>().text = ((int)t.TotalHours).ToString("00") + ":" + t.Minutes.ToString("00");
             leaguePackSecondsOutter.GetComponent<Text>().text = "." + t.Seconds.ToString("00");
 
             leaguePackPanelCollect.SetActive(true);
@@ -770,7 +770,7 @@ public partial class GameManager : MonoBehaviour {
             TimeSpan t = new TimeSpan(0, 0, (int)delta);
 
             if (leaguePackCountdownMinuteOutter != null) {
-                leaguePackCountdownMinuteOutter.GetComponent<Text>().text = t.TotalHours.ToString("00") + ":" + t.Minutes.ToString("00");
+                leaguePackCountdownMinuteOutter.GetComponent<Text>().text = ((int)t.TotalHours).ToString("00") + ":" + t.Minutes.ToString("00");
                 leaguePackCountdownSecondsOutter.GetComponent<Text>().text = "." + t.Seconds.ToString("00");
             }
             leaguePackPanelCountdown.SetActive(true);

@@ -320,6 +320,7 @@ public partial class GameManager : MonoBehaviour
             leaguePackSecondsOutter = overlayClubParent.transform.Find("LeaguePackPanelCollect").Find("Ends In Panel").Find("Tl-Timer-Digital-Seconds").gameObject;
             leaguePackCountdownMinuteOutter = overlayClubParent.transform.Find("LeaguePackPanelCountdown").Find("Starts In Panel").Find("Tl-Timer-Digital").gameObject;
             leaguePackCountdownSecondsOutter = overlayClubParent.transform.Find("LeaguePackPanelCountdown").Find("Starts In Panel").Find("Tl-Timer-Digital-Seconds").gameObject;
+            leaguePackStart = true;
 
             rpDisabledButton = overlayCanvasMessageBarParent.transform.Find("Club-DonateButton-disabled").gameObject;
             rpDisabledButton.transform.Find("Club-DonateText").GetComponent<Text>().text = Translation.GetText("request-players");

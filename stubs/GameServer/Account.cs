@@ -14,6 +14,9 @@ public class Account
     // Set by the socket's "online" command.
     public bool Online;
     public JObject Game;
+    // The club's messages whose push found no socket open: the heartbeat's reply tells the
+    // client of them until it fetches the club again.
+    public readonly System.Collections.Generic.List<int> MissedActivities = new System.Collections.Generic.List<int>();
 
     public JObject Club { get { return (JObject)Game["clubData"]; } }
 

@@ -20,12 +20,24 @@ public static class ClanActions
     [PostAction("getclandata")]
     static JToken GetClanData(Call call)
     {
+        call.Account.MissedActivities.Clear();
         JObject clan = ClanOf(call.Server, call.Account);
         if (clan != null)
         {
             Refresh(call.Server, clan);
         }
         return Reply(call);
+    }
+
+    /// <summary>
+    /// A socket command: the client has fetched the club again after the heartbeat told it of
+    /// messages it missed. No reply.
+    /// </summary>
+    [PostAction("refreshClanMessage")]
+    static JToken RefreshClanMessage(Call call)
+    {
+        call.Account.MissedActivities.Clear();
+        return null;
     }
 
     /// <summary>
@@ -609,7 +621,10 @@ public static class ClanActions
     {
         foreach (int customerID in clan["members"].Select(m => (int)m["customerID"]).ToList())
         {
-            call.Server.Push(customerID, action, data.ToString(), customerID == call.Account.CustomerID);
+            if (!call.Server.Push(customerID, action, data.ToString(), customerID == call.Account.CustomerID) && data["clanMessageID"] != null)
+            {
+                call.Server.Customer(customerID).MissedActivities.Add((int)data["clanMessageID"]);
+            }
         }
     }
 

@@ -86,6 +86,11 @@ public class GameServer
         {
             fixture["FixtureTime"] = Account.Now + (int)fixture["FixtureTime"];
         }
+        // So is the start of a club's week of goals: -86400 began a day ago.
+        foreach (JToken clan in Data["clans"].Where(c => c["goalCountTime"].Type == JTokenType.Integer))
+        {
+            clan["goalCountTime"] = DateTimeOffset.FromUnixTimeSeconds(Account.Now + (int)clan["goalCountTime"]).UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss");
+        }
         foreach (JObject customer in Data["customers"])
         {
             NewAccount((string)customer["PlatformUserID"], (string)customer["PlatformUserName"], (JObject)customer["gameData"]);

@@ -2,7 +2,8 @@
 // In: "<H>" + clan id (heartbeat), "<sid>" + session id, "<cmd>" + a JSON object of strings (a
 // postaction), "<END>" (leaving); nothing separates them. Out: one JSON document ending in
 // "<END>" per send, always with "MessageObj", and a gap between sends, since the client reads a
-// message until "<END>" and can't split two that arrive together.
+// message until "<END>" and can't split two that arrive together. A heartbeat is answered only
+// while the customer has missed club messages: their ids, in "SentActivities".
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,6 +142,15 @@ public class SocketServer
         {
             int.TryParse(frame.Substring(3), out connection.ClanID);
             connection.Heartbeats++;
+            JArray missed;
+            lock (server.Sync)
+            {
+                missed = new JArray(server.Customer(connection.CustomerID)?.MissedActivities ?? new List<int>());
+            }
+            if (missed.Count > 0)
+            {
+                Send(connection, new JObject { ["MessageObj"] = new JArray(), ["SentActivities"] = missed });
+            }
         }
         else if (frame.StartsWith("<sid>"))
         {
