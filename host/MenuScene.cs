@@ -90,11 +90,19 @@ public static class MenuScene
             Inactive(path);
 
         // GameManager first: its Update (the back button) runs before ModalController's.
-        var progressBar = Prefab("CardTemplateProgressBar");
-        progressBar.transform.Find("CardTemplate-LevelOutterImage").gameObject.AddComponent<ProgressBarController>();
-        var playerCard = Prefab("PlayerCard", typeof(PlayerCard));
-        playerCard.GetComponent<PlayerCard>().progressBarPrefab = progressBar;
-        playerCard.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = Sprites(5);
+        // The player card, and the line-up's card with the small progress bar.
+        Func<string, string, GameObject> card = (name, bar) => {
+            var progressBar = Prefab(bar);
+            progressBar.transform.Find("CardTemplate-LevelOutterImage").gameObject.AddComponent<ProgressBarController>();
+            var c = Prefab(name, typeof(PlayerCard));
+            c.GetComponent<PlayerCard>().progressBarPrefab = progressBar;
+            c.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = Sprites(5);
+            // The card's back (the squad's stats side) and the toasts of an upgrade's manager points.
+            foreach (string back in new[] { "CardTemplateAttributesGKSquadReverse", "CardTemplateAttributesOutfieldSquadReverse" }) c.transform.Find(back).gameObject.SetActive(false);
+            foreach (string toast in new[] { "MPTextToast", "RewardsPanel/LevelTextToast" }) c.transform.Find(toast).gameObject.AddComponent<Toast>();
+            return c;
+        };
+        var playerCard = card("PlayerCard", "CardTemplateProgressBar");
         var packSlots = new[] { Prefab("packSlotOpen", typeof(ShopBuyPack)), Prefab("packSlotCountDown", typeof(PackModalController)),
             Prefab("packSlotUnlock", typeof(PackModalController)), Prefab("packSlotLocked", typeof(PackModalController)) };
         foreach (GameObject slot in packSlots)
@@ -107,7 +115,7 @@ public static class MenuScene
         Engine.Place<GameManager>(gameManager, gm => {
             gm.gameCanvas = GameObject.Find("GameCanvas");
             gm.PlayerCard = playerCard;
-            gm.TacticPlayerCard = playerCard;
+            gm.TacticPlayerCard = card("TacticPlayerCard", "CardTemplateProgressBarSmall");
             gm.packSlotOpen = packSlots[0];
             gm.packSlotCountDown = packSlots[1];
             gm.packSlotUnlock = packSlots[2];
@@ -134,7 +142,10 @@ public static class MenuScene
         Engine.Place<ClanImageController>("MenuGlobals", c => c.clanBadges = Sprites(20));
         Engine.Place<KitImageController>("MenuGlobals");
         Engine.Place<ShareController>("MenuGlobals");
-        Engine.Place<PlayerDropDownController>("MenuGlobals");
+        Engine.Place<PlayerDropDownController>("MenuGlobals", c => {
+            c.dropDown = GameObject.Find(squad + "PlayerDropDown");
+            c.dropDown.SetActive(false);
+        });
         Engine.Place<CountryFlagImageController>("MenuGlobals");
         Engine.Place<PlayerAbilityImageController>("MenuGlobals");
         Engine.Place<ModalContentsManager>("ModalCanvas/ModalContents", c => {
