@@ -223,6 +223,7 @@ public static class MenuScene
         foreach (string bundle in new[] { "credits_fistful", "credits_wallet", "credits_stack", "credits_briefcase", "credits_vault", "credits_mountain" })
             GameObject.Find(coins + bundle);
         Engine.Place<Toast>(coins + "CreditsTextToast");
+        Engine.Place<Toast>(coins + "CashTextToast");
         Engine.Place<Toast>(coins + "RewardsPanel/CreditsTextToast");
         string offer = shop + "ShopSpecialOffer/";
         foreach (string image in new[] { "CardPackItem/CardPackImage", "CoinItem/Image", "CashItem/Image" })

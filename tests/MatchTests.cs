@@ -77,9 +77,13 @@ public class MatchTests : IDisposable
         Assert.Equal(gamePoints + result.gamePointsWon, (int)Harbour.Club["gamePoints"]);
         Assert.Equal(cash + result.cashWon, Harbour.Cash);
 
-        // Continue, no video, continue: matchEndData, and the menu with the club as the server keeps it.
+        // Continue, the video (J08) and its extra trophies, continue: matchEndData, and the menu
+        // with the club as the server keeps it.
         GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton");
-        GameHost.Run("tap MatchEndScreen(Clone)/VideoAdPanel/Button");
+        int trophies = (int)Harbour.Club["gamePoints"];
+        GameHost.Run("tap MatchEndScreen(Clone)/VideoAdPanel/AdsButtonEndMatch");
+        GameHost.Run("wait 1");
+        Assert.Equal(trophies + (int)GameManager.instance.MatchTrophiesExtra, (int)Harbour.Club["gamePoints"]);
         string back = GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton") + GameHost.Run("wait 3");
         Assert.Contains("matchEndData", back);
         Assert.Contains("Loading scene GeneratedMenu", back);

@@ -96,5 +96,20 @@ public class MenuTests : IDisposable
         Assert.Equal(1, screens.currentScreen);
         GameHost.Run(tabs + "HomeImage");
         Assert.Equal(0, screens.currentScreen);
+        // A swipe moves too, once the modal that the start opened is closed.
+        GameHost.Run("key escape");
+        GameHost.Run("swipe 300 500 50 500 0.3");
+        Assert.Equal(1, screens.currentScreen);
+
+        // The arena panel opens the arenas modal, which pages to the next arena with a hit box
+        // for each of that arena's cards alone.
+        GameHost.Run(tabs + "HomeImage");
+        GameHost.Run("tap MainScreen/Panel/ArenaInfo/ArenaImageTemplate");
+        GameHost.Run("tap ArenasModal(Clone)/TopPanel/ArenaButtonRight");
+        GameHost.Run("wait 1");
+        int next = Util.GetArenaLevel((int)Customer().Club["gamePoints"]) + 1;
+        Assert.Contains("ArenaLevelText: \"" + Util.GetArenaLevelName(next) + "\"", GameHost.Run("show ArenasModal(Clone)/TopPanel"));
+        int cards = GameManager.instance.gameData.allPlayerData.Count(p => p.arenaLevel == next && p.retired != "Y");
+        Assert.Equal(cards, GameHost.Run("show ArenasModal(Clone)/BottomPanel").Split('\n').Count(l => l.Contains("/HitboxRow")));
     }
 }

@@ -79,6 +79,32 @@ public class RulesJobsTests : IDisposable
         Assert.Equal(0, (int)account.Club["slot1PackLevel"]);
     }
 
+    // J06: a slot's pack started unlocking opens early from its slot for the credits that its
+    // modal asks, a credit for every ten minutes left.
+    [Fact]
+    public void ASlotPackStartedUnlockingOpensEarlyForItsCredits()
+    {
+        PastTheTutorial(0);
+        NewClub["slot1PackLevel"] = 3;
+        NewClub["slot1PackArena"] = 1;
+        Account account = StartMenu();
+        int credits = account.Credits;
+        string slot = "tap GameCanvas/ScreenScroller/MainScreen/CardSlots/PackSlot1/packSlotTemplate";
+
+        GameHost.Run(slot);
+        GameHost.Run("tap PackModal(Clone)/CardTemplate-Background/StartPackCountdown/Image");
+        GameHost.Run("wait 1");
+        Assert.True((int)account.Club["slot1PackDate"] > 0);
+        GameHost.Run(slot);
+        Assert.Contains("OpenowPack/Image/CreditText: \"18\"", GameHost.Run("show PackModal(Clone)"));
+        GameHost.Run("tap PackModal(Clone)/CardTemplate-Background/OpenowPack/Image");
+        GameHost.Run("wait 1");
+
+        Assert.Equal(credits - 18, account.Credits);
+        Assert.Equal(0, (int)account.Club["slot1PackLevel"]);
+        Assert.NotNull(Engine.FindActive("OverlayCanvas/PackOpeningScreen"));
+    }
+
     // J20: a tournament of the club's arena is entered from its row with the line-up, and its
     // draw shows, the club first.
     [Fact]
@@ -100,11 +126,12 @@ public class RulesJobsTests : IDisposable
     }
 
     // J07: a cash bundle from the shop's cash slot is bought with credits: the server spends them
-    // and the top bar shows both balances.
+    // and the top bar shows both balances. A kit of the kits' second page is bought, then chosen.
     [Fact]
     public void ACashBundleIsBoughtWithCredits()
     {
         PastTheTutorial(0);
+        NewClub["credits"] = 1100;
         Account account = StartMenu();
         int credits = account.Credits, cash = account.Cash;
 
@@ -117,6 +144,16 @@ public class RulesJobsTests : IDisposable
         string topBar = GameHost.Run("show OverlayCanvas/TopBar2(Clone)");
         Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(account.Credits) + "\"", topBar);
         Assert.Contains("TopBarCashText: \"" + Util.NumberFormatter(account.Cash) + "\"", topBar);
+
+        GameHost.Run("tap KitsPagination/kitPageIcon(Clone)#2");
+        GameHost.Run("tap KitsRow1/KitBuySlot10");
+        GameHost.Run("tap BuyKitButton");
+        GameHost.Run("wait 1");
+        Assert.Equal(credits - 60 - 1000, account.Credits);
+        GameHost.Run("tap BuyKitButton");
+        GameHost.Run("tap ChooseKitModal(Clone)/BottomPanel/ScrollView/KitsPanel/HitboxRow10");
+        GameHost.Run("wait 1");
+        Assert.Equal(10, (int)account.Game["selectedClubKits"][0]);
     }
 
     // J13: an achievement made shows in the achievements list with its claim button; claiming it
