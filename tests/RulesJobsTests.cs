@@ -87,7 +87,7 @@ public class RulesJobsTests : IDisposable
         PastTheTutorial(0);
         NewClub["slot1PackLevel"] = 3;
         NewClub["slot1PackArena"] = 1;
-        Account account = StartMenu();
+        Account account = StartMenu(0);
         int credits = account.Credits;
         string slot = "tap GameCanvas/ScreenScroller/MainScreen/CardSlots/PackSlot1/packSlotTemplate";
 
