@@ -48,12 +48,17 @@ public class SquadTests : IDisposable
         GameHost.Run("tap PlayerDropDown/" + option);
     }
 
-    // J09: a bench player swapped into the line-up from his drop-down takes the line-up player's
-    // box, the line-up player goes to the bench, and the new line-up and formation are saved.
+    // J09: a line-up player with the cards for his next level shimmers; a bench player swapped
+    // into the line-up from his drop-down takes the line-up player's box, the line-up player goes
+    // to the bench, and the new line-up and formation are saved.
     [Fact]
     public void ABenchPlayerSwappedIntoTheLineupAndANewFormationAreSaved()
     {
+        NewClub["playerData"][8]["levelProgress"] = 5;
+        NewClub["playerData"][4]["levelProgress"] = 0;
         Account account = StartOnTheSquad();
+        Assert.NotNull(Engine.FindActive("playerbox2/tactics9/CardTemplate-ProgressBar/CardTemplateProgressBarSmall(Clone)/Shimmer"));
+        Assert.Null(Engine.FindActive("SquadList/squad5/CardTemplate-ProgressBar/CardTemplateProgressBar(Clone)/Shimmer"));
         JArray lineup = (JArray)account.Game["tacticsData"]["lineup"];
         int bench = account.Players.Select(p => (int)p["playerDataID"]).First(id => !lineup.Any(l => (int)l == id));
         int replaced = (int)lineup[3];

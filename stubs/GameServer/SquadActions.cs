@@ -33,24 +33,19 @@ public static class SquadActions
     }
 
     /// <summary>
-    /// Releases player pid for his value in cash; a bench player takes his place in the
-    /// line-up. The reply is the whole game data, with success the released player's id.
+    /// Releases player pid for his value in cash; a player in the line-up stays (the client
+    /// redraws the line-up with the cards it has). The reply is the whole game data, with
+    /// success the released player's id.
     /// </summary>
     [PostAction("sellplayer")]
     static JToken SellPlayer(Call call)
     {
         int id = call.Int("pid");
         JObject player = call.Account.Player(id);
-        JArray lineup = (JArray)call.Game["tacticsData"]["lineup"];
-        int bench = call.Account.Players.Select(p => (int)p["playerDataID"]).FirstOrDefault(p => !lineup.Any(l => (int)l == p));
-        if (player == null || bench == 0)
+        if (player == null || call.Game["tacticsData"]["lineup"].Any(l => (int)l == id))
         {
             call.Game["success"] = 0;
             return call.Game;
-        }
-        foreach (JValue slot in lineup.Where(l => (int)l == id))
-        {
-            slot.Value = bench;
         }
         call.Account.Cash += (int)player["coinValue"];
         call.Account.RemovePlayer(id);
