@@ -26,11 +26,21 @@ public static class MenuScene
 
     static void Inactive(string path) { GameObject.Find(path).SetActive(false); }
 
+    // An object with only the given components, not a blank one: the modal code tells a modal
+    // camera by GetComponent<Camera>() on a scroll view's first child and on the rows it clears.
+    // A prefab's root goes under an asset of its own.
+    static GameObject Plain(string name, Transform parent, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        go.transform.SetParent(parent ?? Prefab("Prefabs").transform, false);
+        return go;
+    }
+
     // A scroll view's first child, the scrolled contents: a plain object, holding no camera until
     // the modal puts its camera there.
     static void ScrollContent(GameObject modal, string scrollView, string name)
     {
-        new GameObject(name).transform.SetParent(modal.transform.Find(scrollView), false);
+        Plain(name, modal.transform.Find(scrollView));
     }
 
     public static void Build()
@@ -99,11 +109,19 @@ public static class MenuScene
             Inactive(path);
 
         // GameManager first: its Update (the back button) runs before ModalController's.
-        var progressBar = Prefab("CardTemplateProgressBar");
-        progressBar.transform.Find("CardTemplate-LevelOutterImage").gameObject.AddComponent<ProgressBarController>();
-        var playerCard = Prefab("PlayerCard", typeof(PlayerCard));
-        playerCard.GetComponent<PlayerCard>().progressBarPrefab = progressBar;
-        playerCard.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = Sprites(5);
+        // The player card, and the line-up's card with the small progress bar.
+        Func<string, string, GameObject> card = (name, bar) => {
+            var progressBar = Prefab(bar);
+            progressBar.transform.Find("CardTemplate-LevelOutterImage").gameObject.AddComponent<ProgressBarController>();
+            var c = Prefab(name, typeof(PlayerCard));
+            c.GetComponent<PlayerCard>().progressBarPrefab = progressBar;
+            c.transform.Find("CardTemplate-Background").gameObject.AddComponent<CardImageController>().images = Sprites(5);
+            // The card's back (the squad's stats side) and the toasts of an upgrade's manager points.
+            foreach (string back in new[] { "CardTemplateAttributesGKSquadReverse", "CardTemplateAttributesOutfieldSquadReverse" }) c.transform.Find(back).gameObject.SetActive(false);
+            foreach (string toast in new[] { "MPTextToast", "RewardsPanel/LevelTextToast" }) c.transform.Find(toast).gameObject.AddComponent<Toast>();
+            return c;
+        };
+        var playerCard = card("PlayerCard", "CardTemplateProgressBar");
         var packSlots = new[] { Prefab("packSlotOpen", typeof(ShopBuyPack)), Prefab("packSlotCountDown", typeof(PackModalController)),
             Prefab("packSlotUnlock", typeof(PackModalController)), Prefab("packSlotLocked", typeof(PackModalController)) };
         foreach (GameObject slot in packSlots)
@@ -119,7 +137,7 @@ public static class MenuScene
         Engine.Place<GameManager>(gameManager, gm => {
             gm.gameCanvas = GameObject.Find("GameCanvas");
             gm.PlayerCard = playerCard;
-            gm.TacticPlayerCard = playerCard;
+            gm.TacticPlayerCard = card("TacticPlayerCard", "CardTemplateProgressBarSmall");
             gm.packSlotOpen = packSlots[0];
             gm.packSlotCountDown = packSlots[1];
             gm.packSlotUnlock = packSlots[2];
@@ -146,7 +164,10 @@ public static class MenuScene
         Engine.Place<ClanImageController>("MenuGlobals", c => c.clanBadges = Sprites(20));
         Engine.Place<KitImageController>("MenuGlobals");
         Engine.Place<ShareController>("MenuGlobals");
-        Engine.Place<PlayerDropDownController>("MenuGlobals");
+        Engine.Place<PlayerDropDownController>("MenuGlobals", c => {
+            c.dropDown = GameObject.Find(squad + "PlayerDropDown");
+            c.dropDown.SetActive(false);
+        });
         Engine.Place<CountryFlagImageController>("MenuGlobals");
         Engine.Place<PlayerAbilityImageController>("MenuGlobals");
         Engine.Place<ModalContentsManager>("ModalCanvas/ModalContents", c => {
@@ -240,6 +261,7 @@ public static class MenuScene
         foreach (string bundle in new[] { "credits_fistful", "credits_wallet", "credits_stack", "credits_briefcase", "credits_vault", "credits_mountain" })
             GameObject.Find(coins + bundle);
         Engine.Place<Toast>(coins + "CreditsTextToast");
+        Engine.Place<Toast>(coins + "CashTextToast");
         Engine.Place<Toast>(coins + "RewardsPanel/CreditsTextToast");
         string offer = shop + "ShopSpecialOffer/";
         foreach (string image in new[] { "CardPackItem/CardPackImage", "CoinItem/Image", "CashItem/Image" })
@@ -249,6 +271,82 @@ public static class MenuScene
         audio.AddComponent<AudioSource>();
         audio.AddComponent<AudioSource>();
         Engine.Place<MatchAudioController>("AudioPlayer");
+        SocialModals(playerCard);
 
+    }
+
+    // The leaderboards, activity, club and profile modals: each scroll view's first child (the
+    // modal camera's scroll area), the hitbox rows' RemoteButtonAnimator and the rows' templates.
+    static void SocialModals(GameObject playerCard)
+    {
+        // The profile modal is its prefab's clone, which ShowPlayerProfileModal looks for by the prefab's name.
+        Engine.NotInScene("PlayerProfileModal");
+        GameObject[] contents = GameObject.Find("ModalCanvas/ModalContents").GetComponent<ModalContentsManager>().contentTemplates;
+        foreach (int i in new[] { 1, 2, 3, 4, 5 }) contents[i].transform.Find("RowPanel");
+        contents[1].transform.Find("InviteRowPanel");
+        contents[0].transform.Find("ArenaImage").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
+        foreach (string button in new[] { "PlayerProfile-FriendRequestRemove", "PlayerProfile-DemoteBtn", "PlayerProfile-PromoteBtn" }) contents[0].transform.Find(button).gameObject.SetActive(false);
+        Resources.Register("Modals/LeaderboardModal", () => {
+            var m = Prefab("LeaderboardModal");
+            ScrollContent(m, "BottomPanel/ScrollView", "Viewport");
+            Plain("RowHitBox", m.transform.Find("BottomPanel/ScrollView/ModalHitboxes"), typeof(Button)).SetActive(false);
+            ScrollContent(m, "BottomPanel/FixturesScrollView", "FixturesPanel");
+            foreach (string part in new[] { "TVArenaLevel", "TVButtonLeft", "TVButtonRight" }) m.transform.Find("ReplayButtonPanel/" + part);
+            return m;
+        });
+        Resources.Register("Modals/ActivityModal", () => {
+            var m = Prefab("ActivityModal");
+            ScrollContent(m, "BottomPanel/FixturesScrollView", "FixturesPanel");
+            ScrollContent(m, "BottomPanel/InfoScrollView", "InfoPanel");
+            return m;
+        });
+        Resources.Register("Modals/FixtureRowPanelHitbox", () => {
+            var m = Plain("FixtureRowPanelHitbox", null);
+            foreach (string button in new[] { "FixtureWatchButton", "FixtureShareButton", "FixtureShareButtonDisabled" }) m.transform.Find(button).gameObject.AddComponent<RemoteButtonAnimator>();
+            return m;
+        });
+        foreach (string row in new[] { "ClanInviteRowPanelHitbox", "friendRequestRowHitbox", "InfoRowTextPanelHitbox", "InfoRowTextUpdatePanelHitbox", "InfoRowVideoPanelHitbox", "loadMoreButtonHitboxHitbox" })
+        {
+            string name = row;
+            Resources.Register("Modals/" + name, () => name.StartsWith("Info") || name.StartsWith("load") ? Plain(name, null, typeof(Button)) : Plain(name, null));
+        }
+        foreach (string picker in new[] { "ClanBadgeModal/BadgePanel", "ClanCountryModal/CountryPanel" })
+        {
+            string[] names = picker.Split('/');
+            Resources.Register("Modals/" + names[0], () => {
+                var m = Prefab(names[0]);
+                Plain(names[1], m.transform.Find("BottomPanel/ScrollView")).transform.Find("RowHitBox");
+                return m;
+            });
+        }
+        Resources.Register("Modals/ClanModal", () => {
+            var m = Prefab("ClanModal");
+            foreach (string list in new[] { "PlayersScrollView", "LeaguePackPanel/PlayersLeaguePackScrollView" })
+            {
+                ScrollContent(m, "BottomPanel/" + list, "Viewport");
+                Plain("RowHitBox", m.transform.Find("BottomPanel/" + list + "/ModalHitboxes"), typeof(Button), typeof(RemoteButtonAnimator));
+            }
+            return m;
+        });
+        Resources.Register("Modals/PlayerProfileModal", () => {
+            var m = Prefab("PlayerProfileModal");
+            ScrollContent(m, "BottomPanel/ScrollView", "PlayerProfilePanel");
+            Transform hitboxes = m.transform.Find("BottomPanel/ScrollView/PlayerProfilePanel");
+            foreach (string button in new[] { "PlayerProfile-GameInviteButton", "PlayerProfile-ClanButton", "PlayerProfile-InviteBtn", "PlayerProfile-FriendRequestBtn",
+                "PlayerProfile-FriendRemoveBtn", "PlayerProfile-DemoteBtn", "PlayerProfile-PromoteBtn", "SeasonPanel/InfoButton" })
+                hitboxes.Find(button).gameObject.AddComponent<RemoteButtonAnimator>();
+            // Shown only for a friend, or for a member of the viewer's club below the viewer.
+            foreach (string button in new[] { "PlayerProfile-FriendRemoveBtn", "PlayerProfile-DemoteBtn", "PlayerProfile-PromoteBtn" }) hitboxes.Find(button).gameObject.SetActive(false);
+            return m;
+        });
+        Resources.Register("Modals/TacticCardTemplateOriginal", () => playerCard);
+        GameObject.Find("GameManager").GetComponent<GameManager>().DonationCardOringal = playerCard;
+        Resources.Register("Modals/PlayerDonationModal", () => {
+            var m = Prefab("PlayerDonationModal");
+            Transform list = Plain("RequestSquadList", m.transform.Find("BottomPanel/ScrollView")).transform;
+            Plain("RowHitBox", list, typeof(Button)).SetActive(false);
+            foreach (string rules in new[] { "RequestRules-Title", "RequestRules-Info" }) m.transform.Find("BottomPanel/" + rules);
+            return m;
+        });
     }
 }

@@ -58,7 +58,9 @@ public class MatchTests : IDisposable
         string header = GameHost.Run("show MatchCanvas/MatchHeader");
         Assert.Contains("HomeName: \"Harbour Town\"", header);
         Assert.Contains("HomeScore: \"0\"", header);
-        Assert.Contains("PitchHolder/Home2/Details/PlayerName: \"", GameHost.Run("show PitchHolder"));
+        string pitch = GameHost.Run("show PitchHolder");
+        Assert.Contains("PitchHolder/Home2/Details/PlayerName: \"", pitch);
+        Assert.Contains("PitchHolder/Home2/Details/PlayerLevel: \"" + GameManager.instance.g_fixInfo.home.players[2].level + "\"", pitch);
         cMatch match = Match.sm.match;
         Vector3 start = GameObject.Find("PitchHolder/Home2").transform.localPosition;
         GameHost.Run("wait 10");
@@ -77,18 +79,24 @@ public class MatchTests : IDisposable
         Assert.Equal(gamePoints + result.gamePointsWon, (int)Harbour.Club["gamePoints"]);
         Assert.Equal(cash + result.cashWon, Harbour.Cash);
 
-        // Continue, no video, continue: matchEndData, and the menu with the club as the server keeps it.
+        // Continue, the video (J08) and its extra trophies, continue: matchEndData, and the menu
+        // with the club as the server keeps it.
         GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton");
-        GameHost.Run("tap MatchEndScreen(Clone)/VideoAdPanel/Button");
+        int trophies = (int)Harbour.Club["gamePoints"];
+        GameHost.Run("tap MatchEndScreen(Clone)/VideoAdPanel/AdsButtonEndMatch");
+        GameHost.Run("wait 1");
+        Assert.Equal(trophies + (int)GameManager.instance.MatchTrophiesExtra, (int)Harbour.Club["gamePoints"]);
         string back = GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton") + GameHost.Run("wait 3");
         Assert.Contains("matchEndData", back);
         Assert.Contains("Loading scene GeneratedMenu", back);
-        Assert.Equal(Harbour.Cash, GameManager.instance.gameData.clubData.cash);
+        GameHost.Run("wait 5");
+        Assert.False(Shown("InitScreen"));
+        Assert.Contains("TopBarCashText: \"" + Util.NumberFormatter(Harbour.Cash) + "\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
         Assert.Equal((int)Harbour.Club["gamePoints"], GameManager.instance.gameData.clubData.gamePoints);
     }
 
     [Fact]
-    public void InATrainingMatchASwipeFromTheBallShootsAnAbilityButtonPlaysItsCardAndTheBenchComesOn()
+    public void InATrainingMatchASwipeFromTheBallShootsAnAbilityButtonPlaysItsCardTheBenchComesOnAndTheKeeperDives()
     {
         StartMenu();
         GameHost.Run("tap TrainingMatchButton");
@@ -113,6 +121,7 @@ public class MatchTests : IDisposable
         GameHost.Run("tap MatchCanvas/AbilityButtons/AbilityButton2");
         GameHost.Run("wait 0.1");
         Assert.Single(se.sm.match.visualAbilities);
+        Assert.True(Shown("PitchHolder/Home" + player.playerNum + "/Details/AbilityToast"));
         Assert.Contains(player.abilitiesRecharge, r => r > 0f);
         Assert.Equal(before - 1, uses());
         // Its power card counts the cooldown down.
@@ -125,6 +134,23 @@ public class MatchTests : IDisposable
         GameHost.Run("tap MatchCanvas/SubsPanel/Sub" + substitute.playerNum);
         WaitUntil(() => substitute.onPitch, 10f);
         Assert.True(Shown("PitchHolder/Home" + substitute.playerNum));
+
+        // A shot on its way to the user's keeper: a swipe from him sends him diving to that side.
+        WaitUntil(() => se.IsInSavePause());
+        Assert.True(Shown("MatchCanvas/GKText"));
+        cPlayer keeper = se.sm.match.teams["home"].teamPos[1];
+        v3d at = keeper.getPosition(se.GetLiveTime());
+        GameHost.Run("swipe " + OnScreen(at.vx, at.vy) + " " + OnScreen(at.vx, at.vy + 6f) + " 0.1");
+        Assert.False(se.IsInSavePause());
+        Assert.Equal(PitchActionsHandler.ACTION_DIVE, keeper.playerInput.actionType);
+        Assert.True(keeper.playerInput.targetLocation.vy > 1f);
+    }
+
+    // The screen point (pixels) over a pitch point, as the pitch camera sees it from above.
+    static string OnScreen(float x, float y)
+    {
+        float size = GameObject.Find("PitchCamera").GetComponent<Camera>().orthographicSize;
+        return (1f - y / (size * Screen.width / Screen.height)) / 2f * Screen.width + " " + (x / size + 1f) / 2f * Screen.height;
     }
 
     [Fact]
@@ -181,6 +207,7 @@ public class MatchTests : IDisposable
                 SeFixtureInfo.SePlayerInfo player = team.players[i];
                 Transform build = GameObject.Find("PitchHolder").transform.Find(side + i).GetChild(0);
                 Assert.Equal(team.kitID + "_kit", build.Find("Kit").GetComponent<SkinnedMeshRenderer>().material.name);
+                Assert.Contains(build.Find("Kit").GetComponent<SkinnedMeshRenderer>().sharedMesh, new[] { generator.kitSkinny, generator.kitMedium, generator.kitBig }[(int)player.weight - 1]);
                 Assert.Equal(generator.SetupSocks(team.kitID), build.Find("Skin").GetComponent<SkinnedMeshRenderer>().materials[1]);
                 Assert.Contains(build.Find("Hair").GetComponent<SkinnedMeshRenderer>().material, new[] { generator.afroHairMat, generator.longHairMat, generator.mohecanHairMat, generator.ponytailHairMat, generator.shortHairMat, generator.veryShortHairMat, generator.shortSidesHairMat, generator.shortBackSidesHairMat }.SelectMany(m => m));
             }
