@@ -120,6 +120,12 @@ public static class MenuScene
             return c;
         };
         var playerCard = card("PlayerCard", "CardTemplateProgressBar");
+        // The shop's offer of a transfer-list player's cards, with a copy of the card.
+        Resources.Register("Modals/BuyPlayerModal", () => {
+            var m = Prefab("BuyPlayerModal");
+            UnityEngine.Object.Instantiate(playerCard, m.transform, false).name = "CardTemplate";
+            return m;
+        });
         var packSlots = new[] { Prefab("packSlotOpen", typeof(ShopBuyPack)), Prefab("packSlotCountDown", typeof(PackModalController)),
             Prefab("packSlotUnlock", typeof(PackModalController)), Prefab("packSlotLocked", typeof(PackModalController)) };
         foreach (GameObject slot in packSlots)

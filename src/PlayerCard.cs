@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// A small player card (squad, line-up, shop, packs, modals): background by card type, name,
 /// level, position, progress bar, the "new" badge and, when asked, the player's picture. A squad
 /// or line-up card also holds the player's skills on its back, and a tap on it goes on with a
-/// line-up swap or opens its drop-down.
+/// line-up swap or opens its drop-down; a tap on a shop card offers the player's cards for cash.
 /// </summary>
 public class PlayerCard : Player
 {
@@ -31,10 +31,19 @@ public class PlayerCard : Player
             bool isKeeper = PlayerData.positionID == 1;
             Transform back = transform.Find(isKeeper ? "CardTemplateAttributesGKSquadReverse" : "CardTemplateAttributesOutfieldSquadReverse");
             PlayerAttributeFunctions.drawAttributes(isKeeper, PlayerAttributes.Instance().getGroupedPlayerAttributes(PlayerData), back.gameObject);
-            Button button = GetComponent<Button>();
-            button.onClick.RemoveAllListeners();
-            button.onClick.AddListener(OnSquadCardTapped);
+            OnTap(OnSquadCardTapped);
         }
+        if (type == PlayerCardType.ShopPlayer)
+        {
+            OnTap(() => ModalController.Instance().showShopPlayerModal(PlayerData, PlayerModalType.ShopPlayer));
+        }
+    }
+
+    void OnTap(UnityEngine.Events.UnityAction action)
+    {
+        Button button = GetComponent<Button>();
+        button.onClick.RemoveAllListeners();
+        button.onClick.AddListener(action);
     }
 
     void OnSquadCardTapped()

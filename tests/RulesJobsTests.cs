@@ -126,9 +126,10 @@ public class RulesJobsTests : IDisposable
     }
 
     // J07: a cash bundle from the shop's cash slot is bought with credits: the server spends them
-    // and the top bar shows both balances. A kit of the kits' second page is bought, then chosen.
+    // and the top bar shows both balances. A kit of the kits' second page is bought, then chosen,
+    // and a transfer-list player's cards are bought for cash.
     [Fact]
-    public void ACashBundleIsBoughtWithCredits()
+    public void TheShopSellsCashAKitAndAPlayersCards()
     {
         PastTheTutorial(0);
         NewClub["credits"] = 1100;
@@ -154,6 +155,15 @@ public class RulesJobsTests : IDisposable
         GameHost.Run("tap ChooseKitModal(Clone)/BottomPanel/ScrollView/KitsPanel/HitboxRow10");
         GameHost.Run("wait 1");
         Assert.Equal(10, (int)account.Game["selectedClubKits"][0]);
+
+        GameHost.Run("key escape");
+        cash = account.Cash;
+        PlayerData offered = GameManager.instance.gameData.transferData[0];
+        GameHost.Run("tap PlayerCardsSection/Shop-PlayerCard1/PlayerCard");
+        GameHost.Run("tap BuyPlayerModal(Clone)/CardTemplate-Background/BuyPlayer/Image");
+        GameHost.Run("wait 1");
+        Assert.Equal(cash - offered.coinValue, account.Cash);
+        Assert.NotNull(account.Player(offered.playerDataID));
     }
 
     // J13: an achievement made shows in the achievements list with its claim button; claiming it
