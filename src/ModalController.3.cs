@@ -420,8 +420,8 @@ public partial class ModalController : MonoBehaviour
 					rowPanel.transform.Find("Heading/RejectButton/Text").GetComponent<Text>().text = Translation.GetText("reject");
 					rowPanel.transform.Find("Heading/ViewProfileButton/Text").GetComponent<Text>().text = Translation.GetText("player-profile");
 
-					rowPanelHiBox.transform.Find("Heading/AcceptButton").GetComponent<Button>().onClick.AddListener(() => { AcceptFriendRequestInvite(rowPanel, senderCustomerID); });
-					rowPanelHiBox.transform.Find("Heading/RejectButton").GetComponent<Button>().onClick.AddListener(() => { RejectFriendRequestInvite(rowPanel, senderCustomerID); });
+					rowPanelHiBox.transform.Find("Heading/AcceptButton").GetComponent<Button>().onClick.AddListener(() => { AcceptFriendRequestInvite(rowPanel, rowPanelHiBox, senderCustomerID); });
+					rowPanelHiBox.transform.Find("Heading/RejectButton").GetComponent<Button>().onClick.AddListener(() => { RejectFriendRequestInvite(rowPanel, rowPanelHiBox, senderCustomerID); });
 					rowPanelHiBox.transform.Find("Heading/ViewProfileButtonHitBox").GetComponent<Button>().onClick.AddListener(() => { ViewFriendRequestProfile(senderCustomerID); });
 
 					RectTransform messageHolder = rowPanel.transform.Find("BodyTextContainer/BodyText").GetComponent<RectTransform>();

@@ -209,8 +209,9 @@ public partial class ModalController : MonoBehaviour {
     /// Removes every cached invite from this sender, so a duplicate invite does not show again when
     /// the list is rebuilt.
     /// </summary>
-    private void AcceptFriendRequestInvite(GameObject rowPanel, int CustomerID) {
+    private void AcceptFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int CustomerID) {
         Destroy(rowPanel);
+        Destroy(rowPanelHitbox);
         clan.acceptFriendRequest(CustomerID);
 
         var updatedFriendData = new List<FriendInviteData>(gm.gameData.friendInviteData);
@@ -218,8 +219,9 @@ public partial class ModalController : MonoBehaviour {
         gm.gameData.friendInviteData = updatedFriendData.ToArray();
     }
 
-    private void RejectFriendRequestInvite(GameObject rowPanel, int CustomerID) {
+    private void RejectFriendRequestInvite(GameObject rowPanel, GameObject rowPanelHitbox, int CustomerID) {
         Destroy(rowPanel);
+        Destroy(rowPanelHitbox);
         clan.rejectFriendRequest(CustomerID);
 
         var updatedFriendData = new List<FriendInviteData>(gm.gameData.friendInviteData);

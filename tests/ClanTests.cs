@@ -6,8 +6,9 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Clubs and friends from the program's start, against the stand-in server: J15 invites, J16 the
-// club page, J17 friends and the options popup, J18 direct friendlies; then the rules they rest on.
+// Clubs and friends from the program's start, against the stand-in server: J14 leaderboards and
+// replays, J15 activity, J16 the club page, J17 friends and profiles, J18 direct friendlies; then
+// the rules they rest on.
 [Collection("GameServer")]
 public class ClanTests : IDisposable
 {
@@ -36,11 +37,12 @@ public class ClanTests : IDisposable
     }
 
     // Starts the game as a player whose club has passed the tutorial and reached manager level 2,
-    // outside any club; friends are the seeded customers' ids.
-    void Start(params int[] friends)
+    // outside any club, with more game data if given; friends are the seeded customers' ids.
+    void Start(JObject gameData = null, params int[] friends)
     {
         player = server.NewAccount("Guest CLUBS", "Tester", JObject.Parse("{\"clubData\": {\"clubName\": \"Tester FC\", \"level\": 2, \"gamePoints\": 300,"
             + " \"tutorialWins\": 5, \"tutorialStage\": 3, \"tutorialComplete\": 1, \"changeNameCounter\": 1, \"freePackDate\": 1}}"));
+        player.Game.Merge(gameData);
         foreach (int friend in friends)
         {
             Account other = server.Customer(friend);
@@ -107,23 +109,78 @@ public class ClanTests : IDisposable
     }
 
     [Fact]
-    public void J15AFriendRequestIsAcceptedAndAClubInviteJoinsTheClub()
+    public void J14LeaderboardTabsAndAReplaySharedWithTheClubAndWatched()
     {
         Start();
+        JoinHarbourLights();
+        Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/HomeImage");
+        Tap("MainContents/OptionsPanel/LeaderboardsButton");
+        Assert.Contains("ModalContents5(Clone)/VisualRow1/NameText: \"Riverside Rovers\"", Show("ModalCanvas"));
+        // A club's row opens the club.
+        Tap("LeaderboardModal/TabsPanel/ClubsButton");
+        Assert.Contains("ModalContents5(Clone)/VisualRow1/NameText: \"Harbour Lights\"", Show("ModalCanvas"));
+        Tap("ScrollView/ModalHitboxes/HitboxRow1");
+        Assert.Contains("ClanInfoPanel/MembersPanel/MembersText: \"3 / 50\"", Show("LeaderboardClanModal"));
+        Tap("LeaderboardClanModal/TopPanel/ModalTopPanel/BackButton");
+
+        // The replays of arena 3, two arenas on, and one shared with the club.
+        Tap("LeaderboardModal/TabsPanel/ReplaysButton");
+        Tap("ReplayButtonPanel/TVButtonRight");
+        Tap("ReplayButtonPanel/TVButtonRight");
+        Assert.Contains("TVModalFixture1/HomeManagerPanel/HomeManagerName: \"Riverside Rovers\"", Show("ModalCanvas"));
+        Tap("TVModalHitbox1/FixtureShareButton");
+        Tap("ShareFixtureModal(Clone)/BottomPanel/OKButton");
+        Settle();
+        JToken share = server.Data["clans"][0]["messages"].Last;
+        Assert.Equal("9001", (string)share["fixtureID"]);
+
+        Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage");
+        string watch = GameHost.Run("tap " + Messages + "/ClanMessage" + share["clanMessageID"] + "/WatchButton") + Settle();
+        Assert.Contains("Loading scene Match", watch);
+        Assert.Equal(1, (int)share["views"]);
+        Assert.Contains("HomeName: \"Riverside Rovers\"", Show("MatchCanvas/MatchHeader"));
+    }
+
+    [Fact]
+    public void J15TheDailyRewardFixturesNewsPagesAndInvitesAcceptedOrRejected()
+    {
+        Start(new JObject { ["fixtureData"] = server.Customer(1).Game["fixtureData"] });
         As("seed-harbour", "postaction", "friendrequest", "customerId", player.CustomerID.ToString());
+        Settle();
+        As("seed-northgate", "postaction", "friendrequest", "customerId", player.CustomerID.ToString());
         Settle();
         As("seed-riverside", "postaction", "inviteclanmember", "clanId", "1", "customerId", player.CustomerID.ToString());
         Settle();
 
-        // The activity modal opens at the start, on the daily login; the news tab lists invites.
+        // The activity modal opens at the start, on the daily login.
+        int credits = player.Credits;
+        Tap("ActivityModal/BottomPanel/DailyLoginContent/ClaimButton");
+        Assert.Equal(credits + 20, player.Credits);
+        GameHost.Run("wait 3");
+        Assert.Contains("TopBarCoinsText: \"" + player.Credits + "\"", Show("OverlayCanvas"));
+
+        // A fixture of two hours ago can be watched again, one of five days ago no more.
+        Tap("ActivityModal/TabsPanel/FixturesButton");
+        string fixtures = Show("ModalCanvas/ModalContents");
+        Assert.Contains("/ScoreText: \"3 - 1\"", fixtures);
+        Assert.Contains("/ReplayNotAvailable: " + Text("fixture-replay-not-available"), fixtures);
+        Assert.Single(Show("FixturesPanel").Split('\n'), line => line.EndsWith("/FixtureWatchButton [tap]"));
+
+        // The news tab lists the invites, then the news three at a time.
         Tap("ActivityModal/TabsPanel/NewsButton");
         string news = Show("ModalCanvas/ModalContents");
         Assert.Contains(Translation.GetText("friend-request").Replace("{Person From Name}", "Harbour Town"), news);
         Assert.Contains(Translation.GetText("clan-invite-message").Replace("{Friend Name}", "Riverside Rovers").Replace("{SoccerManager}", "Harbour Lights"), news);
+        Assert.DoesNotContain("InfoTitleText: \"Clubs are here\"", news);
+        Tap("InfoPanel/loadMoreButtonHitboxHitbox(Clone)");
+        Assert.Contains("InfoTitleText: \"Clubs are here\"", Show("ModalCanvas/ModalContents"));
 
         Tap("ActivityModal/BottomPanel/InfoScrollView/InfoPanel/friendRequestRowHitbox(Clone)/Heading/AcceptButton");
         Assert.Contains(player.Game["friendsList"], f => (int)f["CustomerID"] == 1);
         Assert.Contains(server.Customer(1).Game["friendsList"], f => (int)f["CustomerID"] == player.CustomerID);
+        Tap("InfoPanel/friendRequestRowHitbox(Clone)/Heading/RejectButton");
+        Assert.Empty(player.Game["friendInviteData"]);
+        Assert.DoesNotContain(player.Game["friendsList"], f => (int)f["CustomerID"] == 3);
 
         Tap("ActivityModal/BottomPanel/InfoScrollView/InfoPanel/ClanInviteRowPanelHitbox(Clone)/Heading/AcceptButton");
         Assert.Equal(1, (int)player.Club["clanID"]);
@@ -134,7 +191,7 @@ public class ClanTests : IDisposable
     // The club modal is built only when GameObject.Find("LeaderboardClanModal") gives null
     // (ModalController.5.cs), and the engine stand-in's Find makes a blank object instead.
     [Fact]
-    public void J16SearchJoinAMessagePushedAndLeave()
+    public void J16SearchJoinTheLeaguePackARequestAMessagePushedAndLeave()
     {
         Start();
         ToClubScreen();
@@ -149,8 +206,19 @@ public class ClanTests : IDisposable
         Assert.Contains("ClanMessage1/MessageText: \"Welcome to Harbour Lights!\"", Show(Messages));
         Tap("OverlayCanvas/ClubOverlay/TabsPanel/MembersTab");
         Assert.Contains("Member2/NameText: \"Riverside Rovers\"", Show(Clubs + "/Club-InClubScreen/MembersPanel"));
+        // The week of goals began a day ago: its pack is collected for two days more.
+        Tap("OverlayCanvas/ClubOverlay/TabsPanel/LeaguePackTab");
+        GameHost.Run("wait 1");
+        string pack = Show("OverlayCanvas/ClubOverlay/LeaguePackPanelCollect");
+        Assert.Contains("LeaguePackTotalGoals: \"" + Translation.GetText("string-total-goals") + ": 30\"", pack);
+        Assert.Contains("Tl-Timer-Digital: \"47:59\"", pack);
 
         Tap("OverlayCanvas/ClubOverlay/TabsPanel/ChatTab");
+        Tap("OverlayCanvas/ClubOverlay/Club-MessageBar/Club-DonateButton");
+        Tap("PlayerDonationModal(Clone)/BottomPanel/ScrollView/RequestSquadList/HitboxRow0");
+        Settle();
+        Assert.Contains("MessageText: \"" + Translation.GetText("requests-player").Replace("{Player}", "Archer").Replace("{Name}", "Tester FC") + "\"", Show(Messages + "/ClanMessage4"));
+        Assert.Contains("Request-Timer-Digital: \"06:59\"", Show("OverlayCanvas/ClubOverlay/Club-MessageBar"));
         JToken sent = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "Good game");
         Settle();
         Assert.Contains("ClanMessage" + sent["clanMessageID"] + "/MessageText: \"Good game\"", Show(Messages));
@@ -164,9 +232,58 @@ public class ClanTests : IDisposable
     }
 
     [Fact]
-    public void J17FriendsAreaOptionsPopupProfileAndRemovingAFriend()
+    public void J16ACreatedClubIsSetUpAndItsManagerPromotesDemotesAndRemovesAMember()
     {
-        Start(2);
+        Start();
+        ToClubScreen();
+        Tap(NotInClub + "Club-Tabs/CreateClubTab");
+        GameObject.Find(NotInClub + "CreatePanel/Club-NameInput").GetComponent<UnityEngine.UI.InputField>().text = "Night Owls";
+        Tap(NotInClub + "CreatePanel/Club-BadgeImage");
+        Tap("BadgePanel/HitboxRow5");
+        Tap(NotInClub + "CreatePanel/Club-CreateButton");
+        JObject clan = (JObject)server.Data["clans"].Last;
+        Assert.Equal("Night Owls", (string)clan["clanName"]);
+        Assert.Equal(5, (int)clan["badgeID"]);
+        Assert.Equal(2, (int)player.Club["clanRoleID"]);
+
+        Tap("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton");
+        Tap("LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-SettingsBtn");
+        Tap("ClanSettingsPanel/Club-TrophiesButtonRight");
+        Tap("ClanSettingsPanel/Club-LocationBrowseButton");
+        Tap("CountryPanel/HitboxRow2");
+        Tap("ClanSettingsPanel/Club-SaveBtn");
+        Assert.Equal(200, (int)clan["requiredTrophies"]);
+        Assert.Equal(76, (int)clan["countryCode"]);
+
+        // A member's profile, from the members tab, promotes, demotes and removes them.
+        As("seed-harbour", "postaction", "joinclan", "clanId", clan["clanID"].ToString());
+        Settle();
+        Tap("OverlayCanvas/ClubOverlay/TabsPanel/MembersTab");
+        Action<string> profileButton = button =>
+        {
+            Tap(Clubs + "/Club-InClubScreen/MembersPanel/MemberList/Member1");
+            Tap("GeneralCanvas/ClonedOptionsPopup/Container/View Profile");
+            Tap("PlayerProfilePanel/" + button);
+            Settle();
+        };
+        Func<int> role = () => (int)clan["members"].Single(m => (int)m["customerID"] == 1)["roleID"];
+        profileButton("PlayerProfile-PromoteBtn");
+        Assert.Equal(1, role());
+        Assert.Contains("Member1/RoleText: " + Text("assistant-manager"), Show(Clubs));
+        Tap("ModalTopPanel/CloseButton");
+        profileButton("PlayerProfile-DemoteBtn");
+        Assert.Equal(0, role());
+        profileButton("PlayerProfile-DemoteBtn");
+        Tap("GenericModal(Clone)/BottomPanel/OKButton");
+        Settle();
+        Assert.Single(clan["members"]);
+        Assert.DoesNotContain("Member1", Show(Clubs));
+    }
+
+    [Fact]
+    public void J17FriendsAreaOptionsPopupAProfileAndRemovingAndAddingAFriend()
+    {
+        Start(null, 2);
         ToClubScreen();
         Tap(NotInClub + "Club-Tabs/FriendsClubTab");
         Assert.Contains("Friend2/NameText: \"Riverside Rovers\"", Show(NotInClub + "SocialPanel"));
@@ -176,18 +293,30 @@ public class ClanTests : IDisposable
         Assert.Contains("Container/View Profile [tap]", popup);
         Assert.Contains("Container/Friendly [tap]", popup);
 
-        // The profile of the friend offers to remove them.
+        // The profile of the friend shows their club, stats and line-up, and offers to remove them.
         Tap("GeneralCanvas/ClonedOptionsPopup/Container/View Profile");
+        string profile = Show("ModalCanvas/ModalContents/ModalContents0(Clone)");
+        Assert.Contains("PlayerProfile-ClubNameText: \"Riverside Rovers\"", profile);
+        Assert.Contains("PlayerProfile-HighestTrophiesText: \"1300\"", profile);
+        Assert.Contains("TacticsPitchTemplate/Formation1/box0/PlayerCard(Clone)/CardTemplate-Name: \"Archer\"", profile);
         Tap("PlayerProfilePanel/PlayerProfile-FriendRemoveBtn");
         Assert.DoesNotContain(player.Game["friendsList"], f => (int)f["CustomerID"] == 2);
         Assert.DoesNotContain(server.Customer(2).Game["friendsList"], f => (int)f["CustomerID"] == player.CustomerID);
         Assert.DoesNotContain("Friend2", Show(NotInClub + "SocialPanel"));
+
+        // Another club's profile, from the leaderboard, offers to ask them as a friend.
+        Tap("ModalTopPanel/CloseButton");
+        Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/HomeImage");
+        Tap("MainContents/OptionsPanel/LeaderboardsButton");
+        Tap("ScrollView/ModalHitboxes/HitboxRow2");
+        Tap("PlayerProfilePanel/PlayerProfile-FriendRequestBtn");
+        Assert.Contains(server.Customer(1).Game["friendInviteData"], i => (int)i["SenderCustomerID"] == player.CustomerID);
     }
 
     [Fact]
-    public void J18TheFriendPickerOpensADirectFriendlyAndAPushedRequestIsRejected()
+    public void J18TheFriendPickerOpensADirectFriendlyAPushedRequestIsRejectedAndAnotherJoined()
     {
-        Start(2);
+        Start(null, 2);
         Tap("ActivityModal/ClosePanel/CloseButton");
         Tap("GameCanvas/ScreenScroller/MainScreen/Panel/FriendliesButton");
         Assert.Contains("SocialHeading: " + Text("friendly-choose-friend"), Show(NotInClub + "SocialPanel"));
@@ -201,6 +330,14 @@ public class ClanTests : IDisposable
         Tap("GeneralCanvas/PopDownInvite/FriendlyMatchCancelButton");
         Assert.Equal(0, (int)player.Game["activeDirectFriendlyRequest"]["customerID"]);
         Assert.DoesNotContain("PopDownInvite", Show("GeneralCanvas"));
+
+        // Another request is joined from the toast: the friendly's match starts.
+        As("seed-riverside", "postaction", "directFriendly", "requestedCid", player.CustomerID.ToString(), "betAmount", "0", "roomID", "room-3");
+        Settle();
+        string join = GameHost.Run("tap GeneralCanvas/PopDownInvite/FriendlyMatchPlayButton") + Settle();
+        Assert.Contains("Loading scene Match", join);
+        Assert.Equal("room-3", Photon.PhotonNetwork.CurrentRoom.Name);
+        Assert.Contains("HomeName: \"Tester FC\"", Show("MatchCanvas/MatchHeader"));
     }
 
     [Fact]

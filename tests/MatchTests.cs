@@ -191,7 +191,12 @@ public class MatchTests : IDisposable
     {
         StartMenu();
         Account friend = server.Accounts.Single(a => a.PlatformUserID == "seed-riverside");
-        ModalController.Instance().ShowFriendlyModal(true, friend.CustomerID);
+        // The friend's profile, from the clubs screen's friends and the options popup, asks them.
+        foreach (string tap in new[] { "ActivityModal/ClosePanel/CloseButton", "OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage", "Club-NotInClubScreen/Club-Tabs/FriendsClubTab",
+            "SocialPanel/FriendList/Friend" + friend.CustomerID, "GeneralCanvas/ClonedOptionsPopup/Container/View Profile" })
+            GameHost.Run("tap " + tap);
+        GameHost.Run("wait 1");
+        GameHost.Run("tap PlayerProfilePanel/PlayerProfile-GameInviteButton");
         GameHost.Run("tap FriendlyModal(Clone)/BottomPanel/OKButton");
         GameHost.Run("wait 1");
         Assert.True(Photon.PhotonNetwork.InRoom);
