@@ -64,8 +64,9 @@ public static class MatchScene
         Engine.Place<PitchEffects>("EffectsController");
 
         var details = Prefab("PlayerDetails", typeof(PlayerDetailsCircleController));
-        foreach (string part in new[] { "PlayerName", "PlayerLevel", "PlayerAbility", "PlayerFitness", "AbilityToast" })
+        foreach (string part in new[] { "PlayerName", "PlayerLevel", "PlayerAbility", "AbilityToast" })
             details.transform.Find(part).gameObject.AddComponent<Text>();
+        details.transform.Find("PlayerFitness").gameObject.AddComponent<Image>().fillAmount = 1f;
         var marker = Prefab("PlayerMarker");
         marker.transform.Find("PlayerButton").gameObject.AddComponent<PlayerPitchButton>();
         marker.transform.Find("SelectedAction").gameObject.AddComponent<SpriteRenderer>().enabled = false;
@@ -132,6 +133,7 @@ public static class MatchScene
         GameObject.Find(shootUI + "ShootButtonHand");
         GameObject.Find(shootUI + "ShootSwipeHand").SetActive(false);
         GameObject.Find(canvas + "GKSwipeHand").SetActive(false);
+        GameObject.Find(canvas + "GKText").AddComponent<Text>().text = "Swipe from your keeper to dive";
         GameObject.Find(canvas + "TackleUI/SlideTackleButton").AddComponent<Button>();
         GameObject.Find(canvas + "TackleUI/TackleBar/Fill").AddComponent<Image>();
         GameObject.Find(canvas + "TacticsButton").AddComponent<Button>();
