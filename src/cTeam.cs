@@ -1142,8 +1142,7 @@ public class cTeam {
 
 	/// <summary>
 	/// Lists keys from start to end inclusive, optionally reversed, using teamPos keys when
-	/// useTeamPos is set. With a nonzero num the loop stops when the count reaches num, so at most
-	/// num - 1 keys come back (5 gives 4).
+	/// useTeamPos is set. With a nonzero num at most num keys come back.
 	/// </summary>
 	public List<int> eachPlayer(List<int> ignore = null, bool useTeamPos = false, int start = 1, int end = -1, bool reverse = false, int num = 0)
 	{
@@ -1182,7 +1181,7 @@ public class cTeam {
 					if (num != 0)
 					{
 						num3++;
-						if (num3 >= num)
+						if (num3 > num)
 						{
 							break;
 						}

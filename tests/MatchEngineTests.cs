@@ -204,6 +204,18 @@ public class MatchEngineTests
     }
 
     [Fact]
+    public void AFreeKicksWallLinesUpAsManyPlayersAsItAsksFor()
+    {
+        cSoccerEngine engine = Kickoff(2);
+        PlayUntil(engine, m => m.engineState == 1);
+        cTeam home = engine.match.teams["home"];
+        var wall = new List<int>();
+        home.buildWall(new v3d(-25f * home.goalDirection, 5f, 0f), 2, wall);
+        Assert.Equal(2, wall.Count);
+        Assert.DoesNotContain(home.teamPos[1].playerNum, wall);
+    }
+
+    [Fact]
     public void APowerCardEndsOpenPlayAtOnceAndAQueuedSubstitutionComesOnAtTheNextState()
     {
         cSoccerEngine engine = Kickoff(6);

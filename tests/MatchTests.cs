@@ -112,6 +112,9 @@ public class MatchTests : IDisposable
         Assert.False(se.IsInShootPause());
         GameHost.Run("wait 0.1");
         Assert.Equal(shots + 1, home.shots);
+        // The keeper facing it dives where his swingometer pointed.
+        cMatch match = se.sm.match;
+        Assert.True(match.nextEngineState != 62 || match.teams["away"].teamPos[1].playerInput.actionType == PitchActionsHandler.ACTION_DIVE);
 
         RectTransform button = GameObject.Find("MatchCanvas/AbilityButtons/AbilityButton2").GetComponent<RectTransform>();
         WaitUntil(() => button.anchoredPosition.y > -500f);
