@@ -4,7 +4,8 @@ using UnityEngine;
 /// The user's gestures on the pitch ("PitchInput"): a tap on a team-mate's marker passes to him;
 /// a drag from one of the user's players (seen through the pitch camera) sends him running, or
 /// with the ball dribbles or plays it into space, or, the keeper facing a shot, sends him diving;
-/// a swipe in the shooting view shoots; and the ability and tackle buttons. The tutorial allows the gestures one by one.
+/// a swipe in the shooting view shoots; and the ability and tackle buttons. The tutorial allows
+/// the gestures one by one.
 /// </summary>
 public class PitchInputHandler : MonoBehaviour {
 	/// <summary>How near a drag must start to one of the user's players to move him (metres).</summary>

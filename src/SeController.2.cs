@@ -8,7 +8,8 @@ using UnityEngine.UI;
 /// built, steps it each frame, places the players and the ball, shows the score and the clock,
 /// and turns the user's side's situation into the match controls: the player the user controls,
 /// his ability buttons and power card, the shoot pause (the 3D shooting view), the tackle pause
-/// and the save pause. At full time it copies the score and the stats into mpData for the end screen.
+/// and the save pause. At full time it copies the score and the stats into mpData for the end
+/// screen.
 /// </summary>
 public partial class SeController {
 	private const float SHOOTING_RANGE = 30f;
