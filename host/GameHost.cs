@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -24,9 +25,13 @@ public static class GameHost
             Engine.RegisterScene((string)t.GetField("Name").GetValue(null), (Action)Delegate.CreateDelegate(typeof(Action), t.GetMethod("Build")));
     }
 
+    /// <summary>In the background (from pause to resume) the game runs no frames, as on a phone.</summary>
+    public static bool Paused { get; private set; }
+
     /// <summary>Clears the engine's state; frames last fixedStep seconds of game time, or real time when 0.</summary>
     public static void Reset(float fixedStep = 0f)
     {
+        Paused = false;
         Engine.Reset();
         Engine.FixedStep = fixedStep;
         RegisterScenes();
@@ -77,14 +82,14 @@ public static class GameHost
         {
             case "show": Show(rest); break;
             case "tap": Tap(rest); break;
-            case "wait": Engine.RunFor(Number(words[1])); break;
+            case "wait": if (Paused) Thread.Sleep((int)(Number(words[1]) * 1000)); else Engine.RunFor(Number(words[1])); break;
             case "swipe":
                 Swipe(new Vector3(Number(words[1]), Number(words[2])), new Vector3(Number(words[3]), Number(words[4])), Number(words[5]));
                 break;
             case "type": Type(rest); break;
             case "key": Input.PressKey(rest); Engine.Frame(); break;
-            case "pause": Engine.SendToAll("OnApplicationPause", true); Engine.Frame(); break;
-            case "resume": Engine.SendToAll("OnApplicationPause", false); Engine.Frame(); break;
+            case "pause": Engine.SendToAll("OnApplicationPause", true); Paused = true; break;
+            case "resume": Paused = false; Engine.SendToAll("OnApplicationPause", false); Engine.Frame(); break;
             case "quit": Engine.SendToAll("OnApplicationQuit"); break;
             default: Console.WriteLine("Commands: tap PATH, type PATH: TEXT, swipe X1 Y1 X2 Y2 SECONDS, wait SECONDS, show [PATH], key NAME, pause, resume, quit"); break;
         }

@@ -31,7 +31,7 @@ public static class Program
                 GameHost.Run("quit");
                 return 0;
             }
-            else Engine.Frame();
+            else if (!GameHost.Paused) Engine.Frame();
         }
     }
 }

@@ -71,6 +71,8 @@ public class GameServer
     // The store's receipts can't be checked here: buycredits answers not verified unless a test
     // sets this.
     public bool PurchasesVerified;
+    // The file that keeps the data, the accounts with it, across restarts; null keeps them in memory.
+    public string SaveFile;
 
     readonly Dictionary<string, MethodInfo> actions = new Dictionary<string, MethodInfo>();
     HttpListener http;
@@ -93,7 +95,7 @@ public class GameServer
         }
         foreach (JObject customer in Data["customers"])
         {
-            NewAccount((string)customer["PlatformUserID"], (string)customer["PlatformUserName"], (JObject)customer["gameData"]);
+            NewAccount((string)customer["PlatformUserID"], (string)customer["PlatformUserName"], (JObject)customer["gameData"]).Session = (string)customer["Session"];
         }
         foreach (MethodInfo method in typeof(GameServer).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
         {
@@ -207,6 +209,7 @@ public class GameServer
         lock (Sync)
         {
             account.Credits += credits;
+            Save();
         }
         return Push(customerID, "creditsUpdate", account.Credits.ToString());
     }
@@ -229,8 +232,29 @@ public class GameServer
                 return new JObject { ["success"] = -1, ["Error"] = "no session" };
             }
             object reply = method.Invoke(null, new object[] { call });
+            Save();
             return reply is string text ? JToken.Parse(text) : (JToken)reply;
         }
+    }
+
+    /// <summary>
+    /// Writes the data, with the accounts as its customers, to SaveFile: the next start begins
+    /// from there.
+    /// </summary>
+    void Save()
+    {
+        if (SaveFile == null)
+        {
+            return;
+        }
+        Data["customers"] = new JArray(Accounts.Select(a => new JObject
+        {
+            ["PlatformUserID"] = a.PlatformUserID,
+            ["PlatformUserName"] = a.PlatformUserName,
+            ["Session"] = a.Session,
+            ["gameData"] = a.Game.DeepClone(),
+        }));
+        File.WriteAllText(SaveFile, Data.ToString());
     }
 
     void ServeHttp()

@@ -1,7 +1,9 @@
 // Stand-in for the game's server: the console program. It serves the client on 127.0.0.1 (HTTP
-// on GAME_SERVER_PORT, 8580 by default, and the socket on 1337) and reads commands that push
-// socket messages to a connected customer.
+// on GAME_SERVER_PORT, 8580 by default, and the socket on 1337), keeps its data in the file that
+// GAME_SERVER_SAVE names (in memory when unset) and reads commands that push socket messages to
+// a connected customer.
 using System;
+using System.IO;
 using System.Linq;
 
 public static class Program
@@ -11,7 +13,8 @@ public static class Program
     public static int Main(string[] args)
     {
         int port = int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out int p) ? p : DefaultPort;
-        GameServer server = new GameServer();
+        string saveFile = Environment.GetEnvironmentVariable("GAME_SERVER_SAVE");
+        GameServer server = new GameServer(File.Exists(saveFile) ? saveFile : null) { SaveFile = saveFile };
         server.Start(port);
         Console.WriteLine("Stand-in for the game's server: HTTP on http://" + GameServer.Address + ":" + port + "/, socket on " + GameServer.Address + ":" + GameServer.SocketPort);
         Console.WriteLine("Commands: credits CUSTOMERID AMOUNT | push CUSTOMERID ACTION JSON | quit");
