@@ -53,7 +53,7 @@ public static class MenuScene
         string squad = "GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/";
         foreach (string path in new[] { shop + "CashBuySection", shop + "CardPacksSection", shop + "KitBuySection", shop + "PlayerCardsSection",
             squad + "SquadHeading/SquadFilterNoPlayerText", squad + "SquadList", "GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Info/TrophyPanel",
-            "GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/ScrollView/TournamentsPanel" })
+            "GameCanvas/ScreenScroller/ChallengeScreen/Tournaments/ScrollView/TournamentsPanel", "GameCanvas/ScreenScroller/MainScreen/TutorialPanel" })
             GameObject.Find(path);
         var camera = GameObject.Find("CameraRig/Main Camera");
         camera.tag = "MainCamera";

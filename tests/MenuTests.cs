@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The menu from the program's start, against the stand-in server: J01 start, J03 live connection,
-// J04 back button, J05 main screen and navigation.
+// J04 back button, J05 main screen and navigation, J19 settings.
 public class MenuTests : IDisposable
 {
     readonly GameServer server = new GameServer();
@@ -51,8 +51,13 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void TheSocketGoesOnlineTakesACreditsPushAndGoesOfflineOnPause()
+    public void TheSocketGoesOnlineTakesCreditsAndAFriendRequestAndGoesOfflineOnPause()
     {
+        // A club past the tutorial with nothing new in its updates: their badge starts hidden.
+        var club0 = server.Data["newClub"]["clubData"];
+        club0["tutorialWins"] = 3;
+        club0["infoViewedDate"] = Account.Now;
+        server.Data["newClub"]["claimedDailyLoginToday"] = 1;
         Start();
         Account club = Customer();
         Assert.True(club.Online);
@@ -60,6 +65,9 @@ public class MenuTests : IDisposable
         Assert.True(server.GiveCredits(club.CustomerID, 250));
         GameHost.Run("wait 3");
         Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits) + "\"", GameHost.Run("show OverlayCanvas"));
+        Assert.True(server.Push(club.CustomerID, "friendRequest", "{\"SenderCustomerID\": 2, \"SenderClubName\": \"Riverside Rovers\", \"Date\": " + (Account.Now + 1) + "}"));
+        GameHost.Run("wait 3");
+        Assert.Contains("UpdatesButton/InfoNotification/Text: \"1\"", GameHost.Run("show OptionsPanel/UpdatesButton"));
 
         GameHost.Run("pause");
         GameHost.Run("wait 0.5");
@@ -111,5 +119,46 @@ public class MenuTests : IDisposable
         Assert.Contains("ArenaLevelText: \"" + Util.GetArenaLevelName(next) + "\"", GameHost.Run("show ArenasModal(Clone)/TopPanel"));
         int cards = GameManager.instance.gameData.allPlayerData.Count(p => p.arenaLevel == next && p.retired != "Y");
         Assert.Equal(cards, GameHost.Run("show ArenasModal(Clone)/BottomPanel").Split('\n').Count(l => l.Contains("/HitboxRow")));
+    }
+
+    [Fact]
+    public void TheSettingsSwitchTheMusicRenameTheClubRedeemACodeOnceAndShowTheFaq()
+    {
+        Start("seed-harbour");
+        Account club = Customer();
+        int credits = club.Credits;
+        GameHost.Run("key escape");
+        string settings = "tap GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)";
+        GameHost.Run(settings);
+        GameHost.Run("tap SettingsPanel/MusicButton");
+        Assert.Equal(0, PlayerPrefs.GetInt("Music"));
+        Assert.Contains("MusicEnabledText: \"" + Translation.GetText("settings-off"), GameHost.Run("show SettingsPanel/MusicButton"));
+        GameHost.Run("tap SettingsPanel/LanguageButton");
+        GameHost.Run("tap LanguagePanel/HitboxRow0");
+        Assert.Equal("English", PlayerPrefs.GetString("ASDFLKJASFD2321-O3000zk"));
+
+        GameHost.Run(settings);
+        GameHost.Run("tap SettingsPanel/ChangeNameButton");
+        GameHost.Run("type ChangeNameInput: Harbour Athletic");
+        GameHost.Run("tap ChangeNameModal(Clone)/BottomPanel/ChangeNameButton");
+        GameHost.Run("wait 1");
+        Assert.Equal("Harbour Athletic", (string)club.Club["clubName"]);
+        Assert.Contains("UserInfo/Info/Name: \"Harbour Athletic\"", GameHost.Run("show UserInfo/Info"));
+
+        // A code gives its credits once.
+        for (int i = 0; i < 2; i++)
+        {
+            GameHost.Run(settings);
+            GameHost.Run("tap SettingsPanel/CdkeyButton");
+            GameHost.Run("type EnterKey: WELCOME");
+            GameHost.Run("tap CdkeyEnterButton");
+            GameHost.Run("wait 1");
+            Assert.Equal(credits + 50, club.Credits);
+        }
+        Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits), GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
+
+        GameHost.Run("tap SettingsPanel/HelpButton");
+        GameHost.Run("wait 1");
+        Assert.Contains("How do I win trophies?", GameHost.Run("show OverlayCanvas/HelpScreen(Clone)/FAQPanel"));
     }
 }

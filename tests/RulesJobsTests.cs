@@ -42,9 +42,10 @@ public class RulesJobsTests : IDisposable
     }
 
     // J21: a new club's first pack holds its squad; each tap shows the next player, and the tap
-    // after the last closes the pack on the menu.
+    // after the last closes the pack on the tutorial's layout. After a tutorial win, a hand points
+    // at the pack won and the club is asked for its name.
     [Fact]
-    public void ANewClubsFirstPackShowsItsPlayersOneByOne()
+    public void ANewClubsFirstPackShowsItsPlayersOneByOneAndAWinBringsTheTutorialsHands()
     {
         Account account = StartMenu();
         string screen = GameHost.Run("show OverlayCanvas/PackOpeningScreen");
@@ -56,6 +57,14 @@ public class RulesJobsTests : IDisposable
         for (int i = 0; i < account.Players.Count; i++)
             GameHost.Run("tap OverlayCanvas/PackOpeningScreen");
         Assert.Null(Engine.FindActive("OverlayCanvas/PackOpeningScreen"));
+        string main = GameHost.Run("show GameCanvas/ScreenScroller/MainScreen");
+        Assert.Contains("Tutorial-ProgressText: \"0 / 2\"", main);
+        Assert.DoesNotContain("AchievementsButton", main);
+
+        NewClub["tutorialWins"] = 1;
+        StartMenu();
+        Assert.NotNull(Engine.FindActive("MainScreen/TutorialHand-Pack"));
+        Assert.Contains("TitleText: \"" + Translation.GetText("settings-what-name"), GameHost.Run("show ChangeNameModal(Clone)/TopPanel"));
     }
 
     // J06: an unlocked slot pack opens from its slot; its new player is shown and joins the squad.
@@ -166,20 +175,26 @@ public class RulesJobsTests : IDisposable
         Assert.NotNull(account.Player(offered.playerDataID));
     }
 
-    // J13: an achievement made shows in the achievements list with its claim button; claiming it
-    // adds its credits and manager points, on the server and in the top bar.
+    // J13: an achievement made (the cash passing 10 000) is sent and shows in the achievements list
+    // with its claim button; claiming it adds its credits and manager points, on the server and in
+    // the top bar. On the challenges tab, paged from the next arena back to the club's, a challenge
+    // met is claimed.
     [Fact]
-    public void AnAchievementMadeIsClaimedAndItsRewardIsAdded()
+    public void AnAchievementMadeIsClaimedAndSoIsAChallengeOfTheClubsArena()
     {
         PastTheTutorial(500);
-        int made = (int)Achievement.type.Arena2;
-        server.Data["newClub"]["achievementsData"] = new JArray(new JObject { ["achievementType"] = made, ["achieved"] = 1, ["claimed"] = 0 });
+        NewClub["cash"] = 9500;
+        server.Data["newClub"]["challengeData"][6]["progress"] = 2;
         Account account = StartMenu();
+        GameHost.Run("tap Shop-CashSlot1");
+        GameHost.Run("tap CashModal(Clone)/CardTemplate-Background/BuyPack/Image");
+        GameHost.Run("wait 3");
+        int made = (int)Achievement.type.Saver;
+        Assert.Contains(account.Game["achievementsData"], a => (int)a["achievementType"] == made && (int)a["achieved"] == 1);
         int credits = account.Credits;
-        Achievement achievement = new Achievements().List[Achievement.type.Arena2];
+        Achievement achievement = new Achievements().List[Achievement.type.Saver];
 
         GameHost.Run("tap MainContents/OptionsPanel/AchievementsButton");
-
         GameHost.Run("tap AchievementsModal/BottomPanel/AcievementScrollView/ModalHitboxes/HitboxRow" + made + "/GreenButton");
         GameHost.Run("wait 1");
 
@@ -189,6 +204,17 @@ public class RulesJobsTests : IDisposable
         Assert.Contains("CreditsTextToast: \"+" + achievement.CreditsReward + "\"", GameHost.Run("show AchievementsRows(Clone)/VisualRow" + (made + 1)));
         GameHost.Run("wait 2");
         Assert.Contains("TopBarCoinsText: \"" + account.Credits + "\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
+
+        GameHost.Run("tap AchievementsModal/TabsPanel/ChallengeButton");
+        GameHost.Run("tap AchievementsModal/ChallengeArea/ChallengeButtonRight");
+        Assert.Contains("ChallengeArenaLevel: \"" + Util.GetArenaLevelName(3), GameHost.Run("show AchievementsModal/ChallengeArea"));
+        Assert.NotNull(Engine.FindActive("ChallengeHitBox1/LockedButtonHitBox"));
+        GameHost.Run("tap AchievementsModal/ChallengeArea/ChallengeButtonLeft");
+        GameHost.Run("tap ChallengeHitBox1/GreenButtonHitBox");
+        GameHost.Run("wait 1");
+        Assert.Equal(1, (int)account.Game["challengeData"][6]["completed"]);
+        Assert.Equal(credits + achievement.CreditsReward + 3 * 2, account.Credits);
+        Assert.Contains("CompleteText: \"" + Translation.GetText("completed"), GameHost.Run("show ModalContents18(Clone)/Challenge1"));
     }
 
     // The rule the pack slots rest on: a slot pack unlocking shows its open-now price, a credit for
