@@ -356,6 +356,24 @@ public class ClanTests : IDisposable
         Assert.DoesNotContain("ClanMessage" + id, Show(Messages));
     }
 
+    // Two pushes that reach the client together can't be read: the heartbeat's list of the club's
+    // messages has the client fetch the club again.
+    [Fact]
+    public void PushedMessagesThatTheClientLostShowAfterTheNextHeartbeat()
+    {
+        Start();
+        JoinHarbourLights();
+        JToken first = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "One");
+        JToken second = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "Two");
+        Settle(2);
+        GameHost.Run("wait 10");
+        Settle(2);
+        string list = Show(Messages);
+        Assert.Contains("ClanMessage" + first["clanMessageID"] + "/MessageText: \"One\"", list);
+        Assert.Contains("ClanMessage" + second["clanMessageID"] + "/MessageText: \"Two\"", list);
+        Assert.Empty(player.SentActivities);
+    }
+
     [Fact]
     public void OnlyAnotherMembersOpenRequestForAnOwnedCardCanBeDonatedTo()
     {

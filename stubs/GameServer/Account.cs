@@ -14,9 +14,9 @@ public class Account
     // Set by the socket's "online" command.
     public bool Online;
     public JObject Game;
-    // The club's messages whose push found no socket open: the heartbeat's reply tells the
-    // client of them until it fetches the club again.
-    public readonly System.Collections.Generic.List<int> MissedActivities = new System.Collections.Generic.List<int>();
+    // The club's messages pushed since the customer last fetched the club: each heartbeat's
+    // reply lists them, so that a client that lost a push fetches the club again.
+    public readonly System.Collections.Generic.List<int> SentActivities = new System.Collections.Generic.List<int>();
 
     public JObject Club { get { return (JObject)Game["clubData"]; } }
 

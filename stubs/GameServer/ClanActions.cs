@@ -20,7 +20,7 @@ public static class ClanActions
     [PostAction("getclandata")]
     static JToken GetClanData(Call call)
     {
-        call.Account.MissedActivities.Clear();
+        call.Account.SentActivities.Clear();
         JObject clan = ClanOf(call.Server, call.Account);
         if (clan != null)
         {
@@ -30,13 +30,13 @@ public static class ClanActions
     }
 
     /// <summary>
-    /// A socket command: the client has fetched the club again after the heartbeat told it of
-    /// messages it missed. No reply.
+    /// A socket command: the client fetches the club again, having missed a message that the
+    /// heartbeat's reply listed. No reply.
     /// </summary>
     [PostAction("refreshClanMessage")]
     static JToken RefreshClanMessage(Call call)
     {
-        call.Account.MissedActivities.Clear();
+        call.Account.SentActivities.Clear();
         return null;
     }
 
@@ -621,9 +621,10 @@ public static class ClanActions
     {
         foreach (int customerID in clan["members"].Select(m => (int)m["customerID"]).ToList())
         {
-            if (!call.Server.Push(customerID, action, data.ToString(), customerID == call.Account.CustomerID) && data["clanMessageID"] != null)
+            call.Server.Push(customerID, action, data.ToString(), customerID == call.Account.CustomerID);
+            if (data["clanMessageID"] != null)
             {
-                call.Server.Customer(customerID).MissedActivities.Add((int)data["clanMessageID"]);
+                call.Server.Customer(customerID).SentActivities.Add((int)data["clanMessageID"]);
             }
         }
     }

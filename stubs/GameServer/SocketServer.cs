@@ -2,8 +2,9 @@
 // In: "<H>" + clan id (heartbeat), "<sid>" + session id, "<cmd>" + a JSON object of strings (a
 // postaction), "<END>" (leaving); nothing separates them. Out: one JSON document ending in
 // "<END>" per send, always with "MessageObj", and a gap between sends, since the client reads a
-// message until "<END>" and can't split two that arrive together. A heartbeat is answered only
-// while the customer has missed club messages: their ids, in "SentActivities".
+// message until "<END>" and can't split two that arrive together. A heartbeat is answered with
+// the ids of the club messages pushed since the customer last fetched the club ("SentActivities"),
+// if any.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -142,14 +143,14 @@ public class SocketServer
         {
             int.TryParse(frame.Substring(3), out connection.ClanID);
             connection.Heartbeats++;
-            JArray missed;
+            JArray sent;
             lock (server.Sync)
             {
-                missed = new JArray(server.Customer(connection.CustomerID)?.MissedActivities ?? new List<int>());
+                sent = new JArray(server.Customer(connection.CustomerID)?.SentActivities ?? new List<int>());
             }
-            if (missed.Count > 0)
+            if (sent.Count > 0)
             {
-                Send(connection, new JObject { ["MessageObj"] = new JArray(), ["SentActivities"] = missed });
+                Send(connection, new JObject { ["MessageObj"] = new JArray(), ["SentActivities"] = sent });
             }
         }
         else if (frame.StartsWith("<sid>"))
