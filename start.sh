@@ -19,6 +19,7 @@ exec 4> >(exec dotnet host/bin/Debug/net10.0/Host.dll "$@")
 host=$!
 
 while IFS= read -r line; do
+    kill -0 "$host" 2> /dev/null || break
     case "$line" in
         "server "*) echo "${line#server }" >&3 ;;
         *) echo "$line" >&4 ;;

@@ -19,7 +19,7 @@ public static class Program
         }) { IsBackground = true }.Start();
 
         GameHost.Start(args.Length > 0 ? args[0] : GameHost.FirstScene);
-        while (true)
+        while (!Engine.QuitRequested)
         {
             if (commands.TryTake(out string command, 16))
             {
@@ -33,5 +33,6 @@ public static class Program
             }
             else if (!GameHost.Paused) Engine.Frame();
         }
+        return 0;
     }
 }

@@ -75,7 +75,7 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void EscapeClosesTheOpenModalAndOtherwiseAsksToExit()
+    public void EscapeClosesTheOpenModalAndOtherwiseAsksToExitWhichGoesOffline()
     {
         Start("seed-harbour");
         GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/Panel/ArenaInfo/ArenaImageTemplate");
@@ -88,6 +88,10 @@ public class MenuTests : IDisposable
 
         GameHost.Run("key escape");
         Assert.Contains("GeneralCanvas/InfoBox/Title: \"" + Translation.GetText("exit-question") + "\"", GameHost.Run("show"));
+        Assert.True(Customer().Online);
+        GameHost.Run("tap GeneralCanvas/InfoBox/Buttons/Button2");
+        GameHost.Run("wait 0.5");
+        Assert.False(Customer().Online);
     }
 
     [Fact]

@@ -35,6 +35,7 @@ namespace UnityEngine
         {
             Console.WriteLine("Application.Quit");
             Engine.SendToAll("OnApplicationQuit");
+            Engine.QuitRequested = true;
         }
     }
 

@@ -30,9 +30,13 @@ namespace UnityEngine
         /// <summary>Registers the builder of a scene: it creates the scene's objects.</summary>
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
+        /// <summary>Set when the game ends itself (Application.Quit): the host stops.</summary>
+        public static bool QuitRequested;
+
         /// <summary>Clears the scene tree and every engine-wide state (between tests).</summary>
         public static void Reset()
         {
+            QuitRequested = false;
             foreach (GameObject go in roots.ToList()) DestroyNow(go);
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
             pendingScene = (null, null, false);
