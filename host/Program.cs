@@ -23,7 +23,9 @@ public static class Program
         {
             if (commands.TryTake(out string command, 16))
             {
-                GameHost.Run(command);
+                // As in Unity, a script's exception in a tap's handler is logged and the game goes on.
+                try { GameHost.Run(command); }
+                catch (Exception e) { Debug.LogException(e); }
                 if (command.Trim() == "quit") return 0;
             }
             else if (commands.IsCompleted)
