@@ -225,7 +225,8 @@ public static class MenuScene
         string main = "GameCanvas/ScreenScroller/MainScreen/";
         // The free and goal packs' timers and images, and the shop's packs, which the code finds by name.
         foreach (string part in new[] { "FreePack/FreePack-Timer-Digital", "FreePack/FreePack-Timer-Digital-seconds", "FreePack/FreePackImage1", "FreePack/FreePackImage2",
-            "GoalPack/GoalPack-Timer-Digital", "GoalPack/GoalPack-Timer-Digital-seconds", "GoalPack/GoalPack-ProgressGrid" })
+            "GoalPack/GoalPack-Timer-Digital", "GoalPack/GoalPack-Timer-Digital-seconds", "GoalPack/GoalPack-ProgressGrid", "GoalPack/GoalPack-NextIn",
+            "GoalPack/GoalPack-ToOpenText", "GoalPack/GoalPack-Ball" })
             GameObject.Find(main + "MainContents/MainPacks/" + part);
         foreach (string part in new[] { "ShopHeading1Text", "CashBuySection/ShopCashHeading", "PlayerCardsSection/ShopHeadingPlayerCardPacks", "PlayerCardsSection/NewCardTimeTitle",
             "PlayerCardsSection/Tl-Timer-Digital", "PlayerCardsSection/Tl-Timer-Digital-Seconds", "CardPacksSection/ShopHeadingCardPacks", "CardPacksSection/Shop-PackOpeningInfo",
