@@ -333,7 +333,6 @@ public partial class GameManager : MonoBehaviour
             UpdateClanMessageNotificationBlob(clanMsgBlobRequestState, gameData.clubData.messagesSinceLastLogin);
 
             requestPlayerStart = true;
-            leaguePackStart = true;
             // Cleared after the replay so the next countdown tick re-checks the timer and raises
             // or drops the card badge.
             requestNotificationSet = false;
