@@ -5,6 +5,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static RealTime;
 
 // Clubs and friends from the program's start, against the stand-in server: J14 leaderboards and
 // replays, J15 activity, J16 the club page, J17 friends and profiles, J18 direct friendlies; then
@@ -52,6 +53,15 @@ public class ClanTests : IDisposable
         PlayerPrefs.SetString("ASDFLKJASFD2321-O2000zk", "Guest CLUBS");
         GameHost.Load(GameHost.FirstScene);
         GameHost.Run("wait 8");
+        Settle(_ => Connected(player));
+    }
+
+    bool Connected(Account account)
+    {
+        lock (server.Socket.Connections)
+        {
+            return server.Socket.Connections.Any(c => c.CustomerID == account.CustomerID);
+        }
     }
 
     // Another customer's request, as their own client would send it.
@@ -66,15 +76,14 @@ public class ClanTests : IDisposable
         return server.Dispatch(new Call { Server = server, Account = other, Form = form });
     }
 
-    // Socket pushes come in real time: frames run while it passes.
-    static string Settle(double seconds = 1)
+    static bool Shows(string path, string text)
     {
-        string log = "";
-        for (DateTime end = DateTime.UtcNow.AddSeconds(seconds); DateTime.UtcNow < end; System.Threading.Thread.Sleep(50))
-        {
-            log += GameHost.Run("wait 0.05");
-        }
-        return log;
+        return Show(path).Contains(text);
+    }
+
+    static bool Active(string path)
+    {
+        return !Show(path).StartsWith("Nothing active");
     }
 
     static string Show(string path = "")
@@ -82,10 +91,9 @@ public class ClanTests : IDisposable
         return GameHost.Run("show " + path);
     }
 
-    static void Tap(string path)
+    static string Tap(string path)
     {
-        GameHost.Run("tap " + path);
-        Settle(0.5);
+        return GameHost.Run("tap " + path) + GameHost.Run("wait 0.5");
     }
 
     static string Text(string key)
@@ -105,7 +113,7 @@ public class ClanTests : IDisposable
     {
         ToClubScreen();
         As("Guest CLUBS", "postaction", "joinclan", "clanId", "1");
-        Settle();
+        Settle(_ => Shows(Messages, "/ClanMessage1/"));
     }
 
     [Fact]
@@ -130,13 +138,18 @@ public class ClanTests : IDisposable
         Assert.Contains("TVModalFixture1/HomeManagerPanel/HomeManagerName: \"Riverside Rovers\"", Show("ModalCanvas"));
         Tap("TVModalHitbox1/FixtureShareButton");
         Tap("ShareFixtureModal(Clone)/BottomPanel/OKButton");
-        Settle();
-        JToken share = server.Data["clans"][0]["messages"].Last;
+        // The share goes on the socket.
+        Func<JToken> last = () => { lock (server.Sync) { return server.Data["clans"][0]["messages"].Last; } };
+        Settle(_ => (string)last()["fixtureID"] == "9001");
+        JToken share = last();
         Assert.Equal("9001", (string)share["fixtureID"]);
 
         Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage");
-        string watch = GameHost.Run("tap " + Messages + "/ClanMessage" + share["clanMessageID"] + "/WatchButton") + Settle();
+        string button = Messages + "/ClanMessage" + share["clanMessageID"] + "/WatchButton";
+        Settle(_ => Active(button));
+        string watch = GameHost.Run("tap " + button) + GameHost.Run("wait 1");
         Assert.Contains("Loading scene Match", watch);
+        Settle(_ => (int)share["views"] == 1);
         Assert.Equal(1, (int)share["views"]);
         Assert.Contains("HomeName: \"Riverside Rovers\"", Show("MatchCanvas/MatchHeader"));
     }
@@ -146,11 +159,9 @@ public class ClanTests : IDisposable
     {
         Start(new JObject { ["fixtureData"] = server.Customer(1).Game["fixtureData"] });
         As("seed-harbour", "postaction", "friendrequest", "customerId", player.CustomerID.ToString());
-        Settle();
         As("seed-northgate", "postaction", "friendrequest", "customerId", player.CustomerID.ToString());
-        Settle();
         As("seed-riverside", "postaction", "inviteclanmember", "clanId", "1", "customerId", player.CustomerID.ToString());
-        Settle();
+        Settle(_ => GameManager.instance.gameData.friendInviteData.Length == 2 && GameManager.instance.gameData.clanInviteData.Length == 1);
 
         // The activity modal opens at the start, on the daily login.
         int credits = player.Credits;
@@ -216,12 +227,17 @@ public class ClanTests : IDisposable
         Tap("OverlayCanvas/ClubOverlay/TabsPanel/ChatTab");
         Tap("OverlayCanvas/ClubOverlay/Club-MessageBar/Club-DonateButton");
         Tap("PlayerDonationModal(Clone)/BottomPanel/ScrollView/RequestSquadList/HitboxRow0");
-        Settle();
-        Assert.Contains("MessageText: \"" + Translation.GetText("requests-player").Replace("{Player}", "Archer").Replace("{Name}", "Tester FC") + "\"", Show(Messages + "/ClanMessage4"));
-        Assert.Contains("Request-Timer-Digital: \"06:59\"", Show("OverlayCanvas/ClubOverlay/Club-MessageBar"));
+        string request = "MessageText: \"" + Translation.GetText("requests-player").Replace("{Player}", "Archer").Replace("{Name}", "Tester FC") + "\"";
+        Settle(_ => Shows(Messages + "/ClanMessage4", request));
+        Assert.Contains(request, Show(Messages + "/ClanMessage4"));
+        // The clock shows the seven hours counted down from the second the request was made.
+        string bar = "OverlayCanvas/ClubOverlay/Club-MessageBar";
+        Settle(_ => Shows(bar, "Request-Timer-Digital: \"06:59\""));
+        Assert.Contains("Request-Timer-Digital: \"06:59\"", Show(bar));
         JToken sent = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "Good game");
-        Settle();
-        Assert.Contains("ClanMessage" + sent["clanMessageID"] + "/MessageText: \"Good game\"", Show(Messages));
+        string message = "ClanMessage" + sent["clanMessageID"] + "/MessageText: \"Good game\"";
+        Settle(_ => Shows(Messages, message));
+        Assert.Contains(message, Show(Messages));
 
         Tap("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton");
         Tap("LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-LeaveClanButton");
@@ -257,16 +273,17 @@ public class ClanTests : IDisposable
 
         // A member's profile, from the members tab, promotes, demotes and removes them.
         As("seed-harbour", "postaction", "joinclan", "clanId", clan["clanID"].ToString());
-        Settle();
+        Settle(_ => GameManager.instance.gameData.clanData.clanMembers.Any(m => m.customerID == 1));
         Tap("OverlayCanvas/ClubOverlay/TabsPanel/MembersTab");
+        // Each change of role comes back on the socket before the profile is opened again.
+        Func<int> role = () => (int)clan["members"].Single(m => (int)m["customerID"] == 1)["roleID"];
         Action<string> profileButton = button =>
         {
             Tap(Clubs + "/Club-InClubScreen/MembersPanel/MemberList/Member1");
             Tap("GeneralCanvas/ClonedOptionsPopup/Container/View Profile");
             Tap("PlayerProfilePanel/" + button);
-            Settle();
+            Settle(_ => GameManager.instance.gameData.clanData.clanMembers.Single(m => m.customerID == 1).roleID == role());
         };
-        Func<int> role = () => (int)clan["members"].Single(m => (int)m["customerID"] == 1)["roleID"];
         profileButton("PlayerProfile-PromoteBtn");
         Assert.Equal(1, role());
         Assert.Contains("Member1/RoleText: " + Text("assistant-manager"), Show(Clubs));
@@ -275,7 +292,7 @@ public class ClanTests : IDisposable
         Assert.Equal(0, role());
         profileButton("PlayerProfile-DemoteBtn");
         Tap("GenericModal(Clone)/BottomPanel/OKButton");
-        Settle();
+        Settle(_ => !Shows(Clubs, "Member1"));
         Assert.Single(clan["members"]);
         Assert.DoesNotContain("Member1", Show(Clubs));
     }
@@ -325,7 +342,7 @@ public class ClanTests : IDisposable
         Tap("FriendlyModal(Clone)/BottomPanel/CancelButton");
 
         As("seed-riverside", "postaction", "directFriendly", "requestedCid", player.CustomerID.ToString(), "betAmount", "0", "roomID", "room-2");
-        Settle();
+        Settle(_ => Active("GeneralCanvas/PopDownInvite"));
         Assert.Contains("PopDownInvite/PlayerName: \"Riverside Rovers\"", Show("GeneralCanvas"));
         Tap("GeneralCanvas/PopDownInvite/FriendlyMatchCancelButton");
         Assert.Equal(0, (int)player.Game["activeDirectFriendlyRequest"]["customerID"]);
@@ -333,8 +350,8 @@ public class ClanTests : IDisposable
 
         // Another request is joined from the toast: the friendly's match starts.
         As("seed-riverside", "postaction", "directFriendly", "requestedCid", player.CustomerID.ToString(), "betAmount", "0", "roomID", "room-3");
-        Settle();
-        string join = GameHost.Run("tap GeneralCanvas/PopDownInvite/FriendlyMatchPlayButton") + Settle();
+        Settle(_ => Active("GeneralCanvas/PopDownInvite"));
+        string join = GameHost.Run("tap GeneralCanvas/PopDownInvite/FriendlyMatchPlayButton") + GameHost.Run("wait 1");
         Assert.Contains("Loading scene Match", join);
         Assert.Equal("room-3", Photon.PhotonNetwork.CurrentRoom.Name);
         Assert.Contains("HomeName: \"Tester FC\"", Show("MatchCanvas/MatchHeader"));
@@ -346,13 +363,20 @@ public class ClanTests : IDisposable
         Start();
         JoinHarbourLights();
         GameObject.Find("Club-MessageBar/Club-MessageInput").GetComponent<UnityEngine.UI.InputField>().text = "Hello club";
-        Tap("OverlayCanvas/ClubOverlay/Club-MessageBar/Club-SendButton");
+        Settle(log => log.Contains("done sendClanMessage"), Tap("OverlayCanvas/ClubOverlay/Club-MessageBar/Club-SendButton"));
         string list = Show(Messages);
         Assert.Single(list.Split('\n'), line => line.EndsWith("MessageText: \"Hello club\""));
 
-        int id = (int)server.Data["clans"][0]["messages"].Last["clanMessageID"];
+        // The server removes it, as from the club's data, so that fetching the club again (after a
+        // heartbeat) doesn't bring it back.
+        JToken sent = server.Data["clans"][0]["messages"].Last;
+        int id = (int)sent["clanMessageID"];
+        lock (server.Sync)
+        {
+            sent.Remove();
+        }
         server.Push(player.CustomerID, "removeMessage", "{\"clanMessageID\": " + id + "}");
-        Settle();
+        Settle(_ => !Shows(Messages, "ClanMessage" + id));
         Assert.DoesNotContain("ClanMessage" + id, Show(Messages));
     }
 
@@ -363,15 +387,26 @@ public class ClanTests : IDisposable
     {
         Start();
         JoinHarbourLights();
+        SocketConnection connection;
+        lock (server.Socket.Connections)
+        {
+            connection = server.Socket.Connections.Single(c => c.CustomerID == player.CustomerID);
+        }
         JToken first = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "One");
         JToken second = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "Two");
-        Settle(2);
+        // No frame runs until the server has sent both: the client reads them together.
+        for (DateTime end = DateTime.UtcNow.AddSeconds(20); connection.Unsent > 0 && DateTime.UtcNow < end; System.Threading.Thread.Sleep(20))
+        {
+        }
         GameHost.Run("wait 10");
-        Settle(2);
+        Settle(_ => Shows(Messages, "\"Two\"") && Shows(Messages, "\"One\""));
         string list = Show(Messages);
         Assert.Contains("ClanMessage" + first["clanMessageID"] + "/MessageText: \"One\"", list);
         Assert.Contains("ClanMessage" + second["clanMessageID"] + "/MessageText: \"Two\"", list);
-        Assert.Empty(player.SentActivities);
+        lock (server.Sync)
+        {
+            Assert.Empty(player.SentActivities);
+        }
     }
 
     [Fact]
@@ -386,14 +421,15 @@ public class ClanTests : IDisposable
         {
             Tap(card + "DonateButton");
         }
+        Settle(_ => Shows(card.TrimEnd('/'), "ProgressText: \"30 / 30\""));
         string request = Show(card.TrimEnd('/'));
         Assert.Contains("ProgressText: \"30 / 30\"", request);
         Assert.DoesNotContain("DonateButton", request);
         Assert.Equal(progress + 30, (int)server.Customer(3).Player(1)["levelProgress"]);
 
         As("Guest CLUBS", "postaction", "sendplayerrequest", "playerDataID", "1");
-        Settle();
         int own = (int)server.Data["clans"][0]["messages"].Last["clanMessageID"];
+        Settle(_ => Shows(Messages + "/ClanMessage" + own, "ProgressText"));
         string ownRequest = Show(Messages + "/ClanMessage" + own);
         Assert.Contains("ProgressText: \"0 / 10\"", ownRequest);
         Assert.DoesNotContain("DonateButton", ownRequest);
@@ -405,7 +441,7 @@ public class ClanTests : IDisposable
         Start();
         JoinHarbourLights();
         As("seed-riverside", "postaction", "kickclanmember", "customerId", player.CustomerID.ToString());
-        Settle();
+        Settle(_ => !Shows(Clubs, "Club-InClubScreen"));
         string page = Show(Clubs);
         Assert.Contains(NotInClub + "ClubsPanel", page);
         Assert.DoesNotContain("Club-InClubScreen", page);

@@ -101,8 +101,14 @@ public class MatchTests : IDisposable
         StartMenu();
         GameHost.Run("tap TrainingMatchButton");
         GameHost.Run("tap OKButton");
+        // The match's seed comes from the clock, and a swiped shot's aim from the engine's random
+        // numbers; not every match has the other side shoot at the user's keeper, so this one
+        // plays a match that does, from its seed as a replay does.
+        GameManager.instance.g_fixInfo.seed = 3;
+        UnityEngine.Random.InitState(3);
         GameHost.Run("wait 1");
         SeController se = Match;
+        Assert.Equal(3, se.sm.fixture.seed);
         cTeamStats home = se.sm.match.matchStats.teams["home"];
 
         WaitUntil(() => se.IsInShootPause());

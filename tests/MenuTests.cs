@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static RealTime;
 
 // The menu from the program's start, against the stand-in server: J01 start, J03 live connection,
 // J04 back button, J05 main screen and navigation, J19 settings.
@@ -60,17 +61,20 @@ public class MenuTests : IDisposable
         server.Data["newClub"]["claimedDailyLoginToday"] = 1;
         Start();
         Account club = Customer();
+        Settle(_ => club.Online);
         Assert.True(club.Online);
 
         Assert.True(server.GiveCredits(club.CustomerID, 250));
-        GameHost.Run("wait 3");
-        Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits) + "\"", GameHost.Run("show OverlayCanvas"));
+        string coins = "TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits) + "\"";
+        Settle(_ => GameHost.Run("show OverlayCanvas").Contains(coins));
+        Assert.Contains(coins, GameHost.Run("show OverlayCanvas"));
         Assert.True(server.Push(club.CustomerID, "friendRequest", "{\"SenderCustomerID\": 2, \"SenderClubName\": \"Riverside Rovers\", \"Date\": " + (Account.Now + 1) + "}"));
-        GameHost.Run("wait 3");
-        Assert.Contains("UpdatesButton/InfoNotification/Text: \"1\"", GameHost.Run("show OptionsPanel/UpdatesButton"));
+        string badge = "UpdatesButton/InfoNotification/Text: \"1\"";
+        Settle(_ => GameHost.Run("show OptionsPanel/UpdatesButton").Contains(badge));
+        Assert.Contains(badge, GameHost.Run("show OptionsPanel/UpdatesButton"));
 
         GameHost.Run("pause");
-        GameHost.Run("wait 0.5");
+        Settle(_ => !club.Online);
         Assert.False(club.Online);
     }
 
@@ -88,9 +92,10 @@ public class MenuTests : IDisposable
 
         GameHost.Run("key escape");
         Assert.Contains("GeneralCanvas/InfoBox/Title: \"" + Translation.GetText("exit-question") + "\"", GameHost.Run("show"));
+        Settle(_ => Customer().Online);
         Assert.True(Customer().Online);
         GameHost.Run("tap GeneralCanvas/InfoBox/Buttons/Button2");
-        GameHost.Run("wait 0.5");
+        Settle(_ => !Customer().Online);
         Assert.False(Customer().Online);
     }
 

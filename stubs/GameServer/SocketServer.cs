@@ -2,10 +2,12 @@
 // In: "<H>" + clan id (heartbeat), "<sid>" + session id, "<cmd>" + a JSON object of strings (a
 // postaction), "<END>" (leaving); nothing separates them. Out: one JSON document ending in
 // "<END>" per send, always with "MessageObj", and a gap between sends, since the client reads a
-// message until "<END>" and can't split two that arrive together. A heartbeat is answered with
-// the ids of the club messages pushed since the customer last fetched the club ("SentActivities"),
-// if any.
+// message until "<END>" and can't split two that arrive together. The sends wait in line on the
+// connection's own thread, so that a push doesn't hold up its caller (a reply, or a test's frames
+// while the client has yet to read the last send). A heartbeat is answered with the ids of the
+// club messages pushed since the customer last fetched the club ("SentActivities"), if any.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -19,10 +21,13 @@ public class SocketConnection
 {
     public int CustomerID;
     public int Heartbeats;
+    // The sends waiting in line, or on their way.
+    public int Unsent;
     public int ClanID;
     public TcpClient Client;
     public DateTime LastSend = DateTime.MinValue;
     public string Pending = "";
+    public readonly BlockingCollection<byte[]> Outbox = new BlockingCollection<byte[]>();
 }
 
 public class SocketServer
@@ -75,6 +80,7 @@ public class SocketServer
                 Connections.Add(connection);
             }
             new Thread(() => Read(connection)) { IsBackground = true }.Start();
+            new Thread(() => Write(connection)) { IsBackground = true }.Start();
         }
     }
 
@@ -101,7 +107,30 @@ public class SocketServer
         {
             Connections.Remove(connection);
         }
+        connection.Outbox.CompleteAdding();
         connection.Client.Close();
+    }
+
+    // Sends the connection's messages in turn, each a gap after the last.
+    static void Write(SocketConnection connection)
+    {
+        try
+        {
+            foreach (byte[] bytes in connection.Outbox.GetConsumingEnumerable())
+            {
+                TimeSpan wait = connection.LastSend + SendGap - DateTime.UtcNow;
+                if (wait > TimeSpan.Zero)
+                {
+                    Thread.Sleep(wait);
+                }
+                connection.Client.GetStream().Write(bytes, 0, bytes.Length);
+                connection.LastSend = DateTime.UtcNow;
+                Interlocked.Decrement(ref connection.Unsent);
+            }
+        }
+        catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException || e is InvalidOperationException)
+        {
+        }
     }
 
     /// <summary>
@@ -197,23 +226,15 @@ public class SocketServer
     static bool Send(SocketConnection connection, JObject message)
     {
         string text = JsonConvert.SerializeObject(message, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeNonAscii });
-        byte[] bytes = Encoding.ASCII.GetBytes(text + "<END>");
-        lock (connection)
+        Interlocked.Increment(ref connection.Unsent);
+        try
         {
-            TimeSpan wait = connection.LastSend + SendGap - DateTime.UtcNow;
-            if (wait > TimeSpan.Zero)
-            {
-                Thread.Sleep(wait);
-            }
-            try
-            {
-                connection.Client.GetStream().Write(bytes, 0, bytes.Length);
-            }
-            catch (Exception e) when (e is System.IO.IOException || e is ObjectDisposedException || e is InvalidOperationException)
-            {
-                return false;
-            }
-            connection.LastSend = DateTime.UtcNow;
+            connection.Outbox.Add(Encoding.ASCII.GetBytes(text + "<END>"));
+        }
+        catch (InvalidOperationException)
+        {
+            Interlocked.Decrement(ref connection.Unsent);
+            return false;
         }
         return true;
     }
