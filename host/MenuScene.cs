@@ -137,6 +137,8 @@ public static class MenuScene
         packSlots[3].GetComponent<PackModalController>().packType = 3;
         var managerScreen = Prefab("ManagerLevelUpScreen", typeof(ManagerLevelUpScreen));
         var helpScreen = Prefab("HelpScreen", typeof(HelpController));
+        // The support ticket's message field, typed into before the code reads it.
+        helpScreen.transform.Find("SupportPanel/SupportInput");
 
         // GameManager and SocketClient outlive the scene: a reloaded menu has its own copies.
         var gameManager = new GameObject("GameManager");
@@ -216,6 +218,18 @@ public static class MenuScene
             var m = Prefab("LanguageModal");
             ScrollContent(m, "BottomPanel/ScrollView", "LanguagePanel");
             m.transform.Find("BottomPanel/ScrollView/LanguagePanel/RowHitBox").gameObject.AddComponent<RemoteButtonAnimator>();
+            return m;
+        });
+        // The prompt of a club with no data pack, whose parts the code finds by name.
+        Resources.Register("Modals/DatapackChangeCanvas", () => {
+            var m = Prefab("DatapackChangeCanvas");
+            foreach (string part in new[] { "DatapackChangeModal", "LPackButton/Text", "LPackContinueButton", "DPDesc" }) m.transform.Find(part);
+            return m;
+        });
+        // The data-pack list, with its row's template.
+        Resources.Register("Modals/DatapackSelectModal3", () => {
+            var m = Prefab("DatapackSelectModal3", typeof(DataPackSelectController));
+            m.transform.Find("BottomPanel/ScrollView/DataPackPanel/DataPackRow").gameObject.SetActive(false);
             return m;
         });
         // The link-device modal's buttons, which the code finds by name.

@@ -50,3 +50,13 @@ public class DPTextureFrame
     public int w;
     public int h;
 }
+
+/// <summary>
+/// The data packs a club may choose (the reply to getdatapacks): each one's dataPackID and
+/// dataPackName, as the club's own pack stands in its GameData.
+/// </summary>
+[Serializable]
+public class DataPackList
+{
+    public GameData[] dataPacks = new GameData[0];
+}

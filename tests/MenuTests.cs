@@ -126,12 +126,13 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void TheSettingsSwitchTheMusicRenameTheClubRedeemACodeOnceAndShowTheFaq()
+    public void TheSettingsSwitchTheMusicRenameTheClubRedeemACodeOnceChooseADataPackAndShowTheFaqAndTheSupportTicket()
     {
         Start("seed-harbour");
         Account club = Customer();
         int credits = club.Credits;
         GameHost.Run("key escape");
+        Assert.Contains("UserInfo/SupportNotificationImage: \"1\"", GameHost.Run("show UserInfo/SupportNotificationImage"));
         string settings = "tap GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)";
         GameHost.Run(settings);
         GameHost.Run("tap SettingsPanel/MusicButton");
@@ -161,8 +162,31 @@ public class MenuTests : IDisposable
         }
         Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits), GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
 
+        // The data packs the server lists; the one chosen becomes the club's.
+        GameHost.Run(settings);
+        GameHost.Run("tap SettingsPanel/DataPackButton");
+        GameHost.Run("wait 1");
+        Assert.Contains("DataPackRow1/Text: \"Classic\"", GameHost.Run("show DataPackPanel"));
+        GameHost.Run("tap DataPackPanel/DataPackRow1");
+        GameHost.Run("wait 1");
+        Assert.Equal(2, (int)club.Game["dataPackID"]);
+        Assert.Equal("Classic", GameManager.instance.gameData.dataPackName);
+
+        GameHost.Run(settings);
         GameHost.Run("tap SettingsPanel/HelpButton");
         GameHost.Run("wait 1");
         Assert.Contains("How do I win trophies?", GameHost.Run("show OverlayCanvas/HelpScreen(Clone)/FAQPanel"));
+
+        // The support ticket: its reply is read, so the badge goes; the customer's message is added.
+        GameHost.Run("tap HelpScreen(Clone)/TopPanel/SupportButton");
+        GameHost.Run("wait 1");
+        string reply = Translation.GetText("settings-help-support") + ": " + club.Game["ticketData"]["messages"][1]["message"];
+        Assert.Contains(reply, GameHost.Run("show HelpScreen(Clone)/SupportPanel"));
+        Assert.Null(Engine.FindActive("UserInfo/SupportNotificationImage"));
+        Assert.Equal(0, (int)club.Game["numSupportMsgs"]);
+        GameHost.Run("type SupportInput: Thanks, it opened.");
+        GameHost.Run("tap SupportPanel/SendButton");
+        GameHost.Run("wait 1");
+        Assert.Contains("Harbour Athletic: Thanks, it opened.", GameHost.Run("show HelpScreen(Clone)/SupportPanel"));
     }
 }

@@ -136,12 +136,12 @@ public class RulesJobsTests : IDisposable
 
     // J07: a cash bundle from the shop's cash slot is bought with credits: the server spends them
     // and the top bar shows both balances. A kit of the kits' second page is bought, then chosen,
-    // and a transfer-list player's cards are bought for cash.
+    // a transfer-list player's cards are bought for cash, and a data-pack edit slot for credits.
     [Fact]
-    public void TheShopSellsCashAKitAndAPlayersCards()
+    public void TheShopSellsCashAKitAPlayersCardsAndADataPackEditSlot()
     {
         PastTheTutorial(0);
-        NewClub["credits"] = 1100;
+        NewClub["credits"] = 1200;
         Account account = StartMenu();
         int credits = account.Credits, cash = account.Cash;
 
@@ -173,6 +173,18 @@ public class RulesJobsTests : IDisposable
         GameHost.Run("wait 1");
         Assert.Equal(cash - offered.coinValue, account.Cash);
         Assert.NotNull(account.Player(offered.playerDataID));
+
+        // The data-pack list's paid edit opens the pack editor once its slot is bought.
+        credits = account.Credits;
+        GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)");
+        GameHost.Run("tap SettingsPanel/DataPackButton");
+        GameHost.Run("wait 1");
+        GameHost.Run("tap DataPackPaidEditPanel/BuyButton");
+        GameHost.Run("wait 3");
+        Assert.Equal(credits - (int)server.Data["rules"]["dataPackSlotCredits"], account.Credits);
+        Assert.Equal(1, (int)account.Game["numPackEditSlots"]);
+        Assert.NotNull(Engine.FindActive("ModalPanel(Clone)/DatapackEditModal(Clone)"));
+        Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(account.Credits) + "\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
     }
 
     // J13: an achievement made (the cash passing 10 000) is sent and shows in the achievements list

@@ -1,6 +1,7 @@
 // Stand-in for the game's server: the menu's own requests (another club's profile, the club's
 // fixtures, the news and player-changes dates, the daily login reward, the settings' name change
-// and redeem code, the chosen kits and the FAQ).
+// and redeem code, the data packs, the chosen kits, the FAQ and the customer's support ticket).
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -95,6 +96,41 @@ public static class MenuActions
         return new JObject { ["success"] = 1, ["clubData"] = call.Club };
     }
 
+    // The data packs a club may choose: the new club's own, then the data's others.
+    static IEnumerable<JToken> DataPacks(Call call)
+    {
+        return new[] { call.Server.Data["newClub"] }.Concat(call.Server.Data["dataPacks"]);
+    }
+
+    [PostAction("getdatapacks")]
+    static JToken GetDataPacks(Call call)
+    {
+        return new JObject { ["dataPacks"] = new JArray(DataPacks(call).Select(p => new JObject { ["dataPackID"] = p["dataPackID"], ["dataPackName"] = p["dataPackName"] })) };
+    }
+
+    /// <summary>The club's pack becomes the one chosen; the reply is the club's pack fields, as its initial data holds them.</summary>
+    [PostAction("setdatapack")]
+    static JToken SetDataPack(Call call)
+    {
+        JToken pack = DataPacks(call).FirstOrDefault(p => (int)p["dataPackID"] == call.Int("datapackid"));
+        if (pack == null)
+        {
+            return new JObject { ["success"] = 0 };
+        }
+        foreach (string field in new[] { "dataPackID", "dataPackName", "dataPackRating", "dataPackData" })
+        {
+            call.Game[field] = pack[field].DeepClone();
+        }
+        call.Game["dataPackVote"] = 0;
+        call.Game["dataPackChanged"] = 1;
+        JObject reply = new JObject { ["success"] = 1 };
+        foreach (string field in new[] { "dataPackID", "dataPackName", "dataPackVote", "dataPackRating", "dataPackChanged", "numPackEditSlots", "dataPackData" })
+        {
+            reply[field] = call.Game[field];
+        }
+        return reply;
+    }
+
     [PostAction("selectKits")]
     static JToken SelectKits(Call call)
     {
@@ -106,5 +142,41 @@ public static class MenuActions
     static JToken GetFaq(Call call)
     {
         return new JObject { ["faqData"] = Faq };
+    }
+
+    /// <summary>
+    /// The customer's support ticket, opened on the first request; the support's messages in it
+    /// are read now.
+    /// </summary>
+    [PostAction("requestsupport")]
+    static JToken RequestSupport(Call call)
+    {
+        call.Game["numSupportMsgs"] = 0;
+        return new JObject { ["ticketData"] = Ticket(call) };
+    }
+
+    [PostAction("sendsupportmessage")]
+    static JToken SendSupportMessage(Call call)
+    {
+        JObject ticket = Ticket(call);
+        string message = (call["message"] ?? "").Trim();
+        if (message.Length > 0)
+        {
+            ((JArray)ticket["messages"]).Add(new JObject { ["isCust"] = true, ["message"] = message, ["timestamp"] = Account.Now });
+            ticket["lastMessageTime"] = Account.Now;
+        }
+        return new JObject { ["ticketData"] = ticket };
+    }
+
+    static JObject Ticket(Call call)
+    {
+        return (JObject)(call.Game["ticketData"] ?? (call.Game["ticketData"] = new JObject
+        {
+            ["debug"] = 0,
+            ["ticketID"] = call.Account.CustomerID,
+            ["lastMessageTime"] = 0,
+            ["status"] = 0,
+            ["messages"] = new JArray(),
+        }));
     }
 }

@@ -111,6 +111,8 @@ public static class ShopActions
         }
         call.Account.Credits -= price;
         call.Game["numPackEditSlots"] = (int)call.Game["numPackEditSlots"] + 1;
+        // The reply holds no credits: the client hears of them over the socket.
+        call.Server.Push(call.Account.CustomerID, "creditsUpdate", call.Account.Credits.ToString());
         return new JObject { ["numPackEditSlots"] = call.Game["numPackEditSlots"] };
     }
 
