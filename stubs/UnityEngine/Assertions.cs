@@ -1,9 +1,8 @@
-// Stand-in for UnityEngine.Assertions: Assert, which logs a failed assertion as Unity does.
+// Stand-in for UnityEngine.Assertions: the game imports its namespace and calls nothing in it. An
+// empty Assert is there so that the namespace exists.
 namespace UnityEngine.Assertions
 {
     public static class Assert
     {
-        public static void IsTrue(bool condition, string message = null) { if (!condition) Debug.LogError("Assertion failed: " + message); }
-        public static void IsNotNull(object value, string message = null) { if (value == null || (value is Object o && !o)) Debug.LogError("Assertion failed: " + message); }
     }
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public sealed class Texture2D : Texture
     {
@@ -90,7 +90,6 @@ namespace UnityEngine
     {
         internal byte[] data = new byte[0];
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
     }
 
     public class RuntimeAnimatorController : Object { }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's own loop, which scripts never see: the scene tree, the frame loop
-// (Start, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy), the scenes that the host
+// (Start, Update, coroutines, LateUpdate, end of frame, Destroy), the scenes that the host
 // registers by name, and the blank placeholders that stand for objects and assets that the scenes
 // and the project's serialized fields would hold. The host drives it.
 using System;
@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -38,7 +37,7 @@ namespace UnityEngine
         {
             QuitRequested = false;
             foreach (GameObject go in roots.ToList()) DestroyNow(go);
-            roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+            roots.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear();
             pendingScene = (null, null, false);
             ActiveScene = "";
             Time.Reset();
@@ -109,7 +108,6 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour mb in behaviours.ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "Update");
-            RunInvokes();
             ResumeCoroutines(false);
             foreach (MonoBehaviour mb in behaviours.ToList())
                 if (mb.started && mb.isActiveAndEnabled && !mb.destroyed) Call(mb, "LateUpdate");
@@ -293,14 +291,13 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, x => true);
-                CancelInvoke(mb, null);
                 if (mb.awoken) Call(mb, "OnDestroy");
                 behaviours.Remove(mb);
             }
             c.destroyed = true;
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -370,24 +367,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time)
-        {
-            invokes.Add((owner, method, Time.time + time));
-        }
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-        }
-        static void RunInvokes()
-        {
-            foreach (var inv in invokes.ToList())
-            {
-                if (inv.at > Time.time + 1e-5f || !invokes.Contains(inv)) continue;
-                invokes.Remove(inv);
-                if (inv.owner.destroyed) continue;
-                Call(inv.owner, inv.method);
-            }
-        }
 
         // ---- Instantiate ----
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, X = 120, Z = 122 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {

@@ -15,9 +15,7 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
         public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); } }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
     }
 
     // The HTTP exchange that both request types make.
@@ -31,7 +29,7 @@ namespace UnityEngine
         public string reason, networkError;
         public Dictionary<string, string> headers = new Dictionary<string, string>();
 
-        public HttpExchange(string method, string url, byte[] data, Dictionary<string, string> requestHeaders, Action completed = null)
+        public HttpExchange(string method, string url, byte[] data, Action completed = null)
         {
             var request = new HttpRequestMessage(new HttpMethod(method), url);
             if (data != null)
@@ -39,12 +37,6 @@ namespace UnityEngine
                 request.Content = new ByteArrayContent(data);
                 request.Content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
             }
-            foreach (var h in requestHeaders)
-                if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
-                {
-                    request.Content.Headers.Remove(h.Key);
-                    request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-                }
             Task.Run(async () =>
             {
                 try
@@ -67,13 +59,11 @@ namespace UnityEngine
     {
         readonly HttpExchange exchange;
 
-        public WWW(string url) { this.url = url; exchange = new HttpExchange("GET", url, null, new Dictionary<string, string>()); }
-        public WWW(string url, WWWForm form) { this.url = url; exchange = new HttpExchange("POST", url, form.data, form.headers); }
+        public WWW(string url) { this.url = url; exchange = new HttpExchange("GET", url, null); }
 
         public string url { get; }
         public bool isDone { get { return exchange.done; } }
         public override bool keepWaiting { get { return !exchange.done; } }
-        public string text { get { return Encoding.UTF8.GetString(exchange.body); } }
         public string error
         {
             get
@@ -98,9 +88,7 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal HttpExchange exchange;
-        public byte[] data { get { return exchange?.body; } }
         public string text { get { return exchange == null ? null : Encoding.UTF8.GetString(exchange.body); } }
-        public bool isDone { get { return exchange != null && exchange.done; } }
     }
 
     public class DownloadHandlerBuffer : DownloadHandler { }
@@ -112,7 +100,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         byte[] data;
         HttpExchange exchange;
         UnityWebRequestAsyncOperation operation;
@@ -121,10 +108,8 @@ namespace UnityEngine.Networking
 
         public string url { get; set; }
         public string method { get; set; }
-        public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; } = new DownloadHandlerBuffer();
 
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET"); }
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
             return new UnityWebRequest(uri, "POST") { data = formData.data };
@@ -136,7 +121,6 @@ namespace UnityEngine.Networking
             return Post(uri, form);
         }
 
-        public void SetRequestHeader(string name, string value) { headers[name] = value; }
         public string GetResponseHeader(string name)
         {
             return exchange != null && exchange.headers.TryGetValue(name.ToUpperInvariant(), out string v) ? v : null;
@@ -147,14 +131,13 @@ namespace UnityEngine.Networking
             if (operation != null) return operation;
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
             operation = op;
-            exchange = new HttpExchange(method, url, data, headers, () => { op.progress = 1f; op.isDone = true; });
+            exchange = new HttpExchange(method, url, data, () => { op.progress = 1f; op.isDone = true; });
             if (downloadHandler != null) downloadHandler.exchange = exchange;
             return op;
         }
         public AsyncOperation Send() { return SendWebRequest(); }
 
         public bool isDone { get { return exchange != null && exchange.done; } }
-        public long responseCode { get { return exchange == null ? 0 : exchange.status; } }
         public bool isNetworkError { get { return isDone && exchange.networkError != null; } }
         public bool isHttpError { get { return isDone && exchange.networkError == null && exchange.status >= 400; } }
         public string error

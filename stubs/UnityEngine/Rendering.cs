@@ -11,45 +11,38 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public RuntimeAnimatorController runtimeAnimatorController;
         public bool applyRootMotion;
-        public string lastState { get; private set; }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; lastState = name; }
+        public void SetTrigger(string name) { parameters[name] = true; }
         public void ResetTrigger(string name) { parameters.Remove(name); }
-        public void Play(string stateName) { lastState = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { lastState = stateName; }
+        public void Play(string stateName) { }
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
         public float duration = 5f;
         public Color startColor = Color.white;
         public EmissionModule emission { get { return new EmissionModule(this); } }
         public MainModule main { get { return new MainModule(this); } }
-        internal bool emissionEnabled = true;
         internal MinMaxCurve rate = new MinMaxCurve { constantMax = 10f };
 
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
 
         public struct EmissionModule
         {
             readonly ParticleSystem system;
             internal EmissionModule(ParticleSystem system) { this.system = system; }
-            public bool enabled { get { return system.emissionEnabled; } set { system.emissionEnabled = value; } }
             public MinMaxCurve rate { get { return system.rate; } set { system.rate = value; } }
         }
         public struct MainModule
@@ -57,7 +50,6 @@ namespace UnityEngine
             readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) { this.system = system; }
             public MinMaxGradient startColor { get { return system.startColor; } set { system.startColor = value.color; } }
-            public float duration { get { return system.duration; } }
         }
         public struct MinMaxCurve
         {
@@ -77,7 +69,6 @@ namespace UnityEngine
         public Material material = new Material();
         public Material[] materials = { new Material() };
         public string sortingLayerName = "Default";
-        public int sortingOrder;
     }
 
     public sealed class SpriteRenderer : Renderer

@@ -15,8 +15,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCount { get { return 1; } }
         public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, mode == LoadSceneMode.Additive); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestScene(sceneName, mode == LoadSceneMode.Additive); }
         public static Scene GetSceneByName(string name) { return new Scene { name = name }; }
         public static bool SetActiveScene(Scene scene) { Engine.ActiveScene = scene.name; return true; }

@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.Serialization: FormerlySerializedAs, an inspector attribute with no
-// behaviour here.
+// Stand-in for UnityEngine.Serialization: the game imports its namespace and calls nothing in it.
+// An empty FormerlySerializedAsAttribute is there so that the namespace exists.
 using System;
 
 namespace UnityEngine.Serialization
 {
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName) { }
     }
 }

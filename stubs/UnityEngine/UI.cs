@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, MiddleRight }
 
     [Serializable]
     public class RectOffset
@@ -46,7 +46,7 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
         public bool interactable = true;
         public Transition transition = Transition.ColorTint;
         public ColorBlock colors = new ColorBlock { normalColor = Color.white };

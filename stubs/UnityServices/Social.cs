@@ -46,7 +46,8 @@ namespace UnityEngine.SocialPlatforms
 
 namespace UnityEngine.SocialPlatforms.GameCenter
 {
-    public class GameCenterPlatform : Local
+    // The game imports this namespace and calls nothing in it.
+    public class GameCenterPlatform
     {
     }
 }
