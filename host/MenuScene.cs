@@ -3,6 +3,7 @@
 using System;
 using Core;
 using Engine2D;
+using SM.Gameplay.ShopFunctions;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -45,18 +45,6 @@ public enum PlayerCardType
     DonationRequest
 }
 
-/// <summary>
-/// The card types as PlayerFunctions.GetPlayerCardType numbers them.
-/// </summary>
-public enum CardType
-{
-    Bronze,
-    Silver,
-    Gold,
-    Legend,
-    Ruby
-}
-
 public enum PlatformType
 {
     Android,

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BRITEVEX.Player.PlayerFunctions;
+using BRITEVEX.Player.PlayerVariables;
 using Xunit;
 
 // The card rules that the squad, the player window, the upgrade and the stand-in server share:

@@ -1,5 +1,5 @@
 // Namespaces that ModalController.8, ModalController.12 and PlayerModal import; none of the
-// types those files use lives in them.
+// types those files use fits them.
 namespace SM.TutorialManager { }
 namespace SM.SMCMS { }
 namespace SM.Match.MatchVariables { }
@@ -9,4 +9,3 @@ namespace SM.Event.EventVariables { }
 namespace SM.Event.EventFunctions { }
 namespace SM.Gameplay.GameplayVariables { }
 namespace SM.Gameplay.GameplayFunctions { }
-namespace SM.Gameplay.ShopFunctions { }

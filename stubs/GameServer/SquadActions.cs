@@ -2,6 +2,7 @@
 // return from a match.
 using System.Linq;
 using BRITEVEX.Player.PlayerFunctions;
+using BRITEVEX.Player.PlayerVariables;
 using Newtonsoft.Json.Linq;
 
 public static class SquadActions

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using BRITEVEX.Player.PlayerVariables;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,2 +1,0 @@
-// Imported by ModalController.12; the card types it uses (CardType, PlayerCardType) are global.
-namespace BRITEVEX.Player.PlayerVariables { }
