@@ -2,9 +2,9 @@
 // and the prefabs it instantiates. PhotonMultiplayer loads it once GameManager.startMatch has
 // built the fixture; SeController ("PitchHolder") then plays the match. Everything else the code
 // names is the stand-in's blank.
-using System;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneAssets;
 
 public static class MatchScene
 {
@@ -12,28 +12,6 @@ public static class MatchScene
 
     /// <summary>The shooting view stands apart from the pitch, so that no ray of one meets the other.</summary>
     const float SHOOTING_VIEW_Z = 500f;
-
-    static GameObject Prefab(string name, params Type[] components)
-    {
-        var prefab = (GameObject)Engine.Placeholder(typeof(GameObject), name);
-        foreach (Type t in components) prefab.AddComponent(t);
-        return prefab;
-    }
-
-    static T[] Assets<T>(string name, int count) where T : UnityEngine.Object
-    {
-        var assets = new T[count];
-        for (int i = 0; i < count; i++) assets[i] = (T)Engine.Placeholder(typeof(T), name + i);
-        return assets;
-    }
-
-    // A body prefab of PlayerModelGenerator: its first child holds the kit, the skin and the hair.
-    static GameObject Body(string name)
-    {
-        var body = Prefab(name);
-        foreach (string part in new[] { "Kit", "Skin", "Hair" }) body.transform.Find("Build/" + part).gameObject.AddComponent<SkinnedMeshRenderer>();
-        return body;
-    }
 
     // The end-of-match screen: the panels that slide in, the won pack's image and the stats' slots.
     static GameObject EndMatchScreen()
@@ -76,16 +54,7 @@ public static class MatchScene
             c.PlayerDetails = details;
             c.PlayerMarker = marker;
         });
-        Engine.Place<PlayerModelGenerator>("PlayerGenerator", g => {
-            g.tallPrefab = Body("TallPlayer");
-            g.mediumPrefab = Body("MediumPlayer");
-            g.shortPrefab = Body("ShortPlayer");
-            g.mediumShortPrefab = Body("MediumShortPlayer");
-            g.mediumTallPrefab = Body("MediumTallPlayer");
-            foreach (var f in typeof(PlayerModelGenerator).GetFields())
-                if (f.FieldType == typeof(Material[])) f.SetValue(g, Assets<Material>(f.Name, 5));
-                else if (f.FieldType == typeof(Mesh[])) f.SetValue(g, Assets<Mesh>(f.Name, 3));
-        });
+        Engine.Place<PlayerModelGenerator>("PlayerGenerator", FillAssets);
 
         // The pitch seen from above: screen up is along the pitch toward +x.
         var pitchCamera = GameObject.Find("PitchCamera");

@@ -6,24 +6,13 @@ using Engine2D;
 using SM.Gameplay.ShopFunctions;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneAssets;
 
 public static class MenuScene
 {
     public const string Name = "GeneratedMenu";
 
-    static GameObject Prefab(string name, params Type[] components)
-    {
-        var prefab = (GameObject)Engine.Placeholder(typeof(GameObject), name);
-        foreach (Type t in components) prefab.AddComponent(t);
-        return prefab;
-    }
-
-    static Sprite[] Sprites(int count)
-    {
-        var sprites = new Sprite[count];
-        for (int i = 0; i < count; i++) sprites[i] = (Sprite)Engine.Placeholder(typeof(Sprite), "Sprite" + i);
-        return sprites;
-    }
+    static Sprite[] Sprites(int count) { return Blanks<Sprite>("Sprite", count); }
 
     static void Inactive(string path) { GameObject.Find(path).SetActive(false); }
 

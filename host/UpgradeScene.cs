@@ -4,9 +4,9 @@
 // stands in for the scene's animation clips, whose events drive the upgrade's phases.
 using System;
 using System.Collections;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneAssets;
 
 public static class UpgradeScene
 {
@@ -28,7 +28,7 @@ public static class UpgradeScene
         GameObject.Find("CurrentCardAnchor/CardAnchor");
         GameObject.Find("CurrentCardAnchor/NewCardBurst").AddComponent<ParticleSystem>();
         GameObject.Find("CurrentCardAnchor/LevelTextSparkles").AddComponent<ParticleSystem>();
-        Engine.Place<CardImageController>("CurrentCardAnchor/CardGlowOverlay", c => c.images = Blanks<Sprite>(5));
+        Engine.Place<CardImageController>("CurrentCardAnchor/CardGlowOverlay", c => c.images = Blanks<Sprite>("Sprite", 5));
 
         GameObject.Find("CardDataBox/CardData/ProgressBarAnchor/CardTemplateProgressBar/CardTemplate-LevelProgress");
         Engine.Place<ProgressBarController>("CardDataBox/CardData/ProgressBarAnchor/CardTemplateProgressBar/CardTemplate-LevelOutterImage");
@@ -46,34 +46,6 @@ public static class UpgradeScene
         Engine.Place<UpgradeSceneManager>("AnimatedPieces");
     }
 
-    static T Blank<T>(string name) where T : UnityEngine.Object
-    {
-        return (T)Engine.Placeholder(typeof(T), name);
-    }
-
-    static T[] Blanks<T>(int count) where T : UnityEngine.Object
-    {
-        var assets = new T[count];
-        for (int i = 0; i < count; i++) assets[i] = Blank<T>(typeof(T).Name + i);
-        return assets;
-    }
-
-    // The generator's bodies hold the figure (kit, skin and hair) as their first child; its
-    // meshes and materials are blank, one for every kit, skin and hair colour a figure may pick.
-    static void FillAssets(PlayerModelGenerator generator)
-    {
-        foreach (FieldInfo f in typeof(PlayerModelGenerator).GetFields())
-        {
-            if (f.FieldType == typeof(GameObject))
-            {
-                GameObject body = Blank<GameObject>(f.Name);
-                body.transform.Find("Figure");
-                f.SetValue(generator, body);
-            }
-            else if (f.FieldType == typeof(Material[])) f.SetValue(generator, Blanks<Material>(12));
-            else if (f.FieldType == typeof(Mesh[])) f.SetValue(generator, Blanks<Mesh>(12));
-        }
-    }
 }
 
 /// <summary>
