@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Starts the stand-in game server and the host together. The host reads the player's commands
-# (tap, swipe, wait, show, quit); a line that starts with "server " goes to the server's console
+# (README.md lists them); a line that starts with "server " goes to the server's console
 # instead (credits CUSTOMERID AMOUNT, push CUSTOMERID ACTION JSON). Saved data (PlayerPrefs) is kept
 # in PLAYERPREFS_FILE when it is set.
 set -e
