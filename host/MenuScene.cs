@@ -3,26 +3,16 @@
 using System;
 using Core;
 using Engine2D;
+using SM.Gameplay.ShopFunctions;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneAssets;
 
 public static class MenuScene
 {
     public const string Name = "GeneratedMenu";
 
-    static GameObject Prefab(string name, params Type[] components)
-    {
-        var prefab = (GameObject)Engine.Placeholder(typeof(GameObject), name);
-        foreach (Type t in components) prefab.AddComponent(t);
-        return prefab;
-    }
-
-    static Sprite[] Sprites(int count)
-    {
-        var sprites = new Sprite[count];
-        for (int i = 0; i < count; i++) sprites[i] = (Sprite)Engine.Placeholder(typeof(Sprite), "Sprite" + i);
-        return sprites;
-    }
+    static Sprite[] Sprites(int count) { return Blanks<Sprite>("Sprite", count); }
 
     static void Inactive(string path) { GameObject.Find(path).SetActive(false); }
 
@@ -137,6 +127,8 @@ public static class MenuScene
         packSlots[3].GetComponent<PackModalController>().packType = 3;
         var managerScreen = Prefab("ManagerLevelUpScreen", typeof(ManagerLevelUpScreen));
         var helpScreen = Prefab("HelpScreen", typeof(HelpController));
+        // The support ticket's message field, typed into before the code reads it.
+        helpScreen.transform.Find("SupportPanel/SupportInput");
 
         // GameManager and SocketClient outlive the scene: a reloaded menu has its own copies.
         var gameManager = new GameObject("GameManager");
@@ -216,6 +208,18 @@ public static class MenuScene
             var m = Prefab("LanguageModal");
             ScrollContent(m, "BottomPanel/ScrollView", "LanguagePanel");
             m.transform.Find("BottomPanel/ScrollView/LanguagePanel/RowHitBox").gameObject.AddComponent<RemoteButtonAnimator>();
+            return m;
+        });
+        // The prompt of a club with no data pack, whose parts the code finds by name.
+        Resources.Register("Modals/DatapackChangeCanvas", () => {
+            var m = Prefab("DatapackChangeCanvas");
+            foreach (string part in new[] { "DatapackChangeModal", "LPackButton/Text", "LPackContinueButton", "DPDesc" }) m.transform.Find(part);
+            return m;
+        });
+        // The data-pack list, with its row's template.
+        Resources.Register("Modals/DatapackSelectModal3", () => {
+            var m = Prefab("DatapackSelectModal3", typeof(DataPackSelectController));
+            m.transform.Find("BottomPanel/ScrollView/DataPackPanel/DataPackRow").gameObject.SetActive(false);
             return m;
         });
         // The link-device modal's buttons, which the code finds by name.
