@@ -46,6 +46,14 @@ public class MatchTests : IDisposable
         Assert.True(condition());
     }
 
+    // The match's seed comes from the clock, and a swiped shot's aim from the engine's random
+    // numbers: the match about to start plays from the given seed instead, as a replay does.
+    static void PlaySeed(int seed)
+    {
+        GameManager.instance.g_fixInfo.seed = seed;
+        UnityEngine.Random.InitState(seed);
+    }
+
     static bool Shown(string path) { return !GameHost.Run("show " + path).StartsWith("Nothing active"); }
 
     [Fact]
@@ -101,11 +109,8 @@ public class MatchTests : IDisposable
         StartMenu();
         GameHost.Run("tap TrainingMatchButton");
         GameHost.Run("tap OKButton");
-        // The match's seed comes from the clock, and a swiped shot's aim from the engine's random
-        // numbers; not every match has the other side shoot at the user's keeper, so this one
-        // plays a match that does, from its seed as a replay does.
-        GameManager.instance.g_fixInfo.seed = 3;
-        UnityEngine.Random.InitState(3);
+        // Not every match has the other side shoot at the user's keeper: this seed's does.
+        PlaySeed(3);
         GameHost.Run("wait 1");
         SeController se = Match;
         Assert.Equal(3, se.sm.fixture.seed);
@@ -169,6 +174,7 @@ public class MatchTests : IDisposable
         int tutorialWins = (int)Harbour.Club["tutorialWins"];
         GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)");
         GameHost.Run("tap RedoTutorialButton");
+        PlaySeed(3);
         GameHost.Run("wait 1");
         var prompts = new List<string>();
         string prompt = "MatchCanvas/HomeMatchSlots/TutorialPrompt/TutorialPromptText";
