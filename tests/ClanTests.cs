@@ -11,30 +11,26 @@ using static RealTime;
 // replays, J15 activity, J16 the club page, J17 friends and profiles, J18 direct friendlies; then
 // the rules they rest on.
 [Collection("GameServer")]
-public class ClanTests : IDisposable
+public class ClanTests : AgainstTheServer
 {
     const string Clubs = "GameCanvas/ScreenScroller/ClubsScreen";
     const string NotInClub = Clubs + "/Club-NotInClubScreen/";
     const string Messages = Clubs + "/Club-InClubScreen/ScrollView/Viewport/Content";
 
-    readonly GameServer server = new GameServer();
     readonly string prefsFile = Path.GetTempFileName();
     Account player;
 
     public ClanTests()
     {
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
         File.Delete(prefsFile);
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        GameHost.Run("quit");
+        base.Dispose();
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", null);
         File.Delete(prefsFile);
-        server.Stop();
     }
 
     // Starts the game as a player whose club has passed the tutorial and reached manager level 2,

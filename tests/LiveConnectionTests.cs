@@ -6,22 +6,8 @@ using static RealTime;
 
 // J03, the live connection: the menu against the stand-in server keeps its socket, sends the
 // session id and heartbeats, and shows the credits that the server pushes.
-public class LiveConnectionTests : IDisposable
+public class LiveConnectionTests : AgainstTheServer
 {
-    readonly GameServer server = new GameServer();
-
-    public LiveConnectionTests()
-    {
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
-    }
-
-    public void Dispose()
-    {
-        GameHost.Run("quit");
-        server.Stop();
-    }
-
     [Fact]
     public void TheSocketSendsTheSessionAndHeartbeatsAndACreditsPushShowsOnTheTopBar()
     {

@@ -6,22 +6,18 @@ using Xunit;
 
 // J01, the login: the menu against the stand-in server, with the saved data in a file so that a
 // second start finds it.
-public class LoginTests : IDisposable
+public class LoginTests : AgainstTheServer
 {
-    readonly GameServer server = new GameServer();
     readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
 
     public LoginTests()
     {
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
     }
 
-    public void Dispose()
+    public override void Dispose()
     {
-        GameHost.Run("quit");
-        server.Stop();
+        base.Dispose();
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", null);
         File.Delete(prefs);
     }

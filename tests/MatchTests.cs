@@ -8,23 +8,8 @@ using Xunit;
 // J22, J23, J24 and the room of J18: matches from the menu against the computer, through the
 // "Match" scene, as a player of the seeded club "Harbour Town" plays them; then the rules the
 // matches rest on.
-public class MatchTests : IDisposable
+public class MatchTests : AgainstTheServer
 {
-    readonly GameServer server = new GameServer();
-
-    public MatchTests()
-    {
-        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
-    }
-
-    public void Dispose()
-    {
-        GameHost.Run("quit");
-        server.Stop();
-    }
-
     Account Harbour { get { return server.Accounts.Single(a => a.PlatformUserID == "seed-harbour"); } }
 
     // The menu, logged in as Harbour Town.

@@ -6,23 +6,8 @@ using static RealTime;
 
 // The menu from the program's start, against the stand-in server: J01 start, J03 live connection,
 // J04 back button, J05 main screen and navigation, J19 settings.
-public class MenuTests : IDisposable
+public class MenuTests : AgainstTheServer
 {
-    readonly GameServer server = new GameServer();
-
-    public MenuTests()
-    {
-        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
-    }
-
-    public void Dispose()
-    {
-        GameHost.Run("quit");
-        server.Stop();
-    }
-
     // Starts the game as a player would, on the splash, and waits for the menu.
     string Start(string guestID = null)
     {

@@ -5,23 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // The game-rule jobs as a player runs them: the menu against the stand-in server, driven by taps.
-public class RulesJobsTests : IDisposable
+public class RulesJobsTests : AgainstTheServer
 {
-    readonly GameServer server = new GameServer();
-
-    public RulesJobsTests()
-    {
-        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
-    }
-
-    public void Dispose()
-    {
-        GameHost.Run("quit");
-        server.Stop();
-    }
-
     JObject NewClub { get { return (JObject)server.Data["newClub"]["clubData"]; } }
 
     // A club past the tutorial, with the given trophies.

@@ -6,28 +6,17 @@ using Xunit;
 
 // The squad from the program's start, against the stand-in server, driven by taps: J09 squad and
 // tactics, J10 the player card, J11 the player upgrade, J12 the manager level.
-public class SquadTests : IDisposable
+public class SquadTests : AgainstTheServer
 {
     const string Squad = "GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/";
     const string Footer = "PlayerCardModal(Clone)/CardTemplate-Footer/UpgradePlayerFooter(Clone)/ButtonPanel/";
 
-    readonly GameServer server = new GameServer();
-
     public SquadTests()
     {
-        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
         JObject club = (JObject)server.Data["newClub"]["clubData"];
         club["tutorialComplete"] = 1;
         club["tutorialWins"] = 3;
         club["tutorialStage"] = 3;
-    }
-
-    public void Dispose()
-    {
-        GameHost.Run("quit");
-        server.Stop();
     }
 
     JObject NewClub { get { return (JObject)server.Data["newClub"]; } }

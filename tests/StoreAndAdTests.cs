@@ -6,28 +6,18 @@ using Xunit;
 
 // J07's credit bundles through the store stand-in and J08's rewarded video, tapped in the menu of a
 // club that has finished its tutorial (the shop and the video buttons show only then).
-public class StoreAndAdTests : IDisposable
+public class StoreAndAdTests : AgainstTheServer
 {
     const string TopBar = "OverlayCanvas/TopBar2(Clone)/TopBarLayer2";
-    readonly GameServer server = new GameServer();
     readonly Account club;
 
     public StoreAndAdTests()
     {
-        server.SocketAddress = "127.0." + System.Random.Shared.Next(1, 255) + ".1";
-        server.Start();
-        AjaxRequest.serverUrl = "http://127.0.0.1:" + server.HttpPort + "/";
         club = server.Accounts.Single(a => a.PlatformUserID == "seed-harbour");
         GameHost.Reset(0.02f);
         PlayerPrefs.SetString("ASDFLKJASFD2321-O2000zk", club.PlatformUserID);
         GameHost.Load("GeneratedMenu");
         GameHost.Run("wait 2");
-    }
-
-    public void Dispose()
-    {
-        GameHost.Run("quit");
-        server.Stop();
     }
 
     [Fact]
