@@ -184,7 +184,8 @@ public static class MenuScene
         Engine.Place<Toast>("GeneralCanvas/TopToastPanel").gameObject.SetActive(false);
         Engine.Place<ToolTipController>("GeneralCanvas/ToolTip");
         Engine.Place<ModalToolTipController>("ModalGeneralCanvas/ModalToolTip");
-        Engine.Place<FadeableLayer>("OverlayCanvas/ClubOverlay");
+        // The club chat's input, typed into before the code reads it when a message is sent.
+        Engine.Place<FadeableLayer>("OverlayCanvas/ClubOverlay").transform.Find("Club-MessageBar/Club-MessageInput");
         Engine.Place<MainMenuNavBar>("OverlayCanvas/NavigationBarSlide");
         // The modals' backdrop goes under the controller's parent, OverlayCanvas.
         Engine.Place<ModalController>("OverlayCanvas/ModalController");

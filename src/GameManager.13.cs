@@ -499,6 +499,8 @@ public partial class GameManager : MonoBehaviour {
         }
 
         PhotonMultiplayer mp = GameObject.Find("Multiplayer").GetComponent<PhotonMultiplayer>();
+        playButton.GetComponent<Button>().onClick.RemoveAllListeners();
+        cancelButton.GetComponent<Button>().onClick.RemoveAllListeners();
         playButton.GetComponent<Button>().onClick.AddListener(delegate {
             mp.JoinFriendlyGame(opponentClubId, roomID, betAmount);
             inviteToast.SetActive(false);

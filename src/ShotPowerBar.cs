@@ -9,6 +9,6 @@ public class ShotPowerBar : MonoBehaviour {
 	public void SetPower(int power, bool show) {
 		transform.Find("Fill").GetComponent<Image>().fillAmount = power / 100f;
 		transform.Find("PowerText").GetComponent<Text>().text = power.ToString();
-		gameObject.SetActive(show);
+		foreach (Transform part in transform) part.gameObject.SetActive(show);
 	}
 }

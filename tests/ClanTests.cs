@@ -348,7 +348,8 @@ public class ClanTests : AgainstTheServer
         As("seed-riverside", "postaction", "directFriendly", "requestedCid", player.CustomerID.ToString(), "betAmount", "0", "roomID", "room-3");
         Settle(_ => Active("GeneralCanvas/PopDownInvite"));
         string join = GameHost.Run("tap GeneralCanvas/PopDownInvite/FriendlyMatchPlayButton") + GameHost.Run("wait 1");
-        Assert.Contains("Loading scene Match", join);
+        // Only this request's room is joined, not the one cancelled before.
+        Assert.Single(join.Split('\n'), line => line.Contains("Loading scene Match"));
         Assert.Equal("room-3", Photon.PhotonNetwork.CurrentRoom.Name);
         Assert.Contains("HomeName: \"Tester FC\"", Show("MatchCanvas/MatchHeader"));
     }

@@ -104,7 +104,8 @@ public class MatchTests : AgainstTheServer
         WaitUntil(() => se.IsInShootPause());
         Assert.True(Shown("MatchCanvas/3DShootUI/ShootButton"));
         int shots = home.shots;
-        GameHost.Run("swipe 540 460 540 1100 0.2");
+        // The power bar follows the swipe (its power, not always full).
+        Assert.DoesNotContain("Exception", GameHost.Run("swipe 540 460 540 1100 0.2"));
         Assert.False(se.IsInShootPause());
         GameHost.Run("wait 0.1");
         Assert.Equal(shots + 1, home.shots);
