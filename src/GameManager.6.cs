@@ -325,7 +325,7 @@ public partial class GameManager : MonoBehaviour
             rpDisabledButton = overlayCanvasMessageBarParent.transform.Find("Club-DonateButton-disabled").gameObject;
             rpDisabledButton.transform.Find("Club-DonateText").GetComponent<Text>().text = Translation.GetText("request-players");
             rpRequestButton = overlayCanvasMessageBarParent.transform.Find("Club-DonateButton").gameObject;
-            rpDisabledButton.transform.Find("Club-DonateText").GetComponent<Text>().text = Translation.GetText("request-players");
+            rpRequestButton.transform.Find("Club-DonateText").GetComponent<Text>().text = Translation.GetText("request-players");
 
             // This is re-fetched so the replay below updates the badge under the current nav bar,
             // then uses the stored request flag and the message count.

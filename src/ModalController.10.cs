@@ -57,17 +57,14 @@ public partial class ModalController : MonoBehaviour
             //friend handling
             for (int i = 0; i < gm.gameData.friendsList.Length; i++)
             {
-                // This runs once per friend entry until a match breaks the loop. For every earlier
-                // non-matching entry, another add-friend listener is attached, so one click can
-                // call addFriend several times if the match is not the first entry.
+                // This runs once per friend entry until a match breaks the loop.
                 if (gm.gameData.friendsList[i].CustomerID != clubData.customerID)
                 {
                     friendInviteButton.gameObject.SetActive(true);
                     friendInviteButtonHitbox.gameObject.SetActive(true);
                     friendInviteButton.GetComponentInChildren<Text>().text = Translation.GetText("add-friend");
 
-                    // Listeners are added, never removed, so reusing this modal for another
-                    // profile leaves the earlier closures attached, each holding its own clubData.
+                    friendInviteButtonHitbox.GetComponent<Button>().onClick.RemoveAllListeners();
                     friendInviteButtonHitbox.GetComponent<Button>().onClick.AddListener(() =>
                     {
                         clan.addFriend(clubData.customerID, friendInviteButton, friendInviteButtonHitbox);

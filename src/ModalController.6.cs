@@ -105,6 +105,7 @@ public partial class ModalController : MonoBehaviour {
                         // member rows. Every other role shows as coach and gets no settings
                         // button.
                         joinLeavePanel.transform.Find("Clan-SettingsBtn").gameObject.SetActive(true);
+                        joinLeavePanel.transform.Find("Clan-SettingsBtn").GetComponent<Button>().onClick.RemoveAllListeners();
                         joinLeavePanel.transform.Find("Clan-SettingsBtn").GetComponent<Button>().onClick.AddListener(() =>
                         {
                             ShowClanSettingsModal();

@@ -566,7 +566,7 @@ public partial class ModalController : MonoBehaviour
 							buttonChallenge.GetComponent<SpriteRenderer>().sprite = gm.GreenButton;
 
 							buttonChallengeHitBox.transform.GetComponent<Button>().onClick.AddListener(() => {
-								gm.ChallengeClaimed(buttonChallenge, challengeID);
+								gm.ChallengeClaimed(buttonChallengeHitBox, challengeID);
 							});
 						}else{
 							buttonChallengeLocked.SetActive(false);

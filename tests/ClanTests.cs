@@ -221,6 +221,7 @@ public class ClanTests : AgainstTheServer
         Assert.Contains("Tl-Timer-Digital: \"47:59\"", pack);
 
         Tap("OverlayCanvas/ClubOverlay/TabsPanel/ChatTab");
+        Assert.Contains("Club-DonateButton/Club-DonateText: " + Text("request-players"), Show("OverlayCanvas/ClubOverlay/Club-MessageBar"));
         Tap("OverlayCanvas/ClubOverlay/Club-MessageBar/Club-DonateButton");
         Tap("PlayerDonationModal(Clone)/BottomPanel/ScrollView/RequestSquadList/HitboxRow0");
         string request = "MessageText: \"" + Translation.GetText("requests-player").Replace("{Player}", "Archer").Replace("{Name}", "Tester FC") + "\"";
@@ -259,7 +260,9 @@ public class ClanTests : AgainstTheServer
         Assert.Equal(2, (int)player.Club["clanRoleID"]);
 
         Tap("OverlayCanvas/ClubOverlay/ClubHeading/ClubHeading-Default/Club-InfoButton");
-        Tap("LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-SettingsBtn");
+        Tap("LeaderboardClanModal/TabsPanel/PackButton");
+        Tap("LeaderboardClanModal/TabsPanel/InfoButton");
+        Assert.DoesNotContain("Exception", Tap("LeaderboardClanModal/BottomPanel/Clan-JoinLeaveClanBar/Clan-SettingsBtn"));
         Tap("ClanSettingsPanel/Club-TrophiesButtonRight");
         Tap("ClanSettingsPanel/Club-LocationBrowseButton");
         Tap("CountryPanel/HitboxRow2");
@@ -296,7 +299,14 @@ public class ClanTests : AgainstTheServer
     [Fact]
     public void J17FriendsAreaOptionsPopupAProfileAndRemovingAndAddingAFriend()
     {
-        Start(null, 2);
+        // Another club's profile, from the leaderboard, offers to ask them as a friend, once a tap.
+        Start(null, 2, 3);
+        Tap("MainContents/OptionsPanel/LeaderboardsButton");
+        Tap("ScrollView/ModalHitboxes/HitboxRow2");
+        Assert.Single(Tap("PlayerProfilePanel/PlayerProfile-FriendRequestBtn").Split('\n'), line => line.EndsWith(" friendrequest"));
+        Assert.Contains(server.Customer(1).Game["friendInviteData"], i => (int)i["SenderCustomerID"] == player.CustomerID);
+        Tap("ModalTopPanel/CloseButton");
+
         ToClubScreen();
         Tap(NotInClub + "Club-Tabs/FriendsClubTab");
         Assert.Contains("Friend2/NameText: \"Riverside Rovers\"", Show(NotInClub + "SocialPanel"));
@@ -317,13 +327,6 @@ public class ClanTests : AgainstTheServer
         Assert.DoesNotContain(server.Customer(2).Game["friendsList"], f => (int)f["CustomerID"] == player.CustomerID);
         Assert.DoesNotContain("Friend2", Show(NotInClub + "SocialPanel"));
 
-        // Another club's profile, from the leaderboard, offers to ask them as a friend.
-        Tap("ModalTopPanel/CloseButton");
-        Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/HomeImage");
-        Tap("MainContents/OptionsPanel/LeaderboardsButton");
-        Tap("ScrollView/ModalHitboxes/HitboxRow2");
-        Tap("PlayerProfilePanel/PlayerProfile-FriendRequestBtn");
-        Assert.Contains(server.Customer(1).Game["friendInviteData"], i => (int)i["SenderCustomerID"] == player.CustomerID);
     }
 
     [Fact]

@@ -212,6 +212,7 @@ public class RulesJobsTests : AgainstTheServer
         Assert.Equal(1, (int)account.Game["challengeData"][6]["completed"]);
         Assert.Equal(credits + achievement.CreditsReward + 3 * 2, account.Credits);
         Assert.Contains("CompleteText: \"" + Translation.GetText("completed"), GameHost.Run("show ModalContents18(Clone)/Challenge1"));
+        Assert.DoesNotContain("challengeclaimed", GameHost.Run("tap ChallengeHitBox1/GreenButtonHitBox") + GameHost.Run("wait 1"));
     }
 
     // The rule the pack slots rest on: a slot pack unlocking shows its open-now price, a credit for
