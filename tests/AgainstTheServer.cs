@@ -1,4 +1,7 @@
 using System;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // A test of the game against its own stand-in server, which each test starts on free ports.
 public abstract class AgainstTheServer : IDisposable

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// The rules the main menu rests on: the arena of a trophy count, the manager level points the
-// top bar's badge counts and the back button's stops.
+// The rules the main menu rests on: the arena of a trophy count and the manager level points the
+// top bar's badge counts.
 public class MenuRulesTests
 {
     static GameManager Club(int tutorialWins, int level, params int[] unlocks)
@@ -33,22 +33,5 @@ public class MenuRulesTests
     {
         Assert.Equal(1, Club(2, 1).GetAvailableManagerLevelPoints());
         Assert.Equal(2, Club(2, 4, 3, 0, 2).GetAvailableManagerLevelPoints());
-    }
-
-    [Fact]
-    public void TheBackButtonClosesOnlyAnInfoBoxShownClosable()
-    {
-        GameHost.Reset(0.02f);
-        GameObject.Find("GeneralCanvas/InfoBox");
-        var ok = new[] { new InfoBoxButton("OK", 0) };
-
-        InfoBox.Show("Error Code: 590", "", ok);
-        Assert.True(InfoBox.CloseIfOpen());
-        Assert.True(GameObject.Find("GeneralCanvas/InfoBox").activeSelf);
-
-        InfoBox.Show("exit-question", "", ok, true);
-        Assert.True(InfoBox.CloseIfOpen());
-        Assert.Null(GameObject.Find("GeneralCanvas/InfoBox"));
-        Assert.False(InfoBox.CloseIfOpen());
     }
 }

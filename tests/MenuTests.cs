@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using static RealTime;
 
-// The menu from the program's start, against the stand-in server: J01 start, J03 live connection,
-// J04 back button, J05 main screen and navigation, J19 settings.
+// The menu from the program's start, against the stand-in server: J01 start, J03 live connection
+// (the session, heartbeats and pushes), J04 back button, J05 main screen and navigation, J19 settings.
 public class MenuTests : AgainstTheServer
 {
     // Starts the game as a player would, on the splash, and waits for the menu.
@@ -46,8 +46,10 @@ public class MenuTests : AgainstTheServer
         server.Data["newClub"]["claimedDailyLoginToday"] = 1;
         Start();
         Account club = Customer();
-        Settle(_ => club.Online);
-        Assert.True(club.Online);
+        // The socket sends the session, which puts the club online, then heartbeats.
+        Func<bool> beating = () => { lock (server.Socket.Connections) return server.Socket.Connections.Any(c => c.CustomerID == club.CustomerID && c.Heartbeats > 0); };
+        Settle(_ => club.Online && beating());
+        Assert.True(club.Online && beating());
 
         Assert.True(server.GiveCredits(club.CustomerID, 250));
         string coins = "TopBarCoinsText: \"" + Util.NumberFormatter(club.Credits) + "\"";

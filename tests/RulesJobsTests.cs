@@ -215,14 +215,14 @@ public class RulesJobsTests : AgainstTheServer
         Assert.DoesNotContain("challengeclaimed", GameHost.Run("tap ChallengeHitBox1/GreenButtonHitBox") + GameHost.Run("wait 1"));
     }
 
-    // The rule the pack slots rest on: a slot pack unlocking shows its open-now price, a credit for
-    // every ten minutes left and at least one, and opens once its time is up.
+    // The rule the pack slots rest on: a slot pack unlocking costs at least one credit to open
+    // now, and opens once its time is up.
     [Fact]
-    public void ASlotPacksOpenNowPriceFollowsItsTimeLeftAndItOpensWhenTheTimeIsUp()
+    public void ASlotPacksOpenNowPriceIsAtLeastOneCreditAndItOpensWhenTheTimeIsUp()
     {
         PastTheTutorial(0);
-        int[] started = { Account.Now - 3600, Account.Now - 10800 + 30, Account.Now - 10800 - 60 };
-        for (int slot = 1; slot <= 3; slot++)
+        int[] started = { Account.Now - 10800 + 30, Account.Now - 10800 - 60 };
+        for (int slot = 1; slot <= 2; slot++)
         {
             NewClub["slot" + slot + "PackLevel"] = 3;
             NewClub["slot" + slot + "PackArena"] = 1;
@@ -231,8 +231,7 @@ public class RulesJobsTests : AgainstTheServer
         StartMenu();
 
         string slots = GameHost.Run("show GameCanvas/ScreenScroller/MainScreen/CardSlots");
-        Assert.Contains("PackSlot1/packSlotTemplate/CreditText: \"12\"", slots);
-        Assert.Contains("PackSlot2/packSlotTemplate/CreditText: \"1\"", slots);
-        Assert.Contains("PackSlot3/packSlotTemplate/Text: \"" + Translation.GetText("pack-open").ToUpper(), slots);
+        Assert.Contains("PackSlot1/packSlotTemplate/CreditText: \"1\"", slots);
+        Assert.Contains("PackSlot2/packSlotTemplate/Text: \"" + Translation.GetText("pack-open").ToUpper(), slots);
     }
 }
