@@ -147,16 +147,18 @@ public static class GameHost
     }
 
     // The active object at the path; "PATH#N" is the Nth of the active objects of that name under
-    // the path's parent (copies that the scripts name alike), from 1.
+    // the path's parent (copies that the scripts name alike), from 1, and "PATH#N/CHILD" a child of it.
     static GameObject Active(string path)
     {
         int mark = path.LastIndexOf('#');
         if (mark < 0) return Engine.FindActive(path);
         string at = path.Substring(0, mark);
+        int end = (path + "/").IndexOf('/', mark);
         GameObject parent = Engine.FindActive(at.Substring(0, Math.Max(at.LastIndexOf('/'), 0)));
         string name = at.Substring(at.LastIndexOf('/') + 1);
-        return parent == null ? null : parent.transform.Cast<Transform>().Select(t => t.gameObject)
-            .Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(int.Parse(path.Substring(mark + 1)) - 1);
+        GameObject row = parent == null ? null : parent.transform.Cast<Transform>().Select(t => t.gameObject)
+            .Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(int.Parse(path.Substring(mark + 1, end - mark - 1)) - 1);
+        return row == null ? null : Engine.Subtree(row).FirstOrDefault(g => g.activeInHierarchy && PathOf(g) == PathOf(row) + path.Substring(end));
     }
 
     // "PATH: TEXT" (as show prints it): the text typed into the input field at the path.
