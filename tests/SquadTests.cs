@@ -126,6 +126,8 @@ public class SquadTests : AgainstTheServer
 
         Assert.Equal(3, (int)account.Player(6)["level"]);
         Assert.Contains("squad6/CardTemplate-Level: \"" + Translation.GetText("card-level-num").Replace("{1}", "3"), GameHost.Run("show " + Squad + "SquadList/squad6"));
+        // The menu's objects outlast the upgrade scene.
+        Assert.NotNull(Engine.FindActive("FormationButtonRight"));
         GameHost.Run("wait 6");
         Assert.Contains(account.Game["achievementsData"], a => (int)a["achievementType"] == (int)Achievement.type.SquadPlayerGood);
         string levelUp = GameHost.Run("show OverlayCanvas/ManagerLevelUpScreen");

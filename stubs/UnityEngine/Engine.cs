@@ -63,6 +63,8 @@ namespace UnityEngine
                 foreach (GameObject go in roots.ToList()) if (!go.keptOnLoad) DestroyNow(go);
                 ActiveScene = name;
             }
+            // Roots made since the last load (blanks for what the code finds) are the active scene's.
+            foreach (GameObject go in roots) if (go.scene == null) go.scene = ActiveScene;
             Run(build);
             foreach (GameObject go in roots) if (go.scene == null) go.scene = name;
         }
