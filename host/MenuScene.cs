@@ -172,6 +172,8 @@ public static class MenuScene
             c.contentTemplates = new GameObject[19];
             for (int i = 0; i < 19; i++) c.contentTemplates[i] = Prefab(i == 10 ? "AchievementsRows" : "ModalContents" + i);
             foreach (string toast in new[] { "CreditsTextToast", "LevelTextToast" }) c.contentTemplates[10].transform.Find("RowPanel/RewardsPanel/" + toast).gameObject.AddComponent<Toast>();
+            // An achievement's tick, shown once it is claimed.
+            c.contentTemplates[10].transform.Find("RowPanel/RewardsPanel/tick").gameObject.SetActive(false);
             c.contentTemplates[12].transform.Find("RowPanel/ArenaImageTemplate").gameObject.AddComponent<ArenaImageController>().images = Sprites(10);
             UnityEngine.Object.Instantiate(playerCard, c.contentTemplates[12].transform.Find("UnlockedCardsPanel/CardsPanel"), false).name = "PlayerCard";
             c.contentTemplates[17].transform.Find("KitRow");
@@ -221,6 +223,12 @@ public static class MenuScene
         Resources.Register("Modals/DatapackSelectModal3", () => {
             var m = Prefab("DatapackSelectModal3", typeof(DataPackSelectController));
             m.transform.Find("BottomPanel/ScrollView/DataPackPanel/DataPackRow").gameObject.SetActive(false);
+            return m;
+        });
+        // The settings' reporter button, shown only for a test account.
+        Resources.Register("Modals/SettingsModal", () => {
+            var m = Prefab("SettingsModal");
+            m.transform.Find("BottomPanel/ScrollView/SettingsPanel/ReporterButton").gameObject.SetActive(false);
             return m;
         });
         // The link-device modal's buttons, which the code finds by name.

@@ -125,6 +125,7 @@ public class MenuTests : AgainstTheServer
         Assert.Contains("UserInfo/SupportNotificationImage: \"1\"", GameHost.Run("show UserInfo/SupportNotificationImage"));
         string settings = "tap GameCanvas/ScreenScroller/MainScreen/MainContents/UserInfo/Panel/SettingsButton (1)";
         GameHost.Run(settings);
+        Assert.Null(Engine.FindActive("SettingsPanel/ReporterButton"));
         GameHost.Run("tap SettingsPanel/MusicButton");
         Assert.Equal(0, PlayerPrefs.GetInt("Music"));
         Assert.Contains("MusicEnabledText: \"" + Translation.GetText("settings-off"), GameHost.Run("show SettingsPanel/MusicButton"));

@@ -192,6 +192,7 @@ public class RulesJobsTests : AgainstTheServer
         Achievement achievement = new Achievements().List[Achievement.type.Saver];
 
         GameHost.Run("tap MainContents/OptionsPanel/AchievementsButton");
+        Assert.Null(Engine.FindActive("AchievementsRows(Clone)/VisualRow" + made + "/RewardsPanel/tick"));
         GameHost.Run("tap AchievementsModal/BottomPanel/AcievementScrollView/ModalHitboxes/HitboxRow" + made + "/GreenButton");
         GameHost.Run("wait 1");
 
