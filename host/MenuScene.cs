@@ -231,6 +231,12 @@ public static class MenuScene
             m.transform.Find("BottomPanel/ScrollView/SettingsPanel/ReporterButton").gameObject.SetActive(false);
             return m;
         });
+        // The replay share's message field, typed into before the code reads it.
+        Resources.Register("Modals/ShareFixtureModal", () => {
+            var m = Prefab("ShareFixtureModal");
+            m.transform.Find("BottomPanel/ShareFixtureMessage/Text");
+            return m;
+        });
         // The link-device modal's buttons, which the code finds by name.
         Resources.Register("Modals/LinkDeviceModal", () => {
             var m = Prefab("LinkDeviceModal");

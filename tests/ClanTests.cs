@@ -127,18 +127,20 @@ public class ClanTests : AgainstTheServer
         Assert.Contains("ClanInfoPanel/MembersPanel/MembersText: \"3 / 50\"", Show("LeaderboardClanModal"));
         Tap("LeaderboardClanModal/TopPanel/ModalTopPanel/BackButton");
 
-        // The replays of arena 3, two arenas on, and one shared with the club.
+        // The replays of arena 3, two arenas on, and one shared with the club with the message typed.
         Tap("LeaderboardModal/TabsPanel/ReplaysButton");
         Tap("ReplayButtonPanel/TVButtonRight");
         Tap("ReplayButtonPanel/TVButtonRight");
         Assert.Contains("TVModalFixture1/HomeManagerPanel/HomeManagerName: \"Riverside Rovers\"", Show("ModalCanvas"));
         Tap("TVModalHitbox1/FixtureShareButton");
+        GameHost.Run("type ShareFixtureModal(Clone)/BottomPanel/ShareFixtureMessage: What a finish");
         Tap("ShareFixtureModal(Clone)/BottomPanel/OKButton");
         // The share goes on the socket.
         Func<JToken> last = () => { lock (server.Sync) { return server.Data["clans"][0]["messages"].Last; } };
         Settle(_ => (string)last()["fixtureID"] == "9001");
         JToken share = last();
         Assert.Equal("9001", (string)share["fixtureID"]);
+        Assert.Equal("What a finish", (string)share["message"]);
 
         Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage");
         string button = Messages + "/ClanMessage" + share["clanMessageID"] + "/WatchButton";
@@ -352,6 +354,18 @@ public class ClanTests : AgainstTheServer
         Assert.Single(join.Split('\n'), line => line.Contains("Loading scene Match"));
         Assert.Equal("room-3", Photon.PhotonNetwork.CurrentRoom.Name);
         Assert.Contains("HomeName: \"Tester FC\"", Show("MatchCanvas/MatchHeader"));
+    }
+
+    // J18: a friendly hosted from the club page goes to the club with the message typed.
+    [Fact]
+    public void J18AClubFriendlyIsHostedWithTheMessageTyped()
+    {
+        Start();
+        JoinHarbourLights();
+        Tap("ClubHeading/ClubHeading-Default/Club-FriendlyButton");
+        GameHost.Run("type FriendlyModal(Clone)/BottomPanel/FriendlyModalMessage: Up for a game?");
+        Tap("FriendlyModal(Clone)/BottomPanel/OKButton");
+        lock (server.Sync) { Assert.Equal("Up for a game?", (string)server.Data["clans"][0]["messages"].Last["message"]); }
     }
 
     [Fact]

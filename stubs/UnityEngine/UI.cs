@@ -66,10 +66,15 @@ namespace UnityEngine.UI
         }
     }
 
+    // As in Unity, the field's Text child (its textComponent) shows the text typed.
     public class InputField : Selectable
     {
         string value = "";
-        public string text { get { return value; } set { this.value = value ?? ""; } }
+        public string text
+        {
+            get { return value; }
+            set { this.value = value ?? ""; foreach (Transform child in transform) if (child.name == "Text") child.GetComponent<Text>().text = this.value; }
+        }
     }
 
     public class ScrollRect : Behaviour
