@@ -203,7 +203,8 @@ public class Clan : MonoBehaviour
         Transform screen = ClubsScreen().Find("Club-InClubScreen");
         Transform overlay = ClubOverlay();
         SetTabSprites(overlay.Find("TabsPanel"), new[] { "ChatTab", "MembersTab", "SearchTab", "LeaguePackTab", "FriendsTab" }, tab);
-        screen.Find("ScrollView").gameObject.SetActive(tab == 0);
+        // Only the search and friends panels take the list's place (ScreenController.CheckForScrollableClanScreen).
+        screen.Find("ScrollView").gameObject.SetActive(tab != 2 && tab != 4);
         overlay.Find("Club-MessageBar").gameObject.SetActive(tab == 0);
         screen.Find("MembersPanel").gameObject.SetActive(tab == 1);
         ShowPanel(searchPanel, screen, tab == 2);

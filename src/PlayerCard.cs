@@ -31,6 +31,10 @@ public class PlayerCard : Player
             bool isKeeper = PlayerData.positionID == 1;
             Transform back = transform.Find(isKeeper ? "CardTemplateAttributesGKSquadReverse" : "CardTemplateAttributesOutfieldSquadReverse");
             PlayerAttributeFunctions.drawAttributes(isKeeper, PlayerAttributes.Instance().getGroupedPlayerAttributes(PlayerData), back.gameObject);
+            // A card refilled with another player (a swap) keeps its stats side shown or hidden, on his side.
+            Transform otherBack = transform.Find(isKeeper ? "CardTemplateAttributesOutfieldSquadReverse" : "CardTemplateAttributesGKSquadReverse");
+            back.gameObject.SetActive(back.gameObject.activeSelf || otherBack.gameObject.activeSelf);
+            otherBack.gameObject.SetActive(false);
             OnTap(OnSquadCardTapped);
         }
         if (type == PlayerCardType.ShopPlayer)

@@ -213,6 +213,9 @@ public class ClanTests : AgainstTheServer
         Assert.Contains("ClanMessage1/MessageText: \"Welcome to Harbour Lights!\"", Show(Messages));
         Tap("OverlayCanvas/ClubOverlay/TabsPanel/MembersTab");
         Assert.Contains("Member2/NameText: \"Riverside Rovers\"", Show(Clubs + "/Club-InClubScreen/MembersPanel"));
+        // The club screen is entered again on this tab.
+        Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/HomeImage");
+        Assert.DoesNotContain("Exception", Tap("OverlayCanvas/NavigationBarSlide/NavImageLayer/ClubImage"));
         // The week of goals began a day ago: its pack is collected for two days more.
         Tap("OverlayCanvas/ClubOverlay/TabsPanel/LeaguePackTab");
         GameHost.Run("wait 1");

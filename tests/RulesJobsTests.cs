@@ -100,7 +100,7 @@ public class RulesJobsTests : AgainstTheServer
     }
 
     // J20: a tournament of the club's arena is entered from its row with the line-up, and its
-    // draw shows, the club first.
+    // draw shows, the club first, and again after a new start.
     [Fact]
     public void ATournamentIsEnteredFromTheListAndItsDrawShows()
     {
@@ -114,9 +114,17 @@ public class RulesJobsTests : AgainstTheServer
         GameHost.Run("wait 1");
 
         Assert.Equal(1, (int)account.Club["tournamentTypeID"]);
-        string tree = GameHost.Run("show ChallengeScreen/Tournaments/TournamentTree/Round1/Match1");
+        Func<string> drawn = () => GameHost.Run("show ChallengeScreen/Tournaments/TournamentTree/Round1/Match1");
+        string tree = drawn();
         Assert.Contains("Home: \"" + (string)account.Club["clubName"], tree);
         Assert.Equal(2, GameObject.Find("ScreenScroller").GetComponent<ScreenController>().currentScreen);
+
+        // A new start as the same customer: the tree comes with the socket's login.
+        GameHost.Reset(0.05f);
+        PlayerPrefs.SetString("ASDFLKJASFD2321-O2000zk", account.PlatformUserID);
+        GameHost.Load("GeneratedMenu");
+        RealTime.Settle(_ => drawn() == tree);
+        Assert.Equal(tree, drawn());
     }
 
     // J07: a cash bundle from the shop's cash slot is bought with credits: the server spends them

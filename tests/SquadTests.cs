@@ -38,8 +38,8 @@ public class SquadTests : AgainstTheServer
     }
 
     // J09: a line-up player with the cards for his next level shimmers; a bench player swapped
-    // into the line-up from his drop-down takes the line-up player's box, the line-up player goes
-    // to the bench, and the new line-up and formation are saved.
+    // into the line-up from his drop-down takes the keeper's box, the keeper goes to the bench,
+    // each card's stats side showing its own player, and the new line-up and formation are saved.
     [Fact]
     public void ABenchPlayerSwappedIntoTheLineupAndANewFormationAreSaved()
     {
@@ -50,23 +50,25 @@ public class SquadTests : AgainstTheServer
         Assert.Null(Engine.FindActive("SquadList/squad5/CardTemplate-ProgressBar/CardTemplateProgressBar(Clone)/Shimmer"));
         JArray lineup = (JArray)account.Game["tacticsData"]["lineup"];
         int bench = account.Players.Select(p => (int)p["playerDataID"]).First(id => !lineup.Any(l => (int)l == id));
-        int replaced = (int)lineup[3];
+        int replaced = (int)lineup[5];
 
+        GameHost.Run("tap ButtonCardFlip");
         CardOption("SquadList/squad" + bench, "SwapButton");
         GameHost.Run("tap tactics" + replaced);
         GameHost.Run("wait 1");
         GameHost.Run("tap FormationButtonRight");
         GameHost.Run("wait 1");
 
-        Assert.Equal(bench, (int)account.Game["tacticsData"]["lineup"][3]);
+        Assert.Equal(bench, (int)account.Game["tacticsData"]["lineup"][5]);
         Assert.Equal(2, (int)account.Game["tacticsData"]["formationID"]);
-        Assert.NotNull(Engine.FindActive(Squad + "TacticsPitchTemplate/playerbox3/tactics" + bench));
-        Assert.NotNull(Engine.FindActive(Squad + "SquadList/squad" + replaced));
+        Assert.NotNull(Engine.FindActive(Squad + "TacticsPitchTemplate/playerbox5/tactics" + bench + "/CardTemplateAttributesOutfieldSquadReverse"));
+        Assert.Null(Engine.FindActive("tactics" + bench + "/CardTemplateAttributesGKSquadReverse"));
+        Assert.NotNull(Engine.FindActive(Squad + "SquadList/squad" + replaced + "/CardTemplateAttributesGKSquadReverse"));
         Assert.Null(Engine.FindActive(Squad + "SwapList"));
     }
 
     // J10: a squad card's Info opens the player modal with his grouped skills, his abilities and
-    // his progress; its footer's release sells him for his value.
+    // his progress; its footer's upgrade names the cards he lacks, its release sells him for his value.
     [Fact]
     public void ThePlayerModalShowsTheSkillsAbilitiesAndProgressAndItsFooterReleasesThePlayer()
     {
@@ -80,6 +82,8 @@ public class SquadTests : AgainstTheServer
         Assert.Contains("PlayerModal-PaceOutter/PlayerModal-Attr: \"" + skills[(int)GroupedOutfieldAttributes.Pace] + "\"", modal);
         Assert.Contains("AbilityName: \"" + GameManager.instance.configData.configPowerCards[(int)player["abilities"][0]].abilityName + "\"", modal);
         Assert.Contains("CardTemplateProgressBarLarge(Clone)/xp: \"0 / 2\"", modal);
+        GameHost.Run("tap " + Footer + "PlayerModal-DisabledUpgradeBtn");
+        Assert.Contains("ToastText: \"Not enough XP to upgrade: 2 cards needed\"", GameHost.Run("show GeneralCanvas"));
 
         GameHost.Run("tap " + Footer + "PlayerModal-ReleaseBtn");
         GameHost.Run("wait 1");

@@ -7,7 +7,8 @@ public static class RulesActions
     /// <summary>
     /// Enters the club, with the line-up it sends, in tournament type ttid (numbered from 1 in
     /// tournamentList) once its arena has reached the type's: a draw of eight clubs, the club
-    /// first and the other customers' clubs after it. The tournament's id ends in its arena level.
+    /// first and the other customers' clubs after it, kept for the socket's login to send again.
+    /// The tournament's id ends in its arena level.
     /// </summary>
     [PostAction("jointournament")]
     static JToken JoinTournament(Call call)
@@ -33,6 +34,7 @@ public static class RulesActions
             clubs.Add("Club " + clubs.Count);
         }
         JObject tree = new JObject { ["tournamentID"] = call.Club["tournamentID"], ["clubs"] = clubs, ["winners"] = new JArray() };
+        call.Game["tournamentData"] = tree;
         return new JObject { ["success"] = 1, ["clubData"] = call.Club, ["tournamentData"] = tree };
     }
 }

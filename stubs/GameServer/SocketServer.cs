@@ -192,6 +192,11 @@ public class SocketServer
             connection.CustomerID = account?.CustomerID ?? 0;
             JObject reply = new JObject { ["Action"] = "", ["Instruction"] = "<sid>", ["Success"] = account != null };
             Send(connection, new JObject { ["MessageObj"] = new JArray(reply) });
+            // A club in a tournament gets its tree at login: the client reads it only from a reply or a push.
+            if (account?.Game["tournamentData"] != null)
+            {
+                server.Push(account.CustomerID, "tournamentData", account.Game["tournamentData"].ToString());
+            }
         }
         else if (frame.StartsWith("<cmd>"))
         {
