@@ -291,6 +291,7 @@ public class MatchTests : AgainstTheServer
         Assert.Equal(2, (int)win["packSlot"]);
         Assert.Equal((int)win["packLevelWon"], (int)club.Club["slot2PackLevel"]);
         Assert.Equal(2, (int)club.Club["goalPackLevel"]);
+        Assert.Equal(1, (int)club.Club["tutorialWins"]);
 
         Assert.Equal(0, (int)Result(session, "ladder", 1, 1)["gamePointsWon"]);
         Assert.Equal(-20, (int)Result(session, "ladder", 0, 3)["gamePointsWon"]);

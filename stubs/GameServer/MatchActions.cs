@@ -50,6 +50,7 @@ public static class MatchActions
         if (difference > 0)
         {
             club["wins"] = (int)club["wins"] + 1;
+            club["tutorialWins"] = (int)club["tutorialWins"] + 1;
             int arena = System.Math.Max(call.Account.Arena, 1);
             won["gamePointsWon"] = TrophiesForWin;
             won["cashWon"] = CashForWin * arena;
