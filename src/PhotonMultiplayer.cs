@@ -56,9 +56,9 @@ public class PhotonMultiplayer : MonoBehaviour {
 			new[] { AFTER_SECONDS, 22 },
 			new[] { ON_SHOT, 34, 0, 32, 22 },
 			new[] { ON_CONTINUE, 23 },
-			new[] { ON_CONTINUE, 48 },
-			new[] { ON_CONTINUE, 43 },
-			new[] { ON_ABILITY, 22 },
+			new[] { ON_CONTINUE, 48, 43 },
+			new[] { ON_CONTINUE },
+			new[] { AFTER_SECONDS, 22 },
 			new[] { AFTER_SECONDS, 22 },
 			new[] { AFTER_SECONDS, END_OF_STAGE }
 		},

@@ -168,6 +168,8 @@ public class MatchTests : AgainstTheServer
         {
             string text = GameObject.Find(prompt).GetComponent<UnityEngine.UI.Text>().text;
             if (prompts.LastOrDefault() != text) prompts.Add(text);
+            // The card to use is there with the prompt to use it.
+            if (text == Translation.GetText("tutorial-abilities-2")) Assert.True(GameObject.Find("AbilityButtons").GetComponent<AbilityButtonController>().fakeAbilityShown);
             if (Match.IsInShootPause()) GameHost.Run("swipe 540 460 540 1100 0.2");
             if (GameObject.Find("AbilityButtons").GetComponent<AbilityButtonController>().fakeAbilityShown) GameHost.Run("tap MatchCanvas/AbilityButtons/AbilityButton2");
             // A touch of the screen, off the pitch.
