@@ -218,7 +218,7 @@ public partial class SeController {
 	private void Substitute(cPlayer playerOn, GameObject button) {
 		cPlayer playerOff = null;
 		foreach (cPlayer player in UsersTeam().players.Values) {
-			if (player.teamPos != 1 && player != sm.match.ball.player && (playerOff == null || player.freshness < playerOff.freshness)) {
+			if (player.teamPos != 1 && player != sm.match.ball.player && !sm.match.subStates.Exists(sub => sub.playerOff == player.playerNum) && (playerOff == null || player.freshness < playerOff.freshness)) {
 				playerOff = player;
 			}
 		}

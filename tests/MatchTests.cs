@@ -146,6 +146,26 @@ public class MatchTests : AgainstTheServer
         Assert.True(keeper.playerInput.targetLocation.vy > 1f);
     }
 
+    [Fact]
+    public void TwoSubstitutionsBeforeKickOffBringOnTwoPlayersAndTheMatchPlaysOn()
+    {
+        StartMenu();
+        GameHost.Run("tap TrainingMatchButton");
+        GameHost.Run("tap OKButton");
+        GameHost.Run("wait 0.1");
+        cMatch match = Match.sm.match;
+        List<cPlayer> bench = match.teams["home"].playerCache.Values.Where(p => !p.onPitch).Take(2).ToList();
+        foreach (cPlayer substitute in bench)
+        {
+            GameHost.Run("tap MatchCanvas/TacticsButton");
+            GameHost.Run("tap MatchCanvas/SubsPanel/Sub" + substitute.playerNum);
+        }
+        GameHost.Run("wait 5");
+        Assert.True(bench.All(p => p.onPitch));
+        Assert.Equal(5, match.teams["home"].playerCache.Values.Count(p => p.onPitch));
+        Assert.True(match.clock > 0f);
+    }
+
     // The screen point (pixels) over a pitch point, as the pitch camera sees it from above.
     static string OnScreen(float x, float y)
     {
