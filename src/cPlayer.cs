@@ -586,7 +586,9 @@ public class cPlayer {
         float flight = v3d.length (dir) / speed;
         v3d vel = v3d.scale (dir, 1f / flight, false);
         vel.vz = (aim.vz - from.vz + 0.5f * ball.gravity * flight * flight) / flight;
-        bool onTarget = Mathf.Abs (aim.vy) < goal.vy && aim.vz < goal.vz;
+        // On target where the ball crosses the goal line, as a goal is judged there.
+        float t = flight * (goalX - from.vx) / (aim.vx - from.vx);
+        bool onTarget = Mathf.Abs (from.vy + vel.vy * t) < goal.vy && from.vz + (vel.vz - 0.5f * ball.gravity * t) * t < goal.vz;
         stats.shots++;
         if (onTarget) {
             stats.shotsOnTarget++;

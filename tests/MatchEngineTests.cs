@@ -47,7 +47,7 @@ public class MatchEngineTests
         var summaries = new List<string>();
         var states = new HashSet<int>();
         int goals = 0;
-        foreach (int seed in new[] { 1, 3 })
+        foreach (int seed in new[] { 1, 3, 4 })
         {
             cSoccerEngine engine = Kickoff(seed);
             cMatch match = engine.match;
@@ -68,6 +68,7 @@ public class MatchEngineTests
             cTeamStats home = match.matchStats.teams["home"], away = match.matchStats.teams["away"];
             Assert.True(home.possession > 30f && away.possession > 30f);
             Assert.True(home.shotsOnTarget <= home.shots && away.shotsOnTarget <= away.shots);
+            Assert.True(home.score <= home.shotsOnTarget && away.score <= away.shotsOnTarget, Summary(match));
             goals += home.score + away.score;
             states.UnionWith(match.stateHistory.Select(s => s.engineState));
             summaries.Add(Summary(match));
