@@ -146,6 +146,26 @@ public class MatchTests : AgainstTheServer
         Assert.True(keeper.playerInput.targetLocation.vy > 1f);
     }
 
+    [Fact]
+    public void TwoSubstitutionsBeforeKickOffBringOnTwoPlayersAndTheMatchPlaysOn()
+    {
+        StartMenu();
+        GameHost.Run("tap TrainingMatchButton");
+        GameHost.Run("tap OKButton");
+        GameHost.Run("wait 0.1");
+        cMatch match = Match.sm.match;
+        List<cPlayer> bench = match.teams["home"].playerCache.Values.Where(p => !p.onPitch).Take(2).ToList();
+        foreach (cPlayer substitute in bench)
+        {
+            GameHost.Run("tap MatchCanvas/TacticsButton");
+            GameHost.Run("tap MatchCanvas/SubsPanel/Sub" + substitute.playerNum);
+        }
+        GameHost.Run("wait 5");
+        Assert.True(bench.All(p => p.onPitch));
+        Assert.Equal(5, match.teams["home"].playerCache.Values.Count(p => p.onPitch));
+        Assert.True(match.clock > 0f);
+    }
+
     // The screen point (pixels) over a pitch point, as the pitch camera sees it from above.
     static string OnScreen(float x, float y)
     {
@@ -168,6 +188,8 @@ public class MatchTests : AgainstTheServer
         {
             string text = GameObject.Find(prompt).GetComponent<UnityEngine.UI.Text>().text;
             if (prompts.LastOrDefault() != text) prompts.Add(text);
+            // The card to use is there with the prompt to use it.
+            if (text == Translation.GetText("tutorial-abilities-2")) Assert.True(GameObject.Find("AbilityButtons").GetComponent<AbilityButtonController>().fakeAbilityShown);
             if (Match.IsInShootPause()) GameHost.Run("swipe 540 460 540 1100 0.2");
             if (GameObject.Find("AbilityButtons").GetComponent<AbilityButtonController>().fakeAbilityShown) GameHost.Run("tap MatchCanvas/AbilityButtons/AbilityButton2");
             // A touch of the screen, off the pitch.
@@ -291,6 +313,7 @@ public class MatchTests : AgainstTheServer
         Assert.Equal(2, (int)win["packSlot"]);
         Assert.Equal((int)win["packLevelWon"], (int)club.Club["slot2PackLevel"]);
         Assert.Equal(2, (int)club.Club["goalPackLevel"]);
+        Assert.Equal(1, (int)club.Club["tutorialWins"]);
 
         Assert.Equal(0, (int)Result(session, "ladder", 1, 1)["gamePointsWon"]);
         Assert.Equal(-20, (int)Result(session, "ladder", 0, 3)["gamePointsWon"]);
