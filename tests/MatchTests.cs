@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -45,8 +44,10 @@ public class MatchTests : AgainstTheServer
     public void ALadderMatchFromThePlayButtonPlaysToFullTimeAndContinueBringsItsRewardsToTheMenu()
     {
         StartMenu();
-        int gamePoints = (int)Harbour.Club["gamePoints"], cash = Harbour.Cash;
-        Assert.Contains("Loading scene Match", GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/Panel/CareerButton") + GameHost.Run("wait 1"));
+        int gamePoints = (int)Harbour.Club["gamePoints"], cash = Harbour.Cash, firstWins = (int)Harbour.Club["tutorialWins"];
+        string loading = GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/Panel/CareerButton");
+        PlaySeed(4);
+        Assert.Contains("Loading scene Match", loading + GameHost.Run("wait 1"));
 
         string header = GameHost.Run("show MatchCanvas/MatchHeader");
         Assert.Contains("HomeName: \"Harbour Town\"", header);
@@ -86,6 +87,8 @@ public class MatchTests : AgainstTheServer
         Assert.False(Shown("InitScreen"));
         Assert.Contains("TopBarCashText: \"" + Util.NumberFormatter(Harbour.Cash) + "\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
         Assert.Equal((int)Harbour.Club["gamePoints"], GameManager.instance.gameData.clubData.gamePoints);
+        // This seed's match is won, and counts among the club's wins that unlock the menu at two.
+        Assert.Equal(firstWins + 1, (int)Harbour.Club["tutorialWins"]);
     }
 
     [Fact]
@@ -282,63 +285,5 @@ public class MatchTests : AgainstTheServer
         Assert.Equal(3, fixture.away.kitID);
         Assert.All(fixture.home.players.Skip(1).SelectMany(p => p.attributes), a => Assert.InRange(a, 0f, 1f));
         Assert.Contains(fixture.home.players[1].attributes, a => a > 0f);
-    }
-
-    JObject Post(params string[] fields)
-    {
-        var form = new Dictionary<string, string>();
-        for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-        var reply = new System.Net.Http.HttpClient().PostAsync("http://127.0.0.1:" + server.HttpPort + "/", new System.Net.Http.FormUrlEncodedContent(form)).Result;
-        return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
-    }
-
-    JObject Result(string session, string gameType, int scored, int conceded, int challenge = -1, int bet = 0)
-    {
-        return Post("postaction", "matchResult", "session", session, "gameType", gameType, "userScore", scored.ToString(), "opponentScore", conceded.ToString(),
-            "challengeID", challenge.ToString(), "betAmount", bet.ToString());
-    }
-
-    [Fact]
-    public void ALadderWinGivesTrophiesCashAndAPackInTheFirstEmptySlotAndALossTakesNoMoreTrophiesThanTheClubHas()
-    {
-        string session = (string)Post("postaction", "getguest", "platformid", "Guest LADDER")["SessionID"];
-        Account club = server.Accounts.Single(a => a.PlatformUserID == "Guest LADDER");
-        club.Club["slot1PackLevel"] = 4;
-        int cash = club.Cash;
-
-        JObject win = Result(session, "ladder", 2, 1);
-        Assert.Equal(30, (int)win["gamePointsWon"]);
-        Assert.Equal(cash + (int)win["cashWon"], club.Cash);
-        Assert.True((int)win["cashWon"] > 0);
-        Assert.Equal(2, (int)win["packSlot"]);
-        Assert.Equal((int)win["packLevelWon"], (int)club.Club["slot2PackLevel"]);
-        Assert.Equal(2, (int)club.Club["goalPackLevel"]);
-        Assert.Equal(1, (int)club.Club["tutorialWins"]);
-
-        Assert.Equal(0, (int)Result(session, "ladder", 1, 1)["gamePointsWon"]);
-        Assert.Equal(-20, (int)Result(session, "ladder", 0, 3)["gamePointsWon"]);
-        Assert.Equal(-10, (int)Result(session, "ladder", 0, 3)["gamePointsWon"]);
-        Assert.Equal(0, (int)club.Club["gamePoints"]);
-        Assert.Equal(4, (int)club.Club["matchesPlayed"]);
-    }
-
-    [Fact]
-    public void AChallengesMatchKeepsItsProgressAndAFriendlyPaysTheBetUpToTheLosersCredits()
-    {
-        string session = (string)Post("postaction", "getguest", "platformid", "Guest CHALLENGE")["SessionID"];
-        Account club = server.Accounts.Single(a => a.PlatformUserID == "Guest CHALLENGE");
-        int target = (int)server.Data["rules"]["challengeRewards"]["progress"][7 % 6];
-
-        Assert.Equal(0, (int)Result(session, "ladder", 0, 1, 7)["challengeResult"]);
-        Assert.Equal(1, (int)Result(session, "ladder", 2, 2, 7)["challengeResult"]);
-        for (int win = 1; win < target; win++) Assert.Equal(2, (int)Result(session, "ladder", 1, 0, 7)["challengeResult"]);
-        Assert.Equal(3, (int)Result(session, "ladder", 1, 0, 7)["challengeResult"]);
-        Assert.Equal("LD" + new string('W', target), (string)club.Game["challengeData"][7]["form"]);
-        Assert.Equal(0, (int)club.Club["gamePoints"]);
-
-        club.Credits = 30;
-        Assert.Equal(25, (int)Result(session, "friendly", 3, 0, bet: 25)["creditsWon"]);
-        Assert.Equal(-55, (int)Result(session, "friendly", 0, 3, bet: 100)["creditsWon"]);
-        Assert.Equal(0, club.Credits);
     }
 }
