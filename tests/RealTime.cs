@@ -1,8 +1,9 @@
 using System;
 using System.Threading;
 
-// What comes from the server's own threads (its socket's sends, the commands it reads) comes in
-// real time, while the tests run the game's frames in game time.
+// What comes from the server's own threads (its socket's sends, the commands it reads, and its
+// replies where the frames run in real time) comes in real time, while the tests run the game's
+// frames in game time.
 static class RealTime
 {
     // Frames run until the condition holds, given what they printed after the log given, at most

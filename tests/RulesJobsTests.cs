@@ -62,7 +62,7 @@ public class RulesJobsTests : AgainstTheServer
         Account account = StartMenu(0);
 
         GameHost.Run("tap GameCanvas/ScreenScroller/MainScreen/CardSlots/PackSlot1/packSlotTemplate");
-        GameHost.Run("wait 1");
+        RealTime.Settle(_ => GameManager.instance.gameData.packData.addedPlayers.Length == 1);
         int newPlayer = GameManager.instance.gameData.packData.addedPlayers.Single();
         Assert.NotNull(account.Player(newPlayer));
         GameHost.Run("tap OverlayCanvas/PackOpeningScreen");
@@ -87,12 +87,12 @@ public class RulesJobsTests : AgainstTheServer
 
         GameHost.Run(slot);
         GameHost.Run("tap PackModal(Clone)/CardTemplate-Background/StartPackCountdown/Image");
-        GameHost.Run("wait 1");
+        // The slot takes a tap again once the server's reply has come, in real time.
+        RealTime.Settle(_ => GameHost.Run(slot) != null && Engine.FindActive("PackModal(Clone)") != null);
         Assert.True((int)account.Club["slot1PackDate"] > 0);
-        GameHost.Run(slot);
         Assert.Contains("OpenowPack/Image/CreditText: \"18\"", GameHost.Run("show PackModal(Clone)"));
         GameHost.Run("tap PackModal(Clone)/CardTemplate-Background/OpenowPack/Image");
-        GameHost.Run("wait 1");
+        RealTime.Settle(_ => (int)account.Club["slot1PackLevel"] == 0);
 
         Assert.Equal(credits - 18, account.Credits);
         Assert.Equal(0, (int)account.Club["slot1PackLevel"]);
