@@ -146,6 +146,11 @@ public class GameServer
     {
         http.Close();
         Socket.Stop();
+        // A save that has begun ends before the server stops, and none begins after.
+        lock (Sync)
+        {
+            SaveFile = null;
+        }
     }
 
     public int Random(int min, int max)
@@ -273,6 +278,11 @@ public class GameServer
             try
             {
                 Answer(context);
+            }
+            catch (Exception) when (!http.IsListening)
+            {
+                // Stopped while answering: the response went with the listener.
+                return;
             }
             catch (Exception e)
             {
