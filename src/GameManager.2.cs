@@ -693,9 +693,9 @@ public partial class GameManager : MonoBehaviour {
 
 		} else {
 			startProgressBarTransition(10, 20, 100, 1f);
-			// Clears all prefs, including the restart counter and guest id. RestartApp then counts
-			// from 1, and the next sync uses a new guest id.
-			PlayerPrefs.DeleteAll();
+			// Clears only the stored session; the restart counter and guest id are kept, so
+			// RestartApp keeps counting and the next sync reuses the same guest id.
+			PlayerPrefs.DeleteKey("ASDFLKJASFD2321-O1000zk");
 			RestartApp();
 			return;
 		}

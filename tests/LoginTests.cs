@@ -37,5 +37,16 @@ public class LoginTests : AgainstTheServer
         GameHost.Run("wait 2");
         Assert.Equal(guest.CustomerID, GameManager.instance.gameData.clubData.customerID);
         Assert.Equal(4, server.Accounts.Count);
+
+        // A session that the server no longer knows is dropped, and the guest logs in again to
+        // the same club.
+        lock (server.Sync)
+        {
+            guest.Session = null;
+        }
+        GameHost.Start("GeneratedMenu", 0.02f);
+        GameHost.Run("wait 4");
+        Assert.Equal(guest.CustomerID, GameManager.instance.gameData.clubData.customerID);
+        Assert.Equal(4, server.Accounts.Count);
     }
 }
