@@ -199,21 +199,27 @@ GameObject.Find("GameCanvas/ScreenScroller/MainScreen/Panel/FriendliesButton").S
         GameObject.Find("credits_vault").transform.Find("TitleText").GetComponent<Text>().text = Translation.GetText("credits5");
         GameObject.Find("credits_mountain").transform.Find("TitleText").GetComponent<Text>().text = Translation.GetText("credits6");
 
+        GameObject.Find("credits_fistful").GetComponent<Button>().onClick.RemoveAllListeners();
         GameObject.Find("credits_fistful").GetComponent<Button>().onClick.AddListener(() => {
             iapManager.OnPurchaseClicked("credits_fistful");
         });
+        GameObject.Find("credits_wallet").GetComponent<Button>().onClick.RemoveAllListeners();
         GameObject.Find("credits_wallet").GetComponent<Button>().onClick.AddListener(() => {
             iapManager.OnPurchaseClicked("credits_wallet");
         });
+        GameObject.Find("credits_stack").GetComponent<Button>().onClick.RemoveAllListeners();
         GameObject.Find("credits_stack").GetComponent<Button>().onClick.AddListener(() => {
             iapManager.OnPurchaseClicked("credits_stack");
         });
+        GameObject.Find("credits_briefcase").GetComponent<Button>().onClick.RemoveAllListeners();
         GameObject.Find("credits_briefcase").GetComponent<Button>().onClick.AddListener(() => {
             iapManager.OnPurchaseClicked("credits_briefcase");
         });
+        GameObject.Find("credits_vault").GetComponent<Button>().onClick.RemoveAllListeners();
         GameObject.Find("credits_vault").GetComponent<Button>().onClick.AddListener(() => {
             iapManager.OnPurchaseClicked("credits_vault");
         });
+        GameObject.Find("credits_mountain").GetComponent<Button>().onClick.RemoveAllListeners();
         GameObject.Find("credits_mountain").GetComponent<Button>().onClick.AddListener(() => {
             iapManager.OnPurchaseClicked("credits_mountain");
         });
@@ -466,6 +472,7 @@ GameObject.Find("GameCanvas/ScreenScroller/MainScreen/Panel/FriendliesButton").S
                 shopOffer.Find("SubHeading").GetComponent<Text>().text = offerNameStr;
                 // The lambda reads promo.pricePoint at click time, not at the time it was
                 // attached.
+                shopOffer.GetComponent<Button>().onClick.RemoveAllListeners();
                 shopOffer.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     iapManager.OnPurchaseClicked("special_offer_" + promo.pricePoint);
