@@ -33,7 +33,10 @@ public partial class GameManager : MonoBehaviour
                 // A count of -1 means "keep what the badge already shows". int.Parse throws on
                 // non-numeric text, and the catch below then logs it and leaves the badge as it
                 // was.
-                numMessages = int.Parse(clubNotificationImage.GetComponentInChildren<Text>().text);
+                // The card sprite marks the placeholder "1", which stands for no messages.
+                numMessages = clubNotificationImage.GetComponent<SpriteRenderer>().sprite == BlipColourCard
+                    ? 0
+                    : int.Parse(clubNotificationImage.GetComponentInChildren<Text>().text);
             }
             else
             {
@@ -41,7 +44,7 @@ public partial class GameManager : MonoBehaviour
             }
 
             // With no messages but a request ready, the badge still shows "1" using the card
-            // sprite. That shown "1" is what a later -1 call parses back.
+            // sprite. A later -1 call reads that card badge back as zero messages.
             if (numMessages == 0 && requestAvailable)
             {
                 clubNotificationImage.GetComponent<SpriteRenderer>().sprite = BlipColourCard;
