@@ -578,13 +578,18 @@ public partial class GameManager : MonoBehaviour
             {
                 //when tactics screen calls this method with a PlayerDataID, we want to only toggle the card instead of the entire squad
                 //seach the squadPlayerList until you find a match
+                int precedingTactics = 0;
+                int precedingPlayers = 0;
                 for (int i = 0; i < squadPlayerList.Length; i++)
                 {
                     if (squadPlayerList[i].playerDataID == PlayerDataID)
                     {
                         playerSearchIndex = i;
+                        heightCounterTactics += precedingTactics;
+                        heightCounterPlayer += precedingPlayers;
                         break;
                     }
+                    if (Array.IndexOf(gameData.tacticsData.lineup, squadPlayerList[i].playerDataID) >= 0) { precedingTactics++; } else { precedingPlayers++; }
                 }
             }
             else
