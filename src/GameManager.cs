@@ -460,8 +460,9 @@ public partial class GameManager : MonoBehaviour
         else if (instance != this)
         {
             // Destroy only takes effect at the end of the frame. Because of that,
-            // DontDestroyOnLoad and Start still run on the duplicate in this frame.
+            // the duplicate returns here and its Start does nothing in this frame.
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
@@ -473,6 +474,7 @@ public partial class GameManager : MonoBehaviour
     /// </summary>
     void Start()
     {
+        if (instance != this) return;
         Debug.Log("============== GameManager.Start()" + gameObject.name + "======================");
         SetupAppsFlyer();
         // ----- Facebook-----
@@ -777,7 +779,7 @@ public partial class GameManager : MonoBehaviour
     public string getPlayerUrl(int playerDataID, bool isActionImg = false)
     {
         // The guard checks playerData, but the search below runs over dataPackData. If no entry
-        // matches playerDataID, matchedData stays null and reading ImageURL throws.
+        // matches playerDataID, an empty string is returned.
         if (gameData.playerData.Length == 0)
         {
             return string.Empty;
@@ -791,6 +793,10 @@ public partial class GameManager : MonoBehaviour
                 matchedData = gameData.dataPackData[i];
                 break;
             }
+        }
+        if (matchedData == null)
+        {
+            return string.Empty;
         }
         string matchedUrl = matchedData.ImageURL;
         if (isActionImg)
