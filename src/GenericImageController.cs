@@ -16,7 +16,11 @@ public class GenericImageController : MonoBehaviour {
 
         // if child has a shadow, we need to update it as well
         if (transform.Find("Shadow") != null) {
-            transform.Find("Shadow").GetComponent<SpriteRenderer>().sprite = images[spriteKey];
+            if (transform.Find("Shadow").GetComponent<UnityEngine.UI.Image>() != null) {
+                transform.Find("Shadow").GetComponent<UnityEngine.UI.Image>().sprite = images[spriteKey];
+            } else {
+                transform.Find("Shadow").GetComponent<SpriteRenderer>().sprite = images[spriteKey];
+            }
         }
     }
 }
