@@ -188,7 +188,7 @@ public partial class ModalController : MonoBehaviour
 		bottomPanel.transform.Find("OKButton").GetComponent<Button>().onClick.AddListener(() => { shareFixture(fixtureId);});
 		bottomPanel.transform.Find("CancelButton").GetComponent<Button>().onClick.AddListener(() => { modalBack(); });
 		bottomPanel.transform.Find("OKButton").GetComponentInChildren<Text>().text = Translation.GetText("fixture-share");
-		bottomPanel.transform.Find("Cancel").GetComponentInChildren<Text>().text = Translation.GetText("j-cancel");
+		bottomPanel.transform.Find("CancelButton").GetComponentInChildren<Text>().text = Translation.GetText("j-cancel");
 	}
 
 	public void ShowFriendlyModal(bool directRequest, int requesteeCid = 0)
