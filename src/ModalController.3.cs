@@ -97,12 +97,12 @@ public partial class ModalController : MonoBehaviour
 			StartCoroutine(SetupModalScrollArea(movingContent, fixturesScroll, 7)); // 7 = fixtures
 			fixturesContainer = fixturesScroll.transform.Find("FixturesPanel");
 
-			DestroyOldModalHitBoxes(fixturesContainer); // destroy old hit boxes
-
-			// Rows are built only when the reused content holder is empty, so reopening the tab
-			// keeps the existing rows instead of duplicating them.
+			// Rows and their hit boxes are built only when the reused content holder is empty, so
+			// reopening the tab keeps the existing ones instead of duplicating them.
 			if (movingContent.transform.childCount == 0)
 			{
+				DestroyOldModalHitBoxes(fixturesContainer); // destroy old hit boxes
+
 				if (gm.gameData.fixtureData.Length == 0)
 				{
 					fixturesScroll.transform.Find("NoFixturesText").gameObject.SetActive(true);
@@ -356,11 +356,11 @@ public partial class ModalController : MonoBehaviour
 			StartCoroutine(SetupModalScrollArea(movingContent, infoScroll, 9));
 			Transform infoContainer = infoScroll.transform.Find("InfoPanel");
 
-			DestroyOldModalHitBoxes(infoContainer); // destroy old hit boxes
-
-			// As with fixtures, info rows are built only when the reused holder is empty.
+			// As with fixtures, info rows and hit boxes are built only when the reused holder is empty.
 			if (movingContent.transform.childCount == 0)
 			{
+				DestroyOldModalHitBoxes(infoContainer); // destroy old hit boxes
+
 			
 
 				// Opening the tab with pending notifications records the server-adjusted time as
