@@ -278,7 +278,7 @@ public partial class ModalController : MonoBehaviour {
 		this.clanLeaderboardData.Remove(clanID);
 		
 		gm = GameObject.Find("GameManager").GetComponent<GameManager>();
-		this.clanLeaderboardData.Add(gm.gameData.clanData.clanID, jsonData);
+		this.clanLeaderboardData.Add(clanID, jsonData);
 	}
 	
 	private bool HasClanLeaderboardDataKey(int clanID) {
