@@ -92,6 +92,7 @@ public partial class ModalController : MonoBehaviour {
                 {
                     joinLeavePanel.transform.Find("Clan-LeaveClanButton").gameObject.SetActive(true);
                     joinLeavePanel.transform.Find("Clan-LeaveClanButton").GetComponentInChildren<Text>().text = Translation.GetText("leave");
+                    joinLeavePanel.transform.Find("Clan-LeaveClanButton").GetComponent<Button>().onClick.RemoveAllListeners();
                     joinLeavePanel.transform.Find("Clan-LeaveClanButton").GetComponent<Button>().onClick.AddListener(() =>
                     {
                         clan.LeaveClan();
@@ -119,6 +120,7 @@ public partial class ModalController : MonoBehaviour {
                     // club while in one shows neither join nor leave.
                     joinLeavePanel.transform.Find("Clan-JoinButton").gameObject.SetActive(true);
                     joinLeavePanel.transform.Find("Clan-JoinButton").GetComponentInChildren<Text>().text = Translation.GetText("join club");
+                    joinLeavePanel.transform.Find("Clan-JoinButton").GetComponent<Button>().onClick.RemoveAllListeners();
                     // Players below club level 2 never see the join button.
                     if (gm.gameData.clubData.level >= 2)
                     {
