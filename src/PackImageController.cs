@@ -17,6 +17,7 @@ public class PackImageController: MonoBehaviour {
 		"CardPacks/CardPackLeague",
 		"CardPacks/CardPackLeague", 
 		"CardPacks/CardPackLeague",
+		"CardPacks/CardPackLeague",
 	};
 
 	public void LoadPackImage (int packLevel)

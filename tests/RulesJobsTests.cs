@@ -225,7 +225,7 @@ public class RulesJobsTests : AgainstTheServer
     }
 
     // The rule the pack slots rest on: a slot pack unlocking costs at least one credit to open
-    // now, and opens once its time is up.
+    // now, and opens once its time is up; a pack of any level shows in its slot.
     [Fact]
     public void ASlotPacksOpenNowPriceIsAtLeastOneCreditAndItOpensWhenTheTimeIsUp()
     {
@@ -237,10 +237,14 @@ public class RulesJobsTests : AgainstTheServer
             NewClub["slot" + slot + "PackArena"] = 1;
             NewClub["slot" + slot + "PackDate"] = started[slot - 1];
         }
+        // The last pack level has its image too, so the slots after it are drawn.
+        NewClub["slot3PackLevel"] = 12;
+        NewClub["slot3PackArena"] = 1;
         StartMenu();
 
         string slots = GameHost.Run("show GameCanvas/ScreenScroller/MainScreen/CardSlots");
         Assert.Contains("PackSlot1/packSlotTemplate/CreditText: \"1\"", slots);
         Assert.Contains("PackSlot2/packSlotTemplate/Text: \"" + Translation.GetText("pack-open").ToUpper(), slots);
+        Assert.Contains("PackSlot4/Text", slots);
     }
 }
