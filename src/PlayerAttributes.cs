@@ -99,7 +99,7 @@ public class PlayerAttributes {
 													CONST_ATTRIBUTE_DRIBBLING, CONST_ATTRIBUTE_LONGSHOTS, CONST_ATTRIBUTE_CROSSING, CONST_ATTRIBUTE_COMPOSURE, CONST_ATTRIBUTE_CONTROL, CONST_ATTRIBUTE_LONGPASSING,
 													CONST_ATTRIBUTE_PASSING, CONST_ATTRIBUTE_PACE, CONST_ATTRIBUTE_STRENGTH, CONST_ATTRIBUTE_AERIALABILITY, CONST_ATTRIBUTE_STAMINA, CONST_ATTRIBUTE_WORKRATE,
 													CONST_ATTRIBUTE_AGGRESSION, CONST_ATTRIBUTE_CONCENTRATION, CONST_ATTRIBUTE_FLAIR, CONST_ATTRIBUTE_LEADERSHIP, CONST_ATTRIBUTE_CREATIVITY, CONST_ATTRIBUTE_PENALTIES,
-													CONST_ATTRIBUTE_FREEKICKS, CONST_ATTRIBUTE_CORNERS	};
+													CONST_ATTRIBUTE_FREEKICKS, CONST_ATTRIBUTE_VOLLEYING, CONST_ATTRIBUTE_CORNERS	};
 
 
 	    public Dictionary<GroupedGKAttributes, int[]> gkGroupAttributes = new Dictionary<GroupedGKAttributes, int[]> () {
@@ -168,7 +168,7 @@ public class PlayerAttributes {
 
 		public int[] getGroupedPlayerAttributes (PlayerData playerData, PlayerData newPlayerData) {
 			double[] attributes = getPlayerAttributes( playerData, newPlayerData );
-			return getGroupedPlayerAttributes( attributes, playerData.positionID == PLAYER_POS_GK );
+			return getGroupedPlayerAttributes( attributes, ( newPlayerData.positionID != 0 ? newPlayerData.positionID : playerData.positionID ) == PLAYER_POS_GK );
 		}
 		
 		public int[] getGroupedPlayerAttributes (double[] attributes, bool isKeeper) {
@@ -404,6 +404,9 @@ public class PlayerAttributes {
 				isKeeper = true;
 			} else {
 				isKeeper = false;
+				if( playerdata.desc == CONST_POSITION_DESC_KEEPER ) {
+					playerdata.desc = getPlayerDescriptionFromPosition( playerdata.pos & ~PLAYER_POS_GK );
+				}
 			}
 	
 	        newPlayerdata.rating = initRating;
