@@ -666,6 +666,15 @@ public class PlayerModelGenerator : MonoBehaviour
             newMesh.uv = mUV1;
             newMesh.normals = mNormals1;
             newMesh.triangles = mTriangles1;
+            var mWeights0 = mesh.boneWeights;
+            if (mWeights0.Length == numVertices)
+            {
+                var mWeights1 = new BoneWeight[numVertices * 2];
+                System.Array.Copy(mWeights0, 0, mWeights1, 0, numVertices);
+                System.Array.Copy(mWeights0, 0, mWeights1, numVertices, numVertices);
+                newMesh.boneWeights = mWeights1;
+            }
+            newMesh.bindposes = mesh.bindposes;
         }
 
         return newMesh;

@@ -1,6 +1,7 @@
 // Stand-in for Unity's assets: Sprite, Texture2D (size read from PNG or JPEG bytes; no pixels),
-// AudioClip, Material, Mesh, TextAsset, RuntimeAnimatorController. There is no renderer, so art is
-// a blank placeholder that keeps what the code sets.
+// AudioClip, Material, Mesh (with a skin's BoneWeight and Matrix4x4 bind poses), TextAsset,
+// RuntimeAnimatorController. There is no renderer, so art is a blank placeholder that keeps what
+// the code sets.
 using System;
 using System.IO;
 using System.Text;
@@ -84,7 +85,14 @@ namespace UnityEngine
         public Vector3[] normals = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
+        public BoneWeight[] boneWeights = new BoneWeight[0];
+        public Matrix4x4[] bindposes = new Matrix4x4[0];
     }
+
+    // A skinned mesh's weights and bind poses are only kept and copied: nothing is drawn.
+    public struct BoneWeight { }
+
+    public struct Matrix4x4 { }
 
     public class TextAsset : Object
     {
