@@ -690,10 +690,10 @@ public class ScreenController : MonoBehaviour
 			screenRect = GameObject.Find("ChallengeScreen/Tournaments/ScrollView/TournamentsPanel").GetComponent<RectTransform>();
 			// The tournaments scroll range is the panel height minus the visible viewport height.
 			// A panel of 1500 in a viewport of 900 allows a scroll of 600. If the panel is shorter
-			// than the viewport, the range goes negative.
+			// than the viewport, the range is held at 0.
 			challengeMaxY = screenRect.rect.height;
 			float heightOfScroller = GameObject.Find("ChallengeScreen/Tournaments/ScrollView").GetComponent<RectTransform>().rect.height;
-			challengeMaxY = challengeMaxY - heightOfScroller;
+			challengeMaxY = Mathf.Max(0f, challengeMaxY - heightOfScroller);
 			snapToYMax = -challengeMaxY * worldToPixelRatio; 
 			snapToYMin = 0;
 			isClubScreenScrollable = true;
