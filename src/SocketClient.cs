@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System;
 using System.Text;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq;
 using SimpleJSON;
 using Facebook.Unity;
@@ -23,7 +24,7 @@ public class SocketClient : MonoBehaviour
     /// Socket callbacks can run off the Unity thread, so work that touches Unity objects is queued
     /// here and run in Update.
     /// </summary>
-    private readonly Queue<Action> executeOnMainThread = new Queue<Action>();
+    private readonly ConcurrentQueue<Action> executeOnMainThread = new ConcurrentQueue<Action>();
 
     // Script Helpers / References
     private GameManager gm;
@@ -57,10 +58,11 @@ public class SocketClient : MonoBehaviour
     {
         // Dequeue things
 
-        while (executeOnMainThread.Count > 0)
+        Action action;
+        while (executeOnMainThread.TryDequeue(out action))
         {
             // Take the queued values, remove from queue and invoke them on the Unity/main thread
-            executeOnMainThread.Dequeue().Invoke();
+            action.Invoke();
         }
     }
 
@@ -117,6 +119,11 @@ public class SocketClient : MonoBehaviour
         if (initialised)
         {
             endPoint = new IPEndPoint(IPAddress.Parse(PlayerPrefs.GetString("ASDFLKJASFD2321-S06zkasf22", "0.0.0.0")), 1337);
+
+            if (socket != null)
+            {
+                socket.Close();
+            }
 
             socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 
@@ -443,7 +450,7 @@ public class SocketClient : MonoBehaviour
                     {
                         bytesReceived = socket.Receive(buffer, 0, buffer.Length, SocketFlags.None);
                         // Receive() Returns  The number of bytes received. If no data is available for reading, the Receive method will return 0.
-                        respSegment = System.Text.Encoding.ASCII.GetString(buffer, 0, bytesReceived);
+                        respSegment = System.Text.Encoding.UTF8.GetString(buffer, 0, bytesReceived);
                         response += respSegment;
 
                         Debug.Log("While loop read data: " + respSegment + "bytesReceived: " + bytesReceived);
@@ -477,7 +484,10 @@ public class SocketClient : MonoBehaviour
                 // read or lost connection means the peer closed, so the socket is rebuilt.
                 if (bytesReceived > 0 && response.Length > 0 && socket.Connected)
                 {
-                    ResponseDataHandler(response);
+                    foreach (string message in response.Split(new string[] { END_STREAM_DELIMITER }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        ResponseDataHandler(message);
+                    }
                 } else {
                     Debug.Log("Received ZERO bytes, attempting SetupSocket()");
                     executeOnMainThread.Enqueue(() =>
@@ -656,7 +666,7 @@ public class SocketClient : MonoBehaviour
                                 Util.DebugLog("creditsUpdate dataPush = " + dataPush);
                                 // A failed parse leaves zero, and zero or negative credits are
                                 // never applied.
-                                int.TryParse(dataPush, out credits);
+                                int.TryParse(messageObj["DataPush"].Value, out credits);
 
                                 if (credits > 0)
                                 {

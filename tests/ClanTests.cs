@@ -397,10 +397,10 @@ public class ClanTests : AgainstTheServer
         Assert.DoesNotContain("ClanMessage" + id, Show(Messages));
     }
 
-    // Two pushes that reach the client together can't be read: the heartbeat's list of the club's
-    // messages has the client fetch the club again.
+    // Two pushes that reach the client together are both read, as sent in UTF-8: after the next
+    // heartbeat's list of the club's messages the client has them and fetches the club no more.
     [Fact]
-    public void PushedMessagesThatTheClientLostShowAfterTheNextHeartbeat()
+    public void TwoPushedMessagesThatReachTheClientTogetherBothShow()
     {
         Start();
         JoinHarbourLights();
@@ -409,20 +409,20 @@ public class ClanTests : AgainstTheServer
         {
             connection = server.Socket.Connections.Single(c => c.CustomerID == player.CustomerID);
         }
-        JToken first = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "One");
+        JToken first = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "Olé");
         JToken second = As("seed-riverside", "postaction", "sendclanmessage", "clanMessage", "Two");
         // No frame runs until the server has sent both: the client reads them together.
         for (DateTime end = DateTime.UtcNow.AddSeconds(20); connection.Unsent > 0 && DateTime.UtcNow < end; System.Threading.Thread.Sleep(20))
         {
         }
         GameHost.Run("wait 10");
-        Settle(_ => Shows(Messages, "\"Two\"") && Shows(Messages, "\"One\""));
+        Settle(_ => Shows(Messages, "\"Two\"") && Shows(Messages, "\"Olé\""));
         string list = Show(Messages);
-        Assert.Contains("ClanMessage" + first["clanMessageID"] + "/MessageText: \"One\"", list);
+        Assert.Contains("ClanMessage" + first["clanMessageID"] + "/MessageText: \"Olé\"", list);
         Assert.Contains("ClanMessage" + second["clanMessageID"] + "/MessageText: \"Two\"", list);
         lock (server.Sync)
         {
-            Assert.Empty(player.SentActivities);
+            Assert.Equal(new[] { (int)first["clanMessageID"], (int)second["clanMessageID"] }, player.SentActivities);
         }
     }
 

@@ -1,11 +1,10 @@
 // Stand-in for the game's socket server: TCP on 127.0.0.1:1337 with SocketClient's framing.
 // In: "<H>" + clan id (heartbeat), "<sid>" + session id, "<cmd>" + a JSON object of strings (a
-// postaction), "<END>" (leaving); nothing separates them. Out: one JSON document ending in
-// "<END>" per send, always with "MessageObj", and a gap between sends, since the client reads a
-// message until "<END>" and can't split two that arrive together. The sends wait in line on the
-// connection's own thread, so that a push doesn't hold up its caller (a reply, or a test's frames
-// while the client has yet to read the last send). A heartbeat is answered with the ids of the
-// club messages pushed since the customer last fetched the club ("SentActivities"), if any.
+// postaction), "<END>" (leaving); nothing separates them. Out: one JSON document in UTF-8 ending
+// in "<END>" per send, always with "MessageObj". The sends wait in line on the connection's own
+// thread, so that a push doesn't hold up its caller (a reply, or a test's frames while the client
+// has yet to read the last send). A heartbeat is answered with the ids of the club messages
+// pushed since the customer last fetched the club ("SentActivities"), if any.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -25,14 +24,12 @@ public class SocketConnection
     public int Unsent;
     public int ClanID;
     public TcpClient Client;
-    public DateTime LastSend = DateTime.MinValue;
     public string Pending = "";
     public readonly BlockingCollection<byte[]> Outbox = new BlockingCollection<byte[]>();
 }
 
 public class SocketServer
 {
-    public static readonly TimeSpan SendGap = TimeSpan.FromMilliseconds(300);
     static readonly string[] Marks = { "<H>", "<sid>", "<cmd>", "<END>" };
 
     public readonly List<SocketConnection> Connections = new List<SocketConnection>();
@@ -111,20 +108,14 @@ public class SocketServer
         connection.Client.Close();
     }
 
-    // Sends the connection's messages in turn, each a gap after the last.
+    // Sends the connection's messages in turn.
     static void Write(SocketConnection connection)
     {
         try
         {
             foreach (byte[] bytes in connection.Outbox.GetConsumingEnumerable())
             {
-                TimeSpan wait = connection.LastSend + SendGap - DateTime.UtcNow;
-                if (wait > TimeSpan.Zero)
-                {
-                    Thread.Sleep(wait);
-                }
                 connection.Client.GetStream().Write(bytes, 0, bytes.Length);
-                connection.LastSend = DateTime.UtcNow;
                 Interlocked.Decrement(ref connection.Unsent);
             }
         }
@@ -230,11 +221,11 @@ public class SocketServer
 
     static bool Send(SocketConnection connection, JObject message)
     {
-        string text = JsonConvert.SerializeObject(message, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeNonAscii });
+        string text = JsonConvert.SerializeObject(message);
         Interlocked.Increment(ref connection.Unsent);
         try
         {
-            connection.Outbox.Add(Encoding.ASCII.GetBytes(text + "<END>"));
+            connection.Outbox.Add(Encoding.UTF8.GetBytes(text + "<END>"));
         }
         catch (InvalidOperationException)
         {
