@@ -733,6 +733,7 @@ public class TutorialUI : MonoBehaviour
 		HidePitchPointer();
 		SeController component = GameObject.Find("PitchHolder").GetComponent<SeController>();
 		Transform shootButtonHandReference = component.GetShootButtonHandReference();
+		shootButtonHandReference.gameObject.SetActive(value: true);
 		shootButtonHandReference.GetComponent<Animator>().SetTrigger("Click");
 		shootButtonHandReference.Find("TargetLocation/ClickHit").GetComponent<SpriteRenderer>().enabled = true;
 		shootButtonHandReference.Find("TargetLocation/Origin/HandPointer").GetComponent<SpriteRenderer>().enabled = true;
