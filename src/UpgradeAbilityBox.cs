@@ -61,9 +61,8 @@ public class UpgradeAbilityBox : MonoBehaviour {
 
                 currentValue = Mathf.Lerp(attrStart, attrEnd, t);
 
-                // Rounded to one decimal before formatting. For example, 7.46 becomes 7.5, which
-                // shows as "7.50" with dp 2.
-                currentRounded = Mathf.Round(currentValue * 10f) / 10f;
+                // Rounded to attrDP decimals before formatting, so 7.46 shows as "7.46" with dp 2.
+                currentRounded = Mathf.Round(currentValue * Mathf.Pow(10f, attrDP)) / Mathf.Pow(10f, attrDP);
 
                 attrText.text = attrPrefix + currentRounded.ToString("F" + attrDP) + " " + attrUnit;
 
