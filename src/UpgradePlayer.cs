@@ -246,6 +246,7 @@ public class UpgradePlayer : MonoBehaviour
         //Reset the phase to setup and run the animations
         UpgradePhaseComplete();
         currentPhase = UpgradePhase.INITIAL_SETUP;
+        nextPhase = UpgradePhase.INITIAL_SETUP;
         PerformUpgradeStep();
 
         sceneAnimator.SetTrigger("SceneLoaded");
