@@ -510,10 +510,12 @@ public class Util
 	public static int GetPackCardGuaranteeElite( int packLevel, int ArenaLevel )
 	{
 		GameManager gManager = GameObject.Find("GameManager").GetComponent<GameManager>();
-		// An arena level of 0 means use the player's current arena, but that can still be 0 below
-		// 400 points, which makes ArenaLevel-1 equal -1.
+		// An arena level of 0 means use the player's current arena; if that is still 0 below
+		// 400 points, arena 1 is used.
 		if (ArenaLevel == 0)
 			ArenaLevel = GetArenaLevel(gManager.gameData.clubData.gamePoints);
+		if (ArenaLevel == 0)
+			ArenaLevel = 1;
 
 		int cardGuarantee = 0;
 		if (packLevel >= 13)
@@ -540,6 +542,8 @@ public class Util
 		GameManager gManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		if (ArenaLevel == 0)
 			ArenaLevel = GetArenaLevel(gManager.gameData.clubData.gamePoints);
+		if (ArenaLevel == 0)
+			ArenaLevel = 1;
 
 		int cardGuarantee = 0;
 		if (packLevel >= 13)
@@ -580,6 +584,8 @@ public class Util
 
 		if (ArenaLevel == 0)
 			ArenaLevel = GetArenaLevel(gManager.gameData.clubData.gamePoints);
+		if (ArenaLevel == 0)
+			ArenaLevel = 1;
 
 
 		totalCards = gManager.configData.configPackData[packLevel - 1].packCardRewardsTotal[ArenaLevel-1];
@@ -627,6 +633,8 @@ public class Util
 		{
 			if (ArenaLevel == 0)
 				ArenaLevel = GetArenaLevel(gManager.gameData.clubData.gamePoints);
+			if (ArenaLevel == 0)
+				ArenaLevel = 1;
 			
 			if (higher)
 				return gManager.configData.configPackData[packLevel - 1].packCashRewardsHigher[ArenaLevel - 1];
