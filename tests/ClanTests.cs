@@ -198,7 +198,8 @@ public class ClanTests : AgainstTheServer
     }
 
     // The club modal is built only when GameObject.Find("LeaderboardClanModal") gives null
-    // (ModalController.5.cs), and the engine stand-in's Find makes a blank object instead.
+    // (ModalController.TVListAndClanLeaderboard.cs), and the engine stand-in's Find makes a blank
+    // object instead.
     [Fact]
     public void J16SearchJoinTheLeaguePackARequestAMessagePushedAndLeave()
     {

@@ -1,2 +1,3 @@
-// A namespace that ModalController.2 imports; none of the types it uses lives in it.
+// A namespace that ModalController.IntroKitsAndFriendlies imports; none of the types it uses lives
+// in it.
 namespace Accounts { }

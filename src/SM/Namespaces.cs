@@ -1,5 +1,5 @@
-// Namespaces that ModalController.8, ModalController.12 and PlayerModal import; none of the
-// types those files use fits them.
+// Namespaces that ModalController.ArenasAndInfoModals, ModalController.PlayerAndShopModals and
+// PlayerModal import; none of the types those files use fits them.
 namespace SM.TutorialManager { }
 namespace SM.SMCMS { }
 namespace SM.Match.MatchVariables { }
