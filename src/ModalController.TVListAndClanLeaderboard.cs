@@ -8,7 +8,7 @@ using SimpleJSON;
 public partial class ModalController : MonoBehaviour {
 
 	/*
-	 *  US-11.285 TV FIXTURE LIST PANEL DISPLAY
+	 *  TV FIXTURE LIST PANEL DISPLAY
 	 */
 	 private void ShowTVFixtureListPanel(int ArenaLevel) {
 
@@ -265,7 +265,7 @@ public partial class ModalController : MonoBehaviour {
 	
 	
 	/*
-	 *  US-4.15 CLAN LEADERBOARD
+	 *  CLAN LEADERBOARD
 	 */
 	public void ReplaceCachedClanLeaderboardData(int clanID, string jsonData) {
 				
