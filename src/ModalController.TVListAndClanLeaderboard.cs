@@ -277,7 +277,6 @@ public partial class ModalController : MonoBehaviour {
 		// Dictionary.Add throws on an existing key. Remove does nothing when the key is absent.
 		this.clanLeaderboardData.Remove(clanID);
 		
-		gm = GameObject.Find("GameManager").GetComponent<GameManager>();
 		this.clanLeaderboardData.Add(clanID, jsonData);
 	}
 	
