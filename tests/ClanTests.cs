@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 using static RealTime;
 
-// Clubs and friends from the program's start, against the stand-in server: J14 leaderboards and
-// replays, J15 activity, J16 the club page, J17 friends and profiles, J18 direct friendlies; then
+// Clubs and friends from the program's start, against the stand-in server: leaderboards and
+// replays, activity, the club page, friends and profiles, direct friendlies; then
 // the rules they rest on.
 [Collection("GameServer")]
 public class ClanTests : AgainstTheServer
@@ -113,7 +113,7 @@ public class ClanTests : AgainstTheServer
     }
 
     [Fact]
-    public void J14LeaderboardTabsAndAReplaySharedWithTheClubAndWatched()
+    public void LeaderboardTabsAndAReplaySharedWithTheClubAndWatched()
     {
         Start();
         JoinHarbourLights();
@@ -153,7 +153,7 @@ public class ClanTests : AgainstTheServer
     }
 
     [Fact]
-    public void J15TheDailyRewardFixturesNewsPagesAndInvitesAcceptedOrRejected()
+    public void TheDailyRewardFixturesNewsPagesAndInvitesAcceptedOrRejected()
     {
         Start(new JObject { ["fixtureData"] = server.Customer(1).Game["fixtureData"] });
         As("seed-harbour", "postaction", "friendrequest", "customerId", player.CustomerID.ToString());
@@ -201,7 +201,7 @@ public class ClanTests : AgainstTheServer
     // (ModalController.TVListAndClanLeaderboard.cs), and the engine stand-in's Find makes a blank
     // object instead.
     [Fact]
-    public void J16SearchJoinTheLeaguePackARequestAMessagePushedAndLeave()
+    public void SearchJoinTheLeaguePackARequestAMessagePushedAndLeave()
     {
         Start();
         ToClubScreen();
@@ -251,7 +251,7 @@ public class ClanTests : AgainstTheServer
     }
 
     [Fact]
-    public void J16ACreatedClubIsSetUpAndItsManagerPromotesDemotesAndRemovesAMember()
+    public void ACreatedClubIsSetUpAndItsManagerPromotesDemotesAndRemovesAMember()
     {
         Start();
         ToClubScreen();
@@ -303,7 +303,7 @@ public class ClanTests : AgainstTheServer
     }
 
     [Fact]
-    public void J17FriendsAreaOptionsPopupAProfileAndRemovingAndAddingAFriend()
+    public void FriendsAreaOptionsPopupAProfileAndRemovingAndAddingAFriend()
     {
         // Another club's profile, from the leaderboard, offers to ask them as a friend, once a tap.
         Start(null, 2, 3);
@@ -336,7 +336,7 @@ public class ClanTests : AgainstTheServer
     }
 
     [Fact]
-    public void J18TheFriendPickerOpensADirectFriendlyAPushedRequestIsRejectedAndAnotherJoined()
+    public void TheFriendPickerOpensADirectFriendlyAPushedRequestIsRejectedAndAnotherJoined()
     {
         Start(null, 2);
         Tap("ActivityModal/ClosePanel/CloseButton");
@@ -363,9 +363,9 @@ public class ClanTests : AgainstTheServer
         Assert.Contains("HomeName: \"Tester FC\"", Show("MatchCanvas/MatchHeader"));
     }
 
-    // J18: a friendly hosted from the club page goes to the club with the message typed.
+    // A friendly hosted from the club page goes to the club with the message typed.
     [Fact]
-    public void J18AClubFriendlyIsHostedWithTheMessageTyped()
+    public void AClubFriendlyIsHostedWithTheMessageTyped()
     {
         Start();
         JoinHarbourLights();

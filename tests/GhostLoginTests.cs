@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J02, the reset: the ghost-login scene clears the saved data and asks for the menu.
+// The reset: the ghost-login scene clears the saved data and asks for the menu.
 public class GhostLoginTests
 {
     [Fact]

@@ -1,6 +1,6 @@
 using Xunit;
 
-// J25: Hash.HashSensetive is HMAC-SHA256 of the message keyed with the secret, as upper-case hex.
+// Hash.HashSensetive is HMAC-SHA256 of the message keyed with the secret, as upper-case hex.
 public class HashTests
 {
     [Fact]

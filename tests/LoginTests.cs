@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J01, the login: the menu against the stand-in server, with the saved data in a file so that a
+// The start's login: the menu against the stand-in server, with the saved data in a file so that a
 // second start finds it.
 public class LoginTests : AgainstTheServer
 {

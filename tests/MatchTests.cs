@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J22, J23, J24 and the room of J18: matches from the menu against the computer, through the
-// "Match" scene, as a player of the seeded club "Harbour Town" plays them; then the rules the
+// Matches, their controls and player figures, and the friendly room: matches from the menu
+// against the computer, through the "Match" scene, as a player of the seeded club "Harbour Town" plays them; then the rules the
 // matches rest on.
 public class MatchTests : AgainstTheServer
 {
@@ -73,7 +73,7 @@ public class MatchTests : AgainstTheServer
         Assert.Equal(gamePoints + result.gamePointsWon, (int)Harbour.Club["gamePoints"]);
         Assert.Equal(cash + result.cashWon, Harbour.Cash);
 
-        // Continue, the video (J08) and its extra trophies, continue: matchEndData, and the menu
+        // Continue, the rewarded video and its extra trophies, continue: matchEndData, and the menu
         // with the club as the server keeps it.
         GameHost.Run("tap MatchEndScreen(Clone)/BottomPanel/ContinueButton");
         int trophies = (int)Harbour.Club["gamePoints"];

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using static RealTime;
 
-// The menu from the program's start, against the stand-in server: J01 start, J03 live connection
-// (the session, heartbeats and pushes), J04 back button, J05 main screen and navigation, J19 settings.
+// The menu from the program's start, against the stand-in server: the start, the live connection
+// (the session, heartbeats and pushes), the back button, the main screen and navigation, settings.
 public class MenuTests : AgainstTheServer
 {
     // Starts the game as a player would, on the splash, and waits for the menu.

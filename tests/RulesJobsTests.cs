@@ -26,7 +26,7 @@ public class RulesJobsTests : AgainstTheServer
         return server.Accounts.Last();
     }
 
-    // J21: a new club's first pack holds its squad; each tap shows the next player, and the tap
+    // A new club's first pack holds its squad; each tap shows the next player, and the tap
     // after the last closes the pack on the tutorial's layout. After a tutorial win, a hand points
     // at the pack won and the club is asked for its name.
     [Fact]
@@ -52,7 +52,7 @@ public class RulesJobsTests : AgainstTheServer
         Assert.Contains("TitleText: \"" + Translation.GetText("settings-what-name"), GameHost.Run("show ChangeNameModal(Clone)/TopPanel"));
     }
 
-    // J06: an unlocked slot pack opens from its slot; its new player is shown and joins the squad.
+    // An unlocked slot pack opens from its slot; its new player is shown and joins the squad.
     [Fact]
     public void AnUnlockedSlotPackShowsItsCardsAndItsNewPlayerJoinsTheSquad()
     {
@@ -73,7 +73,7 @@ public class RulesJobsTests : AgainstTheServer
         Assert.Equal(0, (int)account.Club["slot1PackLevel"]);
     }
 
-    // J06: a slot's pack started unlocking opens early from its slot for the credits that its
+    // A slot's pack started unlocking opens early from its slot for the credits that its
     // modal asks, a credit for every ten minutes left.
     [Fact]
     public void ASlotPackStartedUnlockingOpensEarlyForItsCredits()
@@ -99,7 +99,7 @@ public class RulesJobsTests : AgainstTheServer
         Assert.NotNull(Engine.FindActive("OverlayCanvas/PackOpeningScreen"));
     }
 
-    // J20: a tournament of the club's arena is entered from its row with the line-up, and its
+    // A tournament of the club's arena is entered from its row with the line-up, and its
     // draw shows, the club first, and again after a new start.
     [Fact]
     public void ATournamentIsEnteredFromTheListAndItsDrawShows()
@@ -127,7 +127,7 @@ public class RulesJobsTests : AgainstTheServer
         Assert.Equal(tree, drawn());
     }
 
-    // J07: a cash bundle from the shop's cash slot is bought with credits: the server spends them
+    // A cash bundle from the shop's cash slot is bought with credits: the server spends them
     // and the top bar shows both balances. A kit of the kits' second page is bought, then chosen,
     // a transfer-list player's cards are bought for cash, and a data-pack edit slot for credits.
     [Fact]
@@ -180,7 +180,7 @@ public class RulesJobsTests : AgainstTheServer
         Assert.Contains("TopBarCoinsText: \"" + Util.NumberFormatter(account.Credits) + "\"", GameHost.Run("show OverlayCanvas/TopBar2(Clone)"));
     }
 
-    // J13: an achievement made (the cash passing 10 000) is sent and shows in the achievements list
+    // An achievement made (the cash passing 10 000) is sent and shows in the achievements list
     // with its claim button; claiming it adds its credits and manager points, on the server and in
     // the top bar. On the challenges tab, paged from the next arena back to the club's, a challenge
     // met is claimed.

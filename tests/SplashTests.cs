@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J01, the splash part: the splash shows only the title of this build's application id (set as
+// The start's splash: the splash shows only the title of this build's application id (set as
 // APP_IDENTIFIER sets it) and asks for "GeneratedMenu" after 1.5 s, not before.
 public class SplashTests
 {

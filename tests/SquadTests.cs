@@ -4,8 +4,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// The squad from the program's start, against the stand-in server, driven by taps: J09 squad and
-// tactics, J10 the player card, J11 the player upgrade, J12 the manager level.
+// The squad from the program's start, against the stand-in server, driven by taps: the squad and
+// tactics, the player card, the player upgrade, the manager level.
 public class SquadTests : AgainstTheServer
 {
     const string Squad = "GameCanvas/ScreenScroller/SquadScreen/ScrollView/Viewport/Content/";
@@ -37,7 +37,7 @@ public class SquadTests : AgainstTheServer
         GameHost.Run("tap PlayerDropDown/" + option);
     }
 
-    // J09: a line-up player with the cards for his next level shimmers; a bench player swapped
+    // A line-up player with the cards for his next level shimmers; a bench player swapped
     // into the line-up from his drop-down takes the keeper's box, the keeper goes to the bench,
     // each card's stats side showing its own player, and the new line-up and formation are saved.
     [Fact]
@@ -67,7 +67,7 @@ public class SquadTests : AgainstTheServer
         Assert.Null(Engine.FindActive(Squad + "SwapList"));
     }
 
-    // J10: a squad card's Info opens the player modal with his grouped skills, his abilities and
+    // A squad card's Info opens the player modal with his grouped skills, his abilities and
     // his progress; its footer's upgrade names the cards he lacks, its release sells him for his value.
     [Fact]
     public void ThePlayerModalShowsTheSkillsAbilitiesAndProgressAndItsFooterReleasesThePlayer()
@@ -92,10 +92,9 @@ public class SquadTests : AgainstTheServer
         Assert.Null(Engine.FindActive(Squad + "SquadList/squad6"));
     }
 
-    // J11 and J12's level-up: an upgrade from the player modal runs the upgrade scene, its skills
-    // count up to the next level's, and back on the menu the card shows its new level, a Good
-    // card's level 3 makes its achievement, and the points it gives raise the manager's level and
-    // the level-up screen shows.
+    // An upgrade from the player modal runs the upgrade scene, its skills count up to the next
+    // level's, and back on the menu the card shows its new level, a Good card's level 3 makes its
+    // achievement, and the points it gives raise the manager's level and the level-up screen shows.
     [Fact]
     public void AnUpgradeCountsTheSkillsUpAndBackOnTheMenuTheManagerLevelsUp()
     {
@@ -139,7 +138,7 @@ public class SquadTests : AgainstTheServer
         Assert.Contains("LevelText: \"2\"", levelUp);
     }
 
-    // J12: the manager level screen from the top bar shows the level, the points left to spend
+    // The manager level screen from the top bar shows the level, the points left to spend
     // and the skill boosts the spent points hold.
     [Fact]
     public void TheManagerLevelScreenShowsThePointsLeftAndTheBoostsBought()

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// J07's credit bundles through the store stand-in and J08's rewarded video, tapped in the menu of a
+// The credit bundles through the store stand-in and the rewarded video, tapped in the menu of a
 // club that has finished its tutorial (the shop and the video buttons show only then).
 public class StoreAndAdTests : AgainstTheServer
 {
